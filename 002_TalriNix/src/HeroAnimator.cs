@@ -1,0 +1,13 @@
+using System;
+using PRIREREN;
+using PRIREREN.Utils;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Component with no behaviour of its own.
+/// </summary>
+public class HeroAnimator : MonoBehaviour
+{
+	
+}
