@@ -2,13 +2,11 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Xml;
-using Assets.Scripts.Common;
 using PRIREREN.Enums;
 using PRIREREN.SubUnits;
 
 using PRIREREN;
 using PRIREREN.Effects;
-using PRIREREN.GameLogic;
 
 namespace PRIREREN {
     /*

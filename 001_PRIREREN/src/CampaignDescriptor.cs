@@ -1,5 +1,4 @@
 using System;
-using PRIREREN.Missions;
 
 namespace PRIREREN
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using PRIREREN.Enums;
-using PRIREREN.Localization;
 
 namespace PRIREREN
 {

@@ -5,7 +5,6 @@ using PRIREREN.Enums;
 using PRIREREN.RuleManagers;
 using PRIREREN.Scenarii;
 using PRIREREN.SubUnits;
-using PRIREREN.Sys;
 using PRIREREN.Items;
 
 namespace PRIREREN

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 using PRIREREN;
+using Enums = PRIREREN.Enums;
 using TalriNix.SDK;
 
 public class AMainMenuMng : MonoBehaviour

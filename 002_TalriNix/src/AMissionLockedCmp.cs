@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using PRIREREN;
+using Enums = PRIREREN.Enums;
 
 public class AMissionLockedCmp : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PRIREREN;
 using PRIREREN.Enums;
-using PRIREREN.Trophies;
 using TalriNix.SDK;
 using TalriNix.SDK.Utils;
 

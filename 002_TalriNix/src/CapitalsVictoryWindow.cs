@@ -1,13 +1,12 @@
 using System;
 using UnityEngine;
 using PRIREREN;
-using PRIREREN.Scenarii.Scenario;
 using PRIREREN.Scenarii;
 
 public class CapitalsVictoryWindow : EndWindow
 {
     private int _victoryTextIndex;
-    private MissionClearedWindowDefinition _definition;
+    private Scenario.MissionClearedWindowDefinition _definition;
     private bool _hasBeenRegistered = false;
 
     public CapitalsVictoryWindow()
@@ -62,7 +61,7 @@ public class CapitalsVictoryWindow : EndWindow
         Application.LoadLevel("Menu_Solo");
     }
 
-    public void SetDefinition(MissionClearedWindowDefinition definition, int leaderBoardID)
+    public void SetDefinition(Scenario.MissionClearedWindowDefinition definition, int leaderBoardID)
     {
         _definition = definition;
         _associatedOFLeaderBoard = leaderBoardID;

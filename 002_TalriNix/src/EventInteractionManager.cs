@@ -134,7 +134,7 @@ public class EventInteractionManager : PuzzleInteractionManager
 	
 	private void OnGUI()
 	{
-        if (PRIREREN.BuildInfo.DebugCheatCodes && Event.current.rawType == EventType.KeyDown && Event.current.character != '\0')
+        if (global::BuildInfo.DebugCheatCodes && Event.current.rawType == EventType.KeyDown && Event.current.character != '\0')
         {
             this._cheatString += Event.current.character;
             // Keeps only the last eight typed characters, which is exactly the length of the
@@ -208,7 +208,7 @@ public class EventInteractionManager : PuzzleInteractionManager
         }
         _layoutDone = true;
         GUI.EndGroup();
-        if (PRIREREN.BuildInfo.DebugCheatCodes && _cheatInterface)
+        if (global::BuildInfo.DebugCheatCodes && _cheatInterface)
         {
             if (GUILayout.Button("Get 10s", GUILayout.Width(60)))
             {

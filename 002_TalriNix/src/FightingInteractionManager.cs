@@ -6,7 +6,6 @@ using PRIREREN;
 using PRIREREN.Enums;
 using PRIREREN.Items;
 using PRIREREN.SubUnits;
-using PRIREREN.PuzzleState;
 using PRIREREN.RuleManagers;
 using PRIREREN.Scenarii;
 

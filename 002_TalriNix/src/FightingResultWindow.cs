@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using PRIREREN;
-using AcceptNet;
 
 public class FightingResultWindow : PuzzleResultWindow
 {

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PRIREREN.EconomyRules;
-using PRIREREN.EconomyRules.Cards;
-using PRIREREN.EventRules;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using PRIREREN;
-using PRIREREN.Utils;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using PRIREREN;
+using Enums = PRIREREN.Enums;
 
 /// <summary>
 /// Spinning faction carousel: drag to spin, click side buttons to step 72 degrees, and on release

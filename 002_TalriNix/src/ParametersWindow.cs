@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PRIREREN;
+using Enums = PRIREREN.Enums;
 
 /// <summary>
 /// Settings window: cycles the locale through a flag button, edits music and effects volume, and

@@ -4,7 +4,6 @@ using System.Text;
 
 using System.Linq;
 using PRIREREN;
-using PRIREREN.Localizer;
 
 using UnityEngine;
 

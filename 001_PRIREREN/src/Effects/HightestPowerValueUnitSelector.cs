@@ -39,7 +39,7 @@ namespace PRIREREN.Effects
         #endregion
 
         #region interface methods implementation
-        public override IList<SubUnits.SubUnit> FilterSubUnitList(IList<SubUnits.SubUnit> listToRefine)
+        public override IList<PRIREREN.SubUnit> FilterSubUnitList(IList<PRIREREN.SubUnit> listToRefine)
         {
             // An empty list throws instead of returning empty, so earlier filters must leave at
             // least one sub-unit.
@@ -50,15 +50,15 @@ namespace PRIREREN.Effects
             // Starting at 0 with >= means that if every value is negative, no sub-unit matches and
             // the result is empty.
             float maxValue = 0f;
-            foreach (SubUnits.SubUnit sub in listToRefine)
+            foreach (PRIREREN.SubUnit sub in listToRefine)
             {
                 if (sub.CurrentPowerPoints >= maxValue)
                 {
                     maxValue = sub.CurrentPowerPoints;
                 }
             }
-            List<SubUnits.SubUnit> retList = new List<SubUnits.SubUnit>();
-            foreach (SubUnits.SubUnit sub in listToRefine)
+            List<PRIREREN.SubUnit> retList = new List<PRIREREN.SubUnit>();
+            foreach (PRIREREN.SubUnit sub in listToRefine)
             {
                 // Exact float equality is used, so every sub-unit tied at the maximum is kept.
                 if (sub.CurrentPowerPoints == maxValue)
@@ -72,7 +72,7 @@ namespace PRIREREN.Effects
             }
             else
             {
-                List<SubUnits.SubUnit> retListTest = new List<SubUnits.SubUnit>();
+                List<PRIREREN.SubUnit> retListTest = new List<PRIREREN.SubUnit>();
                 // Uses the Next overload without a seed type, unlike RandomSubUnitSelector.
                 retListTest.Add(retList[RandomGenerator.Instance.Next(retList.Count)]);
                 return retListTest;

@@ -123,10 +123,10 @@ namespace PRIREREN.Effects
         #endregion
 
         #region interface methods implementation
-        public override IList<SubUnits.SubUnit> FilterSubUnitList(IList<SubUnits.SubUnit> listToRefine)
+        public override IList<PRIREREN.SubUnit> FilterSubUnitList(IList<PRIREREN.SubUnit> listToRefine)
         {
-            List<SubUnits.SubUnit> retList = new List<SubUnits.SubUnit>();
-            foreach (SubUnits.SubUnit curSub in listToRefine)
+            List<PRIREREN.SubUnit> retList = new List<PRIREREN.SubUnit>();
+            foreach (PRIREREN.SubUnit curSub in listToRefine)
             {
                 foreach (Type baseClass in _unitClassList)
                 {

@@ -25,9 +25,9 @@ namespace PRIREREN.Effects {
         #endregion
 
         #region interface methods implementation
-        public override IList<SubUnits.SubUnit> FilterSubUnitList(IList<SubUnits.SubUnit> listToRefine) {
+        public override IList<PRIREREN.SubUnit> FilterSubUnitList(IList<PRIREREN.SubUnit> listToRefine) {
             //No stat to deal
-            List<SubUnits.SubUnit> retList = new List<SubUnits.SubUnit>();
+            List<PRIREREN.SubUnit> retList = new List<PRIREREN.SubUnit>();
             // An empty list makes Next(0) yield an index that cannot exist, so callers must pass a
             // non-empty list.
             retList.Add(listToRefine[RandomGenerator.Instance.Next(RandomSeedType.RandomSubUnitSelector, listToRefine.Count)]);

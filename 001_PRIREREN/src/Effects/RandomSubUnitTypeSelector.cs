@@ -26,19 +26,19 @@ namespace PRIREREN.Effects {
         #endregion
 
         #region interface methods implementation
-        public override IList<SubUnits.SubUnit> FilterSubUnitList(IList<SubUnits.SubUnit> listToRefine) {
+        public override IList<PRIREREN.SubUnit> FilterSubUnitList(IList<PRIREREN.SubUnit> listToRefine) {
             //find available types
             List<TokenType> tokenList = new List<TokenType>();
-            foreach (SubUnits.SubUnit sub in listToRefine) {
+            foreach (PRIREREN.SubUnit sub in listToRefine) {
                 if (!tokenList.Contains(sub.RequiredToken)) {
                     tokenList.Add(sub.RequiredToken);
                 }
             }
             //choose on available token type
             TokenType chosenTokenType = tokenList[RandomGenerator.Instance.Next(tokenList.Count)];
-            List<SubUnits.SubUnit> retList = new List<SubUnits.SubUnit>();
+            List<PRIREREN.SubUnit> retList = new List<PRIREREN.SubUnit>();
             //filter list with previously chosen token type
-            foreach (SubUnits.SubUnit sub in listToRefine) {
+            foreach (PRIREREN.SubUnit sub in listToRefine) {
                 if (sub.RequiredToken == chosenTokenType) {
                     retList.Add(sub);
                 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Scenario;
+using static PRIREREN.Scenarii.Scenario;
 using System.Xml;
 using PRIREREN.Enums;
 

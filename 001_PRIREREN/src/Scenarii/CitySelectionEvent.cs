@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using PRIREREN.AreaSystem;
 
 
 using System.Xml;

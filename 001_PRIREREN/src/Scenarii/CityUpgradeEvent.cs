@@ -3,8 +3,6 @@ using System.Linq;
 using System.Xml;
 
 
-using PRIREREN.Gameplay;
-using PRIREREN.Constants;
 using PRIREREN.Enums;
 
 namespace PRIREREN.Scenarii

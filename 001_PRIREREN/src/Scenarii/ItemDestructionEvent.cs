@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml;
 
 
-using PRIREREN.Gameplay;
 
 namespace PRIREREN.Scenarii
 {

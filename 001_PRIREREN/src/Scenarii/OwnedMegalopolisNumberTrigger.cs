@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.Xml;
 
-using PRIREREN.Buildings;
 using PRIREREN.Enums;
 using PRIREREN.SubUnits;
 

@@ -3,9 +3,7 @@ using System.Linq;
 using System.Xml;
 
 
-using PRIREREN.Gameplay;
 
-using PRIREREN.Constants;
 using PRIREREN.Enums;
 
 namespace PRIREREN.Scenarii

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 
 
-using PRIREREN.Constants;
 using PRIREREN.Enums;
 
 namespace PRIREREN.Scenarii

@@ -3,7 +3,6 @@ using System.Xml;
 using System.Collections.Generic;
 using PRIREREN.Enums;
 using PRIREREN.SubUnits;
-using PRIREREN.Achievements;
 
 namespace PRIREREN.Scenarii
 {

@@ -1,11 +1,47 @@
 using System;
 using System.Collections.Generic;
-using Scenario;
+using static PRIREREN.Scenarii.Scenario;
 using System.Xml;
 using PRIREREN.Enums;
 
 namespace PRIREREN.Scenarii
 {
+    /// <summary> 
+    /// This class describes a tigger for a scenario, depending on board's state only
+    /// </summary>
+    public abstract class ScenarioBoardTrigger : ScenarioTrigger, ISerializationViaXML
+    {
+		#region construction
+		/// <summary>
+		/// Default constructor
+		/// </summary>
+		/// <param name="persistant">Should the trigger check more than one time the success of the player?</param>
+		/// <param name="dispensable">Is the trigger dispensable?</param>
+		/// <param name="texts">The texts to be displayed should the trigger be fired</param>
+		protected ScenarioBoardTrigger(bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts ) : base(persistant, dispensable, texts)
+		{
+		}
+		/// <summary>
+		/// Construct a trigger given its matching XML node
+		/// </summary>
+		/// <param name="currentNode">the XML node</param>
+		protected ScenarioBoardTrigger( XmlNode currentNode ) : base( currentNode )
+		{
+		}
+		#endregion
+
+		#region methods
+		
+		/// <summary>
+		/// Check for scenario trigger validity
+		/// </summary>
+		/// <param name="boardRulesManager">board manager used to check the goal</param>
+		/// <returns>true if the trigger is fired, false else</returns>
+		public abstract bool CheckForBoardTriggerValidity(BoardRulesManager boardRulesManager);
+
+		#endregion
+	}
+
     /// <summary>
     /// Succeeds once the civilization is no longer playing. Without the persistence OR used by the
     /// other triggers, its success follows the board state on every check.
@@ -46,7 +82,7 @@ namespace PRIREREN.Scenarii
             upperNode.AppendChild(triggerNode);
         }
 
-        public override bool CheckForBoardTriggerValidity(PRIREREN.RuleManagers.BoardRulesManager boardRulesManager)
+        public override bool CheckForBoardTriggerValidity(PRIREREN.BoardRulesManager boardRulesManager)
         {
             bool temp = _success;
             // Returns to false if the civilization is reported as playing again.
@@ -112,7 +148,7 @@ namespace PRIREREN.Scenarii
         /// With _persistant set, an earlier success survives even if the building is later removed.
         /// Otherwise success tracks the current board.
         /// </summary>
-        public override bool CheckForBoardTriggerValidity(PRIREREN.RuleManagers.BoardRulesManager boardRulesManager)
+        public override bool CheckForBoardTriggerValidity(PRIREREN.BoardRulesManager boardRulesManager)
         {
             bool temp = _success;
             _success = boardRulesManager.GetCityForRegion(_regionID).GetBuildingPresence(_desiredBuilding)
@@ -183,7 +219,7 @@ namespace PRIREREN.Scenarii
         /// Counts cities owned by _owner that have level above 0 and contain the building. For
         /// example, with a target of 2, two such cities anywhere on the board are enough.
         /// </summary>
-        public override bool CheckForBoardTriggerValidity(PRIREREN.RuleManagers.BoardRulesManager boardRulesManager)
+        public override bool CheckForBoardTriggerValidity(PRIREREN.BoardRulesManager boardRulesManager)
         {
             bool temp = _success;
             int nb = 0;
@@ -257,7 +293,7 @@ namespace PRIREREN.Scenarii
             upperNode.AppendChild(triggerNode);
         }
 
-        public override bool CheckForBoardTriggerValidity(PRIREREN.RuleManagers.BoardRulesManager boardRulesManager)
+        public override bool CheckForBoardTriggerValidity(PRIREREN.BoardRulesManager boardRulesManager)
         {
             bool temp = _success;
             // Succeeds at or above the level, so overshooting still counts. Persistence keeps
@@ -319,7 +355,7 @@ namespace PRIREREN.Scenarii
             upperNode.AppendChild(triggerNode);
         }
 
-        public override bool CheckForBoardTriggerValidity(PRIREREN.RuleManagers.BoardRulesManager boardRulesManager)
+        public override bool CheckForBoardTriggerValidity(PRIREREN.BoardRulesManager boardRulesManager)
         {
             bool temp = _success;
             // Uses the same rule as the city level trigger, applied to DefenseLevel.

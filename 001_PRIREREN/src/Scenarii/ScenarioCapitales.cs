@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using System.Collections.Generic;
-using PRIREREN.Achievements;
 using PRIREREN.Enums;
 using PRIREREN.SubUnits;
 

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRIREREN.Enums;
-using PRIREREN.Orders;
 using PRIREREN.SubUnits;
 using System.Xml;
-using PRIREREN.Popups;
 
 namespace PRIREREN.Scenarii
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PRIREREN.Enums;
-using PRIREREN.SaveLoad;
 using PRIREREN.Scenarii;
 using PRIREREN.SubUnits;
 using UnityEngine;

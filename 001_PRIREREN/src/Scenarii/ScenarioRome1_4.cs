@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using PRIREREN.AreaSystem;
 using PRIREREN.Enums;
 using PRIREREN.SubUnits;
-using PRIREREN.Tools;
-using PRIREREN.GUI;
 
 using System.Xml;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.IO;
 using System.Xml;
 using System.Runtime.Serialization.Formatters.Binary;
-using Scenario;
+using static PRIREREN.Scenarii.Scenario;
 
 namespace PRIREREN.Scenarii
 {

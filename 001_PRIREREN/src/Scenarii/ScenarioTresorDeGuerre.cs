@@ -2,8 +2,6 @@ using System;
 using System.Xml;
 using System.Collections.Generic;
 using PRIREREN.Enums;
-using PRIREREN.SceneManagement;
-using PRIREREN.UI;
 using PRIREREN.Scenarii;
 using PRIREREN.SubUnits;
 

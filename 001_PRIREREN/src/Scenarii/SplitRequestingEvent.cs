@@ -2,7 +2,6 @@ using System.Linq;
 using System.Xml;
 
 
-using PRIREREN.Gameplay;
 
 namespace PRIREREN.Scenarii
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using PRIREREN;
 using PRIREREN.Enums;
-using PRIREREN.Exceptions;
 using System.Xml;
 
 namespace PRIREREN.SubUnits

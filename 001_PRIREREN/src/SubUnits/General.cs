@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Xml;
 using PRIREREN.Effects;
 using PRIREREN.Enums;
-using PRIREREN.Exceptions;
 using PRIREREN.Items;
 
 namespace PRIREREN.SubUnits

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Xml;
 using PRIREREN.Enums;
-using PRIREREN.Exceptions;
 
 namespace PRIREREN.SubUnits
 {
