@@ -22,7 +22,7 @@ namespace PRIREREN
 			_civ = civ;
 		}
 		
-		public void AddCampaign(uint index, string name, System.Type type, bool allowSpecialLocations, PRIREREN.Enums.Difficulty d)
+		public void AddCampaign(uint index, string name, System.Type type, bool allowSpecialLocations = false, PRIREREN.Enums.Difficulty d = PRIREREN.Enums.Difficulty.Medium)
 		{
 			// An index of 4 or more is silently ignored. The getters do not check and throw for an
 			// index outside 0 to 3.

@@ -849,7 +849,7 @@ namespace PRIREREN
         /// <returns></returns>
         public int GetBuildingPrice(BuildingType building)
         {
-            if (building == BuildingType.Atelier)
+            if (building == BuildingType.Caserne)
                 return 1000;
             if (building == BuildingType.Ecurie)
                 return 2000;

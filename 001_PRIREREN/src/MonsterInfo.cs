@@ -261,7 +261,7 @@ public class MonsterInfo
         return _monsterDatasReferencer[ownerID].attacks[id].TokenType;
     }
 
-    public IList<Effect> GetMonsterAttackStrikeEffects(int ownerID, int id)
+    public List<Effect> GetMonsterAttackStrikeEffects(int ownerID, int id)
     {
         if(!_monsterDatasReferencer.ContainsKey(ownerID))
         {

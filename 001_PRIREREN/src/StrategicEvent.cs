@@ -49,7 +49,7 @@ namespace PRIREREN
         /// </summary>
         public StrategicEvent(XmlNode currentNode)
         {
-            Sys.Logger.Log("[StrategicEvent] creation via xml, node: " + currentNode.LocalName);
+            PRIREREN.Logger.Log("[StrategicEvent] creation via xml, node: " + currentNode.LocalName);
             _id = Convert.ToInt32(currentNode.Attributes.GetNamedItem("id").InnerText);
             _typeID = Convert.ToInt32(currentNode.Attributes.GetNamedItem("typeID").InnerText);
             // Only the exact text "1" means true, which matches what StaticXMLConvert writes.
@@ -941,7 +941,7 @@ namespace PRIREREN
                     if (borderRegions42.Count > 0)
                     {
                         int regionToConvert = borderRegions42[RandomGenerator.Instance.Next(borderRegions42.Count)];
-                        Sys.Logger.Log("[boardstate] updateowner called in strategicEvent 42");
+                        PRIREREN.Logger.Log("[boardstate] updateowner called in strategicEvent 42");
 
                         boardRulesManager.BoardState.UpdateOwner(regionToConvert, boardRulesManager.GetCurrentPlayer().Civilization);
 
@@ -1187,7 +1187,7 @@ namespace PRIREREN
                     }
                     else
                     {
-                        Sys.Logger.Log("[boardstate] updateowner called in strategic event 21");
+                        PRIREREN.Logger.Log("[boardstate] updateowner called in strategic event 21");
                         // On failure the region passes to the Barbare civilization.
                         boardRulesManager.BoardState.UpdateOwner(region21, PRIREREN.Enums.CivilizationType.Barbare);
                         _resultText = new DynamicParametricTextContainer("Events/21/Result/0", MapInfo.Instance.GetRegionName(region21));
@@ -1347,7 +1347,7 @@ namespace PRIREREN
             /// </summary>
             public DynamicParametricTextContainer(System.Xml.XmlNode currentNode)
             {
-                Sys.Logger.Log("[DynamicParametricTextContainer] creation via xml, node: " + currentNode.LocalName);
+                PRIREREN.Logger.Log("[DynamicParametricTextContainer] creation via xml, node: " + currentNode.LocalName);
                 _baseString = currentNode.SelectSingleNode("baseString").InnerText;
                 XmlNode paramsNode = currentNode.SelectSingleNode("params");
                 XmlNode currentParm = paramsNode.FirstChild;

@@ -144,13 +144,13 @@ namespace PRIREREN
                             // The number of token columns is the span of the enum from Yellow to
                             // LightBlue inclusive. That span relies on those members being
                             // contiguous, with column 4 mapping to Yellow.
-                            for (int i = 0; i < (int)TokenType.LightBlue - (int)TokenType.Yellow + 1; i++)
+                            for (int i = 0; i < (int)TokenType.Event4 - (int)TokenType.Event0 + 1; i++)
                             {
                                 // Zero or negative counts are left out, so the dictionary holds
                                 // only the tokens actually required.
                                 if (int.Parse(splittedLine[4 + i]) > 0)
                                 {
-                                    neededTokenSets.Add((TokenType)(TokenType.Yellow + i), int.Parse(splittedLine[4 + i]));
+                                    neededTokenSets.Add((TokenType)(TokenType.Event0 + i), int.Parse(splittedLine[4 + i]));
                                 }
                             }
                         }

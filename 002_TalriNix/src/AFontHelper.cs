@@ -39,12 +39,21 @@ public static class AFontHelper
 	//***** public section(STARTED) ********************
 	public static void set_scale_factor(int factor)
 	{
-		scale_factor_ = factor;
+		scale_factor = factor;
 	}
 	
 	public static int get_scale_factor()
 	{
-		return scale_factor_;
+		return scale_factor;
+	}
+	
+	// Named scale factors, each worth the number in its name.
+	public static class AFontScale
+	{
+		public const int Scale_0 = 0;
+		public const int Scale_6 = 6;
+		public const int Scale_10 = 10;
+		public const int Scale_16 = 16;
 	}
 	
 	public static GUIStyle getStyle(AFontFamily family, int size, TextAnchor alignment, Color color)
@@ -65,7 +74,7 @@ public static class AFontHelper
 		}
 		
 		// The scale is added to the size, not multiplied: size 20 with factor 2 gives 22.
-		size += scale_factor_;
+		size += scale_factor;
 		
 		switch(family)
 		{
@@ -121,6 +130,7 @@ public static class AFontHelper
 	
 	private static bool debug_ = false;
 	private static Color debug_color_ = Color.red;
-	private static int scale_factor_ = 0;
+	// Also set directly by callers, as well as through set_scale_factor.
+	public static int scale_factor = 0;
 	//***** private section(ENDED) ********************
 }

@@ -79,23 +79,23 @@ public class AMainMenuMng : MonoBehaviour
 
         switch (SaveManager.Instance.LocaleID)
         {
-            case Enums.LocaleID.RUS:
-                prev_local_=Enums.LocaleID.RUS;
+            case Enums.LocaleID.Russian:
+                prev_local_=Enums.LocaleID.Russian;
                 Strings.setLocale("ru");
                 Strings.activateLocalization("ru");
                 break;
-            case Enums.LocaleID.ENG:
-                prev_local_=Enums.LocaleID.ENG;
+            case Enums.LocaleID.English:
+                prev_local_=Enums.LocaleID.English;
                 Strings.setLocale("en");
                 Strings.activateLocalization("en");
                 break;
-            case Enums.LocaleID.FRA:
-                prev_local_=Enums.LocaleID.FRA;
+            case Enums.LocaleID.French:
+                prev_local_=Enums.LocaleID.French;
                 Strings.setLocale("fr");
                 Strings.activateLocalization("fr");
                 break;
-            case Enums.LocaleID.GER:
-                prev_local_=Enums.LocaleID.GER;
+            case Enums.LocaleID.German:
+                prev_local_=Enums.LocaleID.German;
                 Strings.setLocale("de");
                 Strings.activateLocalization("de");
                 break;
@@ -216,7 +216,7 @@ public class AMainMenuMng : MonoBehaviour
         om_y_start_ = Screen.height;
         om_y_mul_ = Screen.height * 0.27f;
         om_y_ukr_ = Screen.height * 0.12f;
-        if (SaveManager.Instance.LocaleID == Enums.LocaleID.RUS)
+        if (SaveManager.Instance.LocaleID == Enums.LocaleID.Russian)
             om_y_finish_ = om_y_ukr_;
         else
             om_y_finish_ = om_y_mul_;
@@ -278,7 +278,7 @@ public class AMainMenuMng : MonoBehaviour
             {
                 HUBTransition.Instance.StartTransition("Menu_Campaign");
             }
-            GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.CAMPAIGN_BUTTON), ltyle);
+            GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_CAMPAIGN), ltyle);
 
             r = new Rect(Screen.width * 0.03f, Screen.height * 0.26f, Screen.width * 0.25f, Screen.height * 0.1875f);
             style = skin_.GetStyle("Button" + 4 + "_D20");
@@ -288,7 +288,7 @@ public class AMainMenuMng : MonoBehaviour
             {
                 HUBTransition.Instance.StartTransition("Menu_Solo");
             }
-            GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.SOLO_BUTTON), ltyle);
+            GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_SOLO), ltyle);
 
             ltyle = AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, (int)(Screen.height * TEXT_COEF_24), TextAnchor.MiddleCenter, Color.black);
             r = new Rect(Screen.width * 0.03f, Screen.height * 0.43f, Screen.width * 0.25f, Screen.height * 0.1875f);               
@@ -300,7 +300,7 @@ public class AMainMenuMng : MonoBehaviour
                 bool attackerIsAI = Random.Range(0, 2) == 0;
 
                 // Randomly selecting an enemy units determined by Difficulty
-                GameSingleton.Instance.InitPuzzleFight(Enums.Difficulty.EASY, Army.GetRandomArmy(5000, false),
+                GameSingleton.Instance.InitPuzzleFight(Enums.Difficulty.Easy, Army.GetRandomArmy(5000, false),
                                                        attackerIsAI, Army.GetRandomArmy(5000, false),
                                                        !attackerIsAI, -1,
                                                        0, 0);
@@ -314,7 +314,7 @@ public class AMainMenuMng : MonoBehaviour
 
                 HUBTransition.Instance.StartTransition("PuzzleGame");
             }
-            GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.FAST_BATTLE_BUTTON), ltyle);
+            GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_QUICKBATTLE), ltyle);
 
             r = new Rect(Screen.width * 0.03f, Screen.height * 0.6f, Screen.width * 0.25f, Screen.height * 0.1875f);           
             style = skin_.GetStyle("Button" + 2 + "_D20");
@@ -324,7 +324,7 @@ public class AMainMenuMng : MonoBehaviour
                 PRIREREN.Scenarii.ScenariiManager.Instance.SetScenario(null);
                 HUBTransition.Instance.StartTransition("Menu_Training");
             }
-            GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.TRAINING_BUTTON), ltyle);
+            GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_TRAINING), ltyle);
 
         GUI.EndGroup();
 
@@ -356,21 +356,21 @@ public class AMainMenuMng : MonoBehaviour
         style = skin_.GetStyle("FB_BUTTON");            
         if (GUI.Button(r, string.Empty, style))
         {
-            ProfileManager.openExternalNetworkURL((int)ProfileManager.SocialNetwork.FACEBOOK);
+            ProfileManager.openExternalNetworkURL(ProfileManager.EXTERNAL_NETWORK_FACEBOOK);
             TalriNix.SDK.Utils.Analytics.track("FbButtons", null);
         }
         r = new Rect(Screen.width * 0.01f, Screen.height * 0.41f, Screen.height * 0.16f, Screen.height * 0.16f);
         style = skin_.GetStyle("TW_BUTTON");            
         if (GUI.Button(r, string.Empty, style))
         {
-            ProfileManager.openExternalNetworkURL((int)ProfileManager.SocialNetwork.TWITTER);
+            ProfileManager.openExternalNetworkURL(ProfileManager.EXTERNAL_NETWORK_TWITTER);
             TalriNix.SDK.Utils.Analytics.track("TrButtons", null);
         }
         r = new Rect(Screen.width * 0.01f, Screen.height * 0.57f, Screen.height * 0.16f, Screen.height * 0.16f);            
         style = skin_.GetStyle("VK_BUTTON");
         if (GUI.Button(r, string.Empty, style))
         {
-            ProfileManager.openExternalNetworkURL((int)ProfileManager.SocialNetwork.VK);
+            ProfileManager.openExternalNetworkURL(ProfileManager.EXTERNAL_NETWORK_VKONTAKTE);
             TalriNix.SDK.Utils.Analytics.track("VkButtons", null);
         }
         GUI.EndGroup();
@@ -389,7 +389,7 @@ public class AMainMenuMng : MonoBehaviour
             else if (gm_y_target_ == gm_y_finish_)
                 gm_y_target_ = gm_y_start_;
         }
-        GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.MORE_GAMES_BUTTON), ltyle);
+        GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PLAY), ltyle);
         #region LOW BUTTONS
         style = skin_.GetStyle("Button" + 2 + "_D20");
         r = new Rect(Screen.width * 0.475f, Screen.height * 0.8333333f, Screen.width * 0.25f, Screen.height * 0.1875f);
@@ -404,7 +404,7 @@ public class AMainMenuMng : MonoBehaviour
             gui_active_ = false;  
 
         }
-        GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.LOAD_BUTTON), ltyle);
+        GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_LOAD), ltyle);
         style = skin_.GetStyle("Button" + 3 + "_D20");
         r = new Rect(Screen.width * 0.2375f, Screen.height * 0.8333333f, Screen.width * 0.25f, Screen.height * 0.1875f);
         if (GUI.Button(r, string.Empty, style))
@@ -415,7 +415,7 @@ public class AMainMenuMng : MonoBehaviour
             gui_active_ = false;
             TalriNix.SDK.Utils.Analytics.track("SelectOptionsScreen", null);
         }
-        GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.OPTIONS_BUTTON), ltyle);          
+        GUI.Label(r, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_OPTIONS), ltyle);          
         style = skin_.GetStyle("Button" + 4 + "_D20");
         r = new Rect(0, Screen.height * 0.8333333f, Screen.width *0.25f, Screen.height * 0.1875f);           
         if (GUI.Button(r, string.Empty, style))
@@ -435,12 +435,12 @@ public class AMainMenuMng : MonoBehaviour
     {
         Enums.LocaleID lang = SaveManager.Instance.LocaleID;
 
-        if (lang == Enums.LocaleID.RUS)
+        if (lang == Enums.LocaleID.Russian)
         {
             om_y_finish_ = om_y_ukr_;
             om_y_target_ = om_y_start_;
         }
-        if (lang != Enums.LocaleID.RUS)
+        if (lang != Enums.LocaleID.Russian)
         {
             om_y_finish_ = om_y_mul_;
             om_y_target_ = om_y_start_;
@@ -449,19 +449,19 @@ public class AMainMenuMng : MonoBehaviour
         prev_local_ = lang;
         switch (lang)
         {
-            case Enums.LocaleID.ENG:
+            case Enums.LocaleID.English:
                 Strings.setLocale("en");
                 Strings.activateLocalization("en");
                 break;
-            case Enums.LocaleID.FRA:
+            case Enums.LocaleID.French:
                 Strings.setLocale("fr");
                 Strings.activateLocalization("fr");
                 break;
-            case Enums.LocaleID.GER:
+            case Enums.LocaleID.German:
                 Strings.setLocale("de");
                 Strings.activateLocalization("de");
                 break;
-            case Enums.LocaleID.RUS:
+            case Enums.LocaleID.Russian:
                 Strings.setLocale("ru");
                 Strings.activateLocalization("ru");
                 break;
@@ -493,7 +493,7 @@ public class AMainMenuMng : MonoBehaviour
             // Handlers are added on every successful submit, so a reused window gathers one more
             // delegate each time.
             records.WindowClosed += delegate() { gui_active_ = true; };
-            records.show_global_scores_ += delegate() { ProfileManager.getServerScores("scores", TalriNix.SDK.ProfileManager.ScoresInternetTables.COMMON, 5, 3, 1, onGetScoresResult); };
+            records.show_global_scores_ += delegate() { ProfileManager.getServerScores("scores", 0, 5, 3, 1, onGetScoresResult); };
             records.show();
             ProfileManager.synchToServer();
             gui_active_ = false;
@@ -568,7 +568,7 @@ public class AMainMenuMng : MonoBehaviour
 
         int[] stats = SaveManager.Instance.MissionStats;
         /// сравнение
-        int[] scores = ASaveMng.Instance.scores;
+        int[] scores = ASaveMng.Instance.get_scores();
         bool overwrite = false;
         // Loops over scores.Length, which must not exceed 20, and stats must be at least as long
         // as scores.

@@ -64,16 +64,16 @@ public class AMissionLockedCmp : MonoBehaviour
         // Any other locale leaves text_index_ at 0.
         switch (SaveManager.Instance.LocaleID)
         {
-            case Enums.LocaleID.RUS:
+            case Enums.LocaleID.Russian:
                 text_index_ = 0;
                 break;
-            case Enums.LocaleID.ENG:
+            case Enums.LocaleID.English:
                 text_index_ = 1;
                 break;
-            case Enums.LocaleID.GER:
+            case Enums.LocaleID.German:
                 text_index_ = 2;
                 break;
-            case Enums.LocaleID.FRA:
+            case Enums.LocaleID.French:
                 text_index_ = 3;
                 break;
         }

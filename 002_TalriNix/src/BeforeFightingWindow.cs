@@ -137,7 +137,7 @@ public class BeforeFightingWindow : PRIRERENWindow
 			// Barbarian defenders in southern regions use a separate portrait set, which is why
 			// the region lookup is done only for the NA civilization.
 			if ((displayUnit == _defender) &&
-			    (displayUnit.Civilization == CivilizationType.NA) &&
+			    (displayUnit.Civilization == CivilizationType.Barbare) &&
 			    (currentBRM != null) &&
 			    MapInfo.Instance.IsSouthernBarbarianRegion(currentBRM.GetRegionForUnit(displayUnit)))
 			{
@@ -156,7 +156,7 @@ public class BeforeFightingWindow : PRIRERENWindow
 			GUI.DrawTexture(new Rect((_width - portraitWidth)/2, _height * 18 / 192, portraitWidth, portraitHeight), portrait);
 			
 			GUI.Label(new Rect(_width/12, _height*11/30 , _width*10/12, _height/8),
-				LocalizationManager.Instance.GetString(LocalizationID.ArmyMenuTitle), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+				LocalizationManager.Instance.GetString(LocalizationID.ID_BEFORE_FIGHTING_ENNEMY_IN_SIGHT), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
 			
 			string text = string.Empty;
 			
@@ -181,7 +181,7 @@ public class BeforeFightingWindow : PRIRERENWindow
 				{
 					text = LocalizationManager.Instance.GetString("AttackDescription/Naval" + _randomText, attackedCiv, region, cityname, citydefense);
 				}
-				else if (_defender.Civilization == CivilizationType.NA)
+				else if (_defender.Civilization == CivilizationType.Barbare)
 				{
 					if (!isScoutEncounter)
 					{
@@ -227,7 +227,7 @@ public class BeforeFightingWindow : PRIRERENWindow
 				Texture currentTex = _assetHolder.UnknowUnitTex[(int)displayUnit.Civilization];
 				if (isScoutEncounter)
 				{
-					if (displayUnit.Civilization == CivilizationType.NA)
+					if (displayUnit.Civilization == CivilizationType.Barbare)
 					{
 						if (MapInfo.Instance.IsSouthernBarbarianRegion(_defenderRegion))
 						{

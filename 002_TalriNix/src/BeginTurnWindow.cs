@@ -78,7 +78,7 @@ public class BeginTurnWindow : PRIRERENWindow
 		GUIStyle valueIncomeStyle = AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 20, TextAnchor.MiddleRight, Color.black, false, true);
 		
 		GUI.Label(new Rect(0, (_height*1/16), _width, _height/8),
-			LocalizationManager.Instance.GetString(LocalizationID.Turn)+" "+ _boardRulesManager.BoardState.CurrentTurn, AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 26, TextAnchor.MiddleCenter, Color.black));
+			LocalizationManager.Instance.GetString(LocalizationID.ID_TURN)+" "+ _boardRulesManager.BoardState.CurrentTurn, AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 26, TextAnchor.MiddleCenter, Color.black));
 		
 		GUI.Label(new Rect((_width/4), _height*10/64, _width/2, _height/12),
 			LocalizationManager.Instance.GetString("Day/"+_boardRulesManager.GetCurrentDay()+"/Name"), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.UpperCenter, Color.black));
@@ -86,10 +86,10 @@ public class BeginTurnWindow : PRIRERENWindow
 		int posLeftIncomeSpending = Convert.ToInt32(_width*14/30);
 		
 		GUI.Label(new Rect(posLeftIncomeSpending, _height*23/96, (_width - posLeftIncomeSpending), _height/16),
-			LocalizationManager.Instance.GetString(LocalizationID.Incomes), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black));
+			LocalizationManager.Instance.GetString(LocalizationID.ID_INCOMES_TITLE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black));
 		
 		GUI.Label(new Rect(posLeftIncomeSpending, _height*2/4, (_width - posLeftIncomeSpending), _height/16),
-			LocalizationManager.Instance.GetString(LocalizationID.Spendings), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black));
+			LocalizationManager.Instance.GetString(LocalizationID.ID_EXPENSES_TITLE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black));
 		
 		int iconSize = Convert.ToInt32(_width*1/2);
 		int posLeftIncome = Convert.ToInt32(_width*1/16);
@@ -104,15 +104,15 @@ public class BeginTurnWindow : PRIRERENWindow
 		// Territory income		
 		GUI.BeginGroup(new Rect(0, posTopIncome*9/96, iconSize*1.5f, posTopIncome/4));
 		GUI.Label(new Rect(0, 0, iconSize, lineHeightIncome/3),
-			LocalizationManager.Instance.GetString(LocalizationID.TerritoriesIncomes), labelIncomeStyle);
+			LocalizationManager.Instance.GetString(LocalizationID.ID_INCOMES_TERRITORIES), labelIncomeStyle);
 		GUI.Label(new Rect(posBlockIncome, 0, iconSize, lineHeightIncome/3),
 			_boardRulesManager.GetCurrentPlayer().Finances.TerritoriesIncomes.ToString(), valueIncomeStyle);
 		GUI.Label(new Rect(0, lineHeightIncome/3, iconSize, lineHeightIncome/3),
-			LocalizationManager.Instance.GetString(LocalizationID.CitiesIncomes), labelIncomeStyle );
+			LocalizationManager.Instance.GetString(LocalizationID.ID_INCOMES_CITIES), labelIncomeStyle );
 		GUI.Label(new Rect(posBlockIncome, lineHeightIncome/3, iconSize, lineHeightIncome/3),
 			_boardRulesManager.GetCurrentPlayer().Finances.CityIncomes.ToString(), valueIncomeStyle);
 		GUI.Label(new Rect(0, lineHeightIncome*2/3, iconSize, lineHeightIncome/3),
-			LocalizationManager.Instance.GetString(LocalizationID.EventsIncomes), labelIncomeStyle);
+			LocalizationManager.Instance.GetString(LocalizationID.ID_INCOMES_EVENTS), labelIncomeStyle);
 		GUI.Label(new Rect(posBlockIncome, lineHeightIncome*2/3, iconSize, lineHeightIncome/3),
 			_boardRulesManager.GetCurrentPlayer().Finances.EventIncomes.ToString(), valueIncomeStyle);
 		GUI.EndGroup();
@@ -120,11 +120,11 @@ public class BeginTurnWindow : PRIRERENWindow
 		// Event spendings		
 		GUI.BeginGroup(new Rect(0, posTopIncome*14/24, iconSize*1.5f, posTopIncome/4));		
 		GUI.Label(new Rect(0, lineHeightIncome/3, iconSize, lineHeightIncome/3),
-			LocalizationManager.Instance.GetString(LocalizationID.EventsSpendings), labelIncomeStyle);
+			LocalizationManager.Instance.GetString(LocalizationID.ID_EXPENSES_EVENTS), labelIncomeStyle);
 		GUI.Label(new Rect(posBlockIncome, lineHeightIncome/3, iconSize, lineHeightIncome/3),
 			_boardRulesManager.GetCurrentPlayer().Finances.EventSpendings.ToString(), valueIncomeStyle);		
 		GUI.Label(new Rect(0, lineHeightIncome*2/3, iconSize, lineHeightIncome/3),
-			LocalizationManager.Instance.GetString(LocalizationID.UpkeepSpendings), labelIncomeStyle);
+			LocalizationManager.Instance.GetString(LocalizationID.ID_EXPENSES_UNITS), labelIncomeStyle);
 		GUI.Label(new Rect(posBlockIncome, lineHeightIncome*2/3, iconSize, lineHeightIncome/3),
 			_boardRulesManager.GetCurrentPlayer().Finances.UpkeepSpendings.ToString(), valueIncomeStyle);
 		GUI.EndGroup();
@@ -139,7 +139,7 @@ public class BeginTurnWindow : PRIRERENWindow
 
 		// Gold amount next turn
 		GUI.Label(new Rect(posLeftIncome + _width*0.2f, _height*99/128, _width*21/48, _height/16),
-			LocalizationManager.Instance.GetString(LocalizationID.GoldNextTurn), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black));
+			LocalizationManager.Instance.GetString(LocalizationID.ID_TOTAL), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black));
 		
 		// Shown value is Incomes minus Spendings and can be negative.
 		GUI.Label(new Rect(posLeftIncome + posBlockIncome, _height*99/128, _width*21/48, _height/16),

@@ -58,7 +58,7 @@ public class BoardDualAudioPlayer : MonoBehaviour {
 			// With key 0 the first branch always wins, so the later 0 check is never reached; the
 			// civilization then picks the ambiance family.
 			if(startupSoundtrack.Key == 0/*geographic orientation unset*/) {
-				if(currentPlayingCivilization == CivilizationType.None || currentPlayingCivilization == CivilizationType.Flat || currentPlayingCivilization == CivilizationType.LongTable) {
+				if(currentPlayingCivilization == CivilizationType.Rome || currentPlayingCivilization == CivilizationType.Grece || currentPlayingCivilization == CivilizationType.Carthage) {
 					_isPlayingOrientalAmbiance = false;	
 				}
 				

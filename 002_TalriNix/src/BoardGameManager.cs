@@ -143,7 +143,7 @@ public class BoardGameManager : GameManager {
 	{
 		if(GameSingleton.Instance.BoardRulesManager == null)
 		{
-			BoardRulesManager br = GameSingleton.Instance.CreateBoardRulesManager(true, Difficulty.EASY);
+			BoardRulesManager br = GameSingleton.Instance.CreateBoardRulesManager(true, Difficulty.Easy);
 			
 			if (Application.isEditor) 
 			{
@@ -152,10 +152,10 @@ public class BoardGameManager : GameManager {
 				GameSingleton.Instance.SetLocale(GameSingleton.Instance.GetDefaultLocale());
 			}
 			
-			br.BoardState.AddPlayer(new Player(10000, false,  CivilizationType.ROME,   "Human"));
-			br.BoardState.AddPlayer(new Player(00000, true , CivilizationType.GERMANY,   "CPU"   ));
+			br.BoardState.AddPlayer(new Player(10000, false,  CivilizationType.Rome,   "Human"));
+			br.BoardState.AddPlayer(new Player(00000, true , CivilizationType.Egypte,   "CPU"   ));
 			
-			GameSingleton.Instance.StartScenario(new PRIREREN.Scenarii.ScenarioBigRip(Difficulty.NORMAL,br));
+			GameSingleton.Instance.StartScenario(new PRIREREN.Scenarii.ScenarioBigRip(Difficulty.Medium,br));
 		}
 		
 		_boardState       = GameSingleton.Instance.BoardRulesManager.BoardState;
@@ -276,7 +276,7 @@ public class BoardGameManager : GameManager {
 		{
 			// Monsters and UNKNOWN units never get visuals; the same filter is used in onUnitAdded
 			// and refreshVisualForUnit.
-			if(!(unit is MonsterUnit) && unit.Civilization != CivilizationType.UNKNOWN)
+			if(!(unit is MonsterUnit) && unit.Civilization != CivilizationType.Monster)
 				createVisual(unit, _boardState.RegionForUnit(unit));
 		}
 		
@@ -285,9 +285,9 @@ public class BoardGameManager : GameManager {
 				createVisual(_boardState.CityForRegion(regionID), regionID);
 		
 		foreach(CivilizationType aCivilization in 
-				new CivilizationType[] {CivilizationType.ROME, CivilizationType.ARABIA, 
-										CivilizationType.GERMANY, CivilizationType.GREECE, 
-										CivilizationType.PERSIA}) 
+				new CivilizationType[] {CivilizationType.Rome, CivilizationType.Carthage, 
+										CivilizationType.Egypte, CivilizationType.Grece, 
+										CivilizationType.Perse}) 
 		{
 			int regionID = MapInfo.Instance.GetVDLMRegionForCivilization(aCivilization);
 			// VDLMPrefab is indexed by the civilization value, so it must hold an entry for each
@@ -563,7 +563,7 @@ public class BoardGameManager : GameManager {
 	/// </summary>
 	private void onUnitAdded(Unit unit, int regionID) 
 	{
-		if(unit is MonsterUnit || unit.Civilization == CivilizationType.UNKNOWN)
+		if(unit is MonsterUnit || unit.Civilization == CivilizationType.Monster)
 			return;
 		AllowPlay(false);
         createVisual(unit, regionID);
@@ -609,11 +609,11 @@ public class BoardGameManager : GameManager {
 		{
 			switch (PRIREREN.Scenarii.ScenariiManager.Instance.Scenario.HumanCivilization)
 			{
-				case CivilizationType.ROME: board_id = 782856; break;
-				case CivilizationType.GREECE: board_id = 782866; break;
-				case CivilizationType.PERSIA: board_id = 782876; break;
-				case CivilizationType.GERMANY: board_id = 782886; break;
-				case CivilizationType.ARABIA: board_id = 782896; break;
+				case CivilizationType.Rome: board_id = 782856; break;
+				case CivilizationType.Grece: board_id = 782866; break;
+				case CivilizationType.Perse: board_id = 782876; break;
+				case CivilizationType.Egypte: board_id = 782886; break;
+				case CivilizationType.Carthage: board_id = 782896; break;
 
 			}
 			OpenFeint.SubmitHighScore(GameSingleton.Instance.Score, GameSingleton.Instance.Score.ToString() +
@@ -641,18 +641,18 @@ public class BoardGameManager : GameManager {
             
             switch (PRIREREN.Scenarii.ScenariiManager.Instance.Scenario.HumanCivilization)
 			{
-				case CivilizationType.ROME:
+				case CivilizationType.Rome:
                     Analytics.track("CompanyRimWin", null);
                     break;
-				case CivilizationType.GREECE:
+				case CivilizationType.Grece:
                     Analytics.track("CompanyGrecWin", null);
                     break;
-				case CivilizationType.PERSIA: 
+				case CivilizationType.Perse: 
                     Analytics.track("CompanyPersWin", null);
                     break;
-				case CivilizationType.GERMANY: 
+				case CivilizationType.Egypte: 
                     break;
-				case CivilizationType.ARABIA: 
+				case CivilizationType.Carthage: 
                     break;
 			}
             
@@ -1129,7 +1129,7 @@ public class BoardGameManager : GameManager {
         
         switch(SaveManager.Instance.LocaleID)
 		{
-			case LocaleID.FR_FR:
+			case LocaleID.French:
 				switch (type)
                 {
                     case 0:
@@ -1140,7 +1140,7 @@ public class BoardGameManager : GameManager {
                         break;
                 }
                 break;
-			case LocaleID.DE_DE:
+			case LocaleID.German:
 				switch (type)
                 {
                     case 0:
@@ -1151,7 +1151,7 @@ public class BoardGameManager : GameManager {
                         break;
                 }
 				break;
-			case LocaleID.ENG_US:
+			case LocaleID.English:
 				switch (type)
                 {
                     case 0:
@@ -1162,7 +1162,7 @@ public class BoardGameManager : GameManager {
                         break;
                 }
                 break;
-			case LocaleID.RU_RU:
+			case LocaleID.Russian:
 				switch (type)
                 {
                     case 0:
@@ -1400,7 +1400,7 @@ public class BoardGameManager : GameManager {
 		if(PRIREREN.Scenarii.ScenariiManager.Instance.Scenario.SaveEnabled && !TalriNix.SDK.Core.isDefUp())
 		{
 			SaveHeader sh = new SaveHeader(true);
-			sh.Comment = LocalizationManager.Instance.GetString(LocalizationID.AUTOSAVE);
+			sh.Comment = LocalizationManager.Instance.GetString(LocalizationID.ID_AUTOSAVE_NAME);
 			GameSingleton.Instance.SaveState(sh);
 		}
 	}
@@ -1702,7 +1702,7 @@ public class BoardGameManager : GameManager {
 			banner.transform.FindChild("Root").GetComponentInChildren<MeshRenderer>().material.mainTexture=ShipTextures[(int)unit.Civilization];
 			banner.transform.FindChild("etoile").GetComponentInChildren<MeshRenderer>().enabled = (unit.SubUnits.Find(x => x is PRIREREN.SubUnits.General)!= null);
 		}
-		else if(unit is MonsterUnit || unit.Civilization == CivilizationType.UNKNOWN) 
+		else if(unit is MonsterUnit || unit.Civilization == CivilizationType.Monster) 
 		{
 			banner = Instantiate(BannerPrefab) as GameObject;
 			banner.transform.FindChild("ROOT").GetComponentInChildren<MeshRenderer>().material.mainTexture=_assetHolder.DebugSquareTex;
@@ -1765,7 +1765,7 @@ public class BoardGameManager : GameManager {
 	/// </summary>
 	private void refreshVisualForUnit(Unit unit)
 	{
-		if(unit == null || unit is MonsterUnit || unit.Civilization == CivilizationType.UNKNOWN)
+		if(unit == null || unit is MonsterUnit || unit.Civilization == CivilizationType.Monster)
            return;
 
 		// The indexer throws when the unit has no visual, so the null check after it never catches
@@ -1788,7 +1788,7 @@ public class BoardGameManager : GameManager {
 	{
 		Unit unitInRegion = _boardState.UnitForRegion(region);
         
-		if(unitInRegion != null && !(unitInRegion is MonsterUnit) && unitInRegion.Civilization !=CivilizationType.UNKNOWN) 
+		if(unitInRegion != null && !(unitInRegion is MonsterUnit) && unitInRegion.Civilization !=CivilizationType.Monster) 
 		{
 			refreshVisualForUnit(_boardState.UnitForRegion(region));
 		}
@@ -2120,8 +2120,8 @@ public class BoardGameManager : GameManager {
 		// visual stops 0.22 units short of it so the two banners do not overlap.
 		if(unit0 != null && unit1 != null 
 		   && unit0.Civilization != unit1.Civilization 
-		   && unit1.Civilization != CivilizationType.UNKNOWN 
-		   && unit1.Civilization != CivilizationType.ROGUE)
+		   && unit1.Civilization != CivilizationType.Monster 
+		   && unit1.Civilization != CivilizationType.Barbare)
 		   p1 -= (p1-p0).normalized * 0.22f;
 		
 		unitVisual.transform.position=p0;

@@ -29,8 +29,8 @@ public class CampaignGameManager : GameManager
         // _civilizations and the civ * 4 + mission layout.
         initCivilizationMission();
 
-        _titleText = LocalizationManager.Instance.GetString(LocalizationID.CampaignGameManagerSelectCampaign);
-        _playText = LocalizationManager.Instance.GetString(LocalizationID.CampaignGameManagerPlay);
+        _titleText = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_CAMPAIGN);
+        _playText = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_CAMPAIGN_PLAY);
 
         // The saved next-mission index packs civilization and mission as civ * 4 + mission. For
         // example, 9 gives civ 2 (Perse) and mission 1.
@@ -130,8 +130,8 @@ public class CampaignGameManager : GameManager
 
         // The strings are fetched again every frame so that a language change shows up without
         // reloading the scene.
-        _titleText = LocalizationManager.Instance.GetString(LocalizationID.CampaignGameManagerSelectCampaign);
-        _playText = LocalizationManager.Instance.GetString(LocalizationID.CampaignGameManagerPlay);
+        _titleText = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_CAMPAIGN);
+        _playText = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_CAMPAIGN_PLAY);
 
         if (BuildInfo.DebugCheatCodes &&
             Event.current.rawType == EventType.keyDown &&
@@ -608,10 +608,10 @@ public class CampaignGameManager : GameManager
         _civDescriptor[3] = civilization;
 
         civilization = new CampaignDescriptor(PRIREREN.Enums.CivilizationType.Carthage);
-        civilization.AddCampaign(0, "Scenarios/Carthage/1/Title", typeof(ScenarioCarthage5_1), true, PRIREREN.Enums.Difficulty.Expert);
-        civilization.AddCampaign(1, "Scenarios/Carthage/2/Title", typeof(ScenarioCarthage5_2), true, PRIREREN.Enums.Difficulty.Expert);
-        civilization.AddCampaign(2, "Scenarios/Carthage/3/Title", typeof(ScenarioCarthage5_3), true, PRIREREN.Enums.Difficulty.Expert);
-        civilization.AddCampaign(3, "Scenarios/Carthage/4/Title", typeof(ScenarioCarthage5_4), true, PRIREREN.Enums.Difficulty.Expert);
+        civilization.AddCampaign(0, "Scenarios/Carthage/1/Title", typeof(ScenarioCarthage5_1), true, PRIREREN.Enums.Difficulty.Hard);
+        civilization.AddCampaign(1, "Scenarios/Carthage/2/Title", typeof(ScenarioCarthage5_2), true, PRIREREN.Enums.Difficulty.Hard);
+        civilization.AddCampaign(2, "Scenarios/Carthage/3/Title", typeof(ScenarioCarthage5_3), true, PRIREREN.Enums.Difficulty.Hard);
+        civilization.AddCampaign(3, "Scenarios/Carthage/4/Title", typeof(ScenarioCarthage5_4), true, PRIREREN.Enums.Difficulty.Hard);
         _civDescriptor[4] = civilization;
     }
 

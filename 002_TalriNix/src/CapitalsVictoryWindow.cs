@@ -31,7 +31,7 @@ public class CapitalsVictoryWindow : EndWindow
         int victoryHeight = usableHeight * 6 / 32;
 
         // VICTORY!
-        GUI.Label(new Rect(0, 0, victoryWidth, victoryHeight), LocalizationManager.Instance.GetString(LocalizationID._400_STRING_UPPER_VICTORY),
+        GUI.Label(new Rect(0, 0, victoryWidth, victoryHeight), LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_VICTORY),
             AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 26, TextAnchor.MiddleCenter, Color.black, true, true));
 
         int textWidth = usableWidth;

@@ -31,7 +31,7 @@ public class CarrouselSelectorGameManager : GameManager
 	/// This is the difficulty that is preselected when the screen opens. Its integer value is also
 	/// used to build the "AILevel/n" localization key in OnGUI.
 	/// </summary>
-	private Difficulty _difficulty = Difficulty.AVERAGE;
+	private Difficulty _difficulty = Difficulty.Medium;
 	/// <summary>
 	/// Tracks whether each civilization takes part in the game. Keys must cover every
 	/// CivilizationType value that indexes CivBannerTex, because OnGUI looks entries up by casting
@@ -62,11 +62,11 @@ public class CarrouselSelectorGameManager : GameManager
 
 		// Every civilization starts enabled, so the first frame shows the largest opponent count.
 		_playersActivation = new Dictionary<CivilizationType, bool>();
-		_playersActivation.Add(CivilizationType.RIM, true);
-		_playersActivation.Add(CivilizationType.GREC, true);
-		_playersActivation.Add(CivilizationType.PERS, true);
-		_playersActivation.Add(CivilizationType.EGIPT, true);
-		_playersActivation.Add(CivilizationType.KORF, true);
+		_playersActivation.Add(CivilizationType.Rome, true);
+		_playersActivation.Add(CivilizationType.Grece, true);
+		_playersActivation.Add(CivilizationType.Perse, true);
+		_playersActivation.Add(CivilizationType.Egypte, true);
+		_playersActivation.Add(CivilizationType.Carthage, true);
 
 		// The background mesh is sized from the screen dimensions at Start. It is not rebuilt if
 		// the resolution changes later.
@@ -123,7 +123,7 @@ public class CarrouselSelectorGameManager : GameManager
 	private void OnGUI()
 	{
 		GUIStyle labelStyle = AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 42, TextAnchor.UpperCenter,Color.black);
-		string text = LocalizationManager.Instance.GetString(LocalizationID.menu_AdventureMission);
+		string text = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_CARROUSEL_TITLE);
 		float textWidth = labelStyle.CalcSize(new GUIContent(text)).x;
 		// Using the full screen height lets the title label grow downward without being clipped.
 		float textHeight = Screen.height;	// Text max height
@@ -187,7 +187,7 @@ public class CarrouselSelectorGameManager : GameManager
 		GUI.Label(new Rect(textPositionX, textPositionY, textWidth, textHeight), text, labelStyle);
 		
 		// PlayerNumber Label 'joueurs'
-		text = LocalizationManager.Instance.GetString(LocalizationID.menu_NbJoueurs);
+		text = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_CARROUSEL_PLAYERS_NUMBER_LABEL);
 		
 		labelStyle = AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleLeft, Color.black,true,false);
 		// Shrinking the measured width to 70% makes the word-wrapping style break the text into
@@ -239,7 +239,7 @@ public class CarrouselSelectorGameManager : GameManager
 		positionY1 = positionY1 + height1 * 1.55f;
 		GUI.DrawTexture(new Rect(positionX1, positionY1, width1, height1), _assetHolder.CarrouselVictoryChoiceTex);
 
-		text = LocalizationManager.Instance.GetString(LocalizationID.TitleDifficulty);
+		text = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_CARROUSEL_DIFFICULTY);
 		labelStyle = AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black);
 		textWidth = labelStyle.CalcSize(new GUIContent(text)).x;
 		textHeight = labelStyle.CalcSize(new GUIContent(text)).y;
@@ -274,31 +274,31 @@ public class CarrouselSelectorGameManager : GameManager
 		if (GUI.Button(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), string.Empty, CarrouselInterfaceSkin.GetStyle("InvisibleButton")))
 		{
 			_assetHolder.audio.PlayOneShot(_assetHolder.SoundWindowTabNavigation, SaveManager.Instance.SoundVolume);
-			_difficulty = Difficulty.EASY;
+			_difficulty = Difficulty.Easy;
 		}
-		GUI.DrawTexture(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), (_difficulty == Difficulty.EASY) ? _assetHolder.CarrouselEasyButtonTex : _assetHolder.CarrouselEasyButtonDisabledTex);
+		GUI.DrawTexture(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), (_difficulty == Difficulty.Easy) ? _assetHolder.CarrouselEasyButtonTex : _assetHolder.CarrouselEasyButtonDisabledTex);
 		positionX2 += buttonWidth;
 		
 		if (GUI.Button(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), string.Empty, CarrouselInterfaceSkin.GetStyle("InvisibleButton")))
 		{
 			_assetHolder.audio.PlayOneShot(_assetHolder.SoundWindowTabNavigation, SaveManager.Instance.SoundVolume);
-			_difficulty = Difficulty.AVERAGE;
+			_difficulty = Difficulty.Medium;
 		}
-		GUI.DrawTexture(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), (_difficulty == Difficulty.AVERAGE) ? _assetHolder.CarrouselMediumButtonTex : _assetHolder.CarrouselMediumButtonDisabledTex);
+		GUI.DrawTexture(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), (_difficulty == Difficulty.Medium) ? _assetHolder.CarrouselMediumButtonTex : _assetHolder.CarrouselMediumButtonDisabledTex);
 		positionX2 += buttonWidth;
 		
 		if (GUI.Button(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), string.Empty, CarrouselInterfaceSkin.GetStyle("InvisibleButton")))
 		{
 			_assetHolder.audio.PlayOneShot(_assetHolder.SoundWindowTabNavigation, SaveManager.Instance.SoundVolume);
-			_difficulty = Difficulty.DIFFICULT;
+			_difficulty = Difficulty.Hard;
 		}
-		GUI.DrawTexture(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), (_difficulty == Difficulty.DIFFICULT) ? _assetHolder.CarrouselHardButtonTex : _assetHolder.CarrouselHardButtonDisabledTex);
+		GUI.DrawTexture(new Rect(positionX2, positionY2, buttonWidth, buttonHeight), (_difficulty == Difficulty.Hard) ? _assetHolder.CarrouselHardButtonTex : _assetHolder.CarrouselHardButtonDisabledTex);
 		
 		// PlayMode
 		positionY1 = positionY1 + height1 * 1.51f;
 		GUI.DrawTexture(new Rect(positionX1, positionY1, width1, height1), _assetHolder.CarrouselVictoryChoiceTex);
 		
-		text = LocalizationManager.Instance.GetString(LocalizationID.TitleMode);
+		text = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_CARROUSEL_VICTORY_CONDITION);
 		labelStyle = AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleCenter, Color.black);
 		textWidth = labelStyle.CalcSize(new GUIContent(text)).x;
 		textHeight = labelStyle.CalcSize(new GUIContent(text)).y;
@@ -423,16 +423,16 @@ public class CarrouselSelectorGameManager : GameManager
 			// Active civilizations are gathered in a fixed enum order. The selected civilization
 			// is always present because Update keeps it active.
 			List<CivilizationType> OpponentsOrder = new List<CivilizationType>();
-			if(_playersActivation[CivilizationType.RIM])
-				OpponentsOrder.Add(CivilizationType.RIM);
-			if(_playersActivation[CivilizationType.GREC])
-				OpponentsOrder.Add(CivilizationType.GREC);
-			if(_playersActivation[CivilizationType.PERS])
-				OpponentsOrder.Add(CivilizationType.PERS);
-			if(_playersActivation[CivilizationType.EGIPT])
-				OpponentsOrder.Add(CivilizationType.EGIPT);
-			if(_playersActivation[CivilizationType.KORF])
-				OpponentsOrder.Add(CivilizationType.KORF);
+			if(_playersActivation[CivilizationType.Rome])
+				OpponentsOrder.Add(CivilizationType.Rome);
+			if(_playersActivation[CivilizationType.Grece])
+				OpponentsOrder.Add(CivilizationType.Grece);
+			if(_playersActivation[CivilizationType.Perse])
+				OpponentsOrder.Add(CivilizationType.Perse);
+			if(_playersActivation[CivilizationType.Egypte])
+				OpponentsOrder.Add(CivilizationType.Egypte);
+			if(_playersActivation[CivilizationType.Carthage])
+				OpponentsOrder.Add(CivilizationType.Carthage);
 			
 			// This count includes the selected civilization. It is what each scenario receives as
 			// opponents_count.
@@ -461,29 +461,29 @@ public class CarrouselSelectorGameManager : GameManager
 			    case 0:
 			    {
 				    var scenario = new ScenarioTotale(_difficulty, boardRulesManager);
-				    scenario.opponents_count = playersCount;
+				    scenario.set_opponents_count(playersCount);
 				    // The callback runs with the finished scenario. It sends one event for the
 				    // mode, one for the human civilization, one for the opponent count and one for
 				    // the difficulty. Values not listed in a switch send no event for that
 				    // category.
-				    scenario.victory_event = (Scenario self) => {
+				    scenario.set_victory_event((Scenario self) => {
 						    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionFullVictory");
 
 						    switch(self.HumanCivilization)
 						    {
-						    case CivilizationType.KORF:
+						    case CivilizationType.Carthage:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionKorf");
 							    break;
-						    case CivilizationType.EGIPT:
+						    case CivilizationType.Egypte:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEgipt");
 							    break;
-						    case CivilizationType.GREC:
+						    case CivilizationType.Grece:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionGrec");
 							    break;
-						    case CivilizationType.PERS:
+						    case CivilizationType.Perse:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionPers");
 							    break;
-						    case CivilizationType.RIM:
+						    case CivilizationType.Rome:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionRim");
 							    break;
 						    }
@@ -508,17 +508,17 @@ public class CarrouselSelectorGameManager : GameManager
 
 						    switch(self.Difficulty)
 						    {
-						    case Difficulty.EASY:
+						    case Difficulty.Easy:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEasy");
 							    break;
-						    case Difficulty.AVERAGE:
+						    case Difficulty.Medium:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionAverage");
 							    break;
-						    case Difficulty.DIFFICULT:
+						    case Difficulty.Hard:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionHard");
 							    break;
 						    }
-					    };
+					    });
 				    
 				    GameSingleton.Instance.StartScenario (scenario);
 				    break;
@@ -526,25 +526,25 @@ public class CarrouselSelectorGameManager : GameManager
 			    case 1:
 			    {
 				    var scenario = new ScenarioSpeedDating(_difficulty, boardRulesManager);
-				    scenario.opponents_count = playersCount;
-				    scenario.victory_event = (Scenario self) => {
+				    scenario.set_opponents_count(playersCount);
+				    scenario.set_victory_event((Scenario self) => {
 						    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionExpress");
 
 						    switch(self.HumanCivilization)
 						    {
-						    case CivilizationType.KORF:
+						    case CivilizationType.Carthage:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionKorf");
 							    break;
-						    case CivilizationType.EGIPT:
+						    case CivilizationType.Egypte:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEgipt");
 							    break;
-						    case CivilizationType.GREC:
+						    case CivilizationType.Grece:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionGrec");
 							    break;
-						    case CivilizationType.PERS:
+						    case CivilizationType.Perse:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionPers");
 							    break;
-						    case CivilizationType.RIM:
+						    case CivilizationType.Rome:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionRim");
 							    break;
 						    }
@@ -567,17 +567,17 @@ public class CarrouselSelectorGameManager : GameManager
 
 						    switch(self.Difficulty)
 						    {
-						    case Difficulty.EASY:
+						    case Difficulty.Easy:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEasy");
 							    break;
-						    case Difficulty.AVERAGE:
+						    case Difficulty.Medium:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionAverage");
 							    break;
-						    case Difficulty.DIFFICULT:
+						    case Difficulty.Hard:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionHard");
 							    break;
 						    }
-					    };
+					    });
 				    
 				    GameSingleton.Instance.StartScenario(scenario);
 				    break;
@@ -585,25 +585,25 @@ public class CarrouselSelectorGameManager : GameManager
 			    case 2:
 			    {
 				    var scenario = new ScenarioMegalopolis(_difficulty, boardRulesManager);
-				    scenario.opponents_count = playersCount;
-				    scenario.victory_event = (Scenario self) => {
+				    scenario.set_opponents_count(playersCount);
+				    scenario.set_victory_event((Scenario self) => {
 						    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionMegapolis");
 						    
 						    switch(self.HumanCivilization)
 						    {
-						    case CivilizationType.KORF:
+						    case CivilizationType.Carthage:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionKorf");
 							    break;
-						    case CivilizationType.EGIPT:
+						    case CivilizationType.Egypte:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEgipt");
 							    break;
-						    case CivilizationType.GREC:
+						    case CivilizationType.Grece:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionGrec");
 							    break;
-						    case CivilizationType.PERS:
+						    case CivilizationType.Perse:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionPers");
 							    break;
-						    case CivilizationType.RIM:
+						    case CivilizationType.Rome:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionRim");
 							    break;
 						    }
@@ -626,42 +626,42 @@ public class CarrouselSelectorGameManager : GameManager
 
 						    switch(self.Difficulty)
 						    {
-						    case Difficulty.EASY:
+						    case Difficulty.Easy:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEasy");
 							    break;
-						    case Difficulty.AVERAGE:
+						    case Difficulty.Medium:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionAverage");
 							    break;
-						    case Difficulty.DIFFICULT:
+						    case Difficulty.Hard:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionHard");
 							    break;
 						    }
-					    };			    
+					    });			    
 				    GameSingleton.Instance.StartScenario(scenario);
 				    break;
 			    }
 			    case 3:
 			    {
 				    var scenario = new ScenarioTresorDeGuerre(_difficulty, boardRulesManager);
-				    scenario.opponents_count = playersCount;
-				    scenario.victory_event = (Scenario self) => {
+				    scenario.set_opponents_count(playersCount);
+				    scenario.set_victory_event((Scenario self) => {
 						    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionSpoilsOfWar");
 
 						    switch(self.HumanCivilization)
 						    {
-						    case CivilizationType.KORF:
+						    case CivilizationType.Carthage:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionKorf");
 							    break;
-						    case CivilizationType.EGIPT:
+						    case CivilizationType.Egypte:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEgipt");
 							    break;
-						    case CivilizationType.GREC:
+						    case CivilizationType.Grece:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionGrec");
 							    break;
-						    case CivilizationType.PERS:
+						    case CivilizationType.Perse:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionPers");
 							    break;
-						    case CivilizationType.RIM:
+						    case CivilizationType.Rome:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionRim");
 							    break;
 						    }
@@ -684,42 +684,42 @@ public class CarrouselSelectorGameManager : GameManager
 
 						    switch(self.Difficulty)
 						    {
-						    case Difficulty.EASY:
+						    case Difficulty.Easy:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEasy");
 							    break;
-						    case Difficulty.AVERAGE:
+						    case Difficulty.Medium:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionAverage");
 							    break;
-						    case Difficulty.DIFFICULT:
+						    case Difficulty.Hard:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionHard");
 							    break;
 						    }
-					    };	    
+					    });	    
 				    GameSingleton.Instance.StartScenario(scenario);
 				    break;
 			    }
 			    case 4:
 			    {
 				    var scenario = new ScenarioCapitales(_difficulty, boardRulesManager);
-				    scenario.opponents_count = playersCount;
-				    scenario.victory_event = (Scenario self) => {
+				    scenario.set_opponents_count(playersCount);
+				    scenario.set_victory_event((Scenario self) => {
 						    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionFullCapital");
 
 						    switch(self.HumanCivilization)
 						    {
-						    case CivilizationType.KORF:
+						    case CivilizationType.Carthage:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionKorf");
 							    break;
-						    case CivilizationType.EGIPT:
+						    case CivilizationType.Egypte:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEgipt");
 							    break;
-						    case CivilizationType.GREC:
+						    case CivilizationType.Grece:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionGrec");
 							    break;
-						    case CivilizationType.PERS:
+						    case CivilizationType.Perse:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionPers");
 							    break;
-						    case CivilizationType.RIM:
+						    case CivilizationType.Rome:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionRim");
 							    break;
 						    }
@@ -742,17 +742,17 @@ public class CarrouselSelectorGameManager : GameManager
 
 						    switch(self.Difficulty)
 						    {
-						    case Difficulty.EASY:
+						    case Difficulty.Easy:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionEasy");
 							    break;
-						    case Difficulty.AVERAGE:
+						    case Difficulty.Medium:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionAverage");
 							    break;
-						    case Difficulty.DIFFICULT:
+						    case Difficulty.Hard:
 							    TalriNix.SDK.Utils.Analytics.track("WinFreeMissionHard");
 							    break;
 						    }
-					    };
+					    });
 				    
 				    GameSingleton.Instance.StartScenario(scenario);
 				    break;
@@ -763,7 +763,7 @@ public class CarrouselSelectorGameManager : GameManager
 			TalriNix.SDK.Utils.Analytics.track("FreeMissionStart");
 		}
 		
-		text = LocalizationManager.Instance.GetString(LocalizationID.menu_ButtonPlay);
+		text = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PLAY);
 		labelStyle = AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleLeft, Color.white);
 		textWidth = labelStyle.CalcSize(new GUIContent(text)).x;
 		textHeight = labelStyle.CalcSize(new GUIContent(text)).y;

@@ -7,6 +7,8 @@ using PRIREREN;
 using PRIREREN.SubUnits;
 using PRIREREN.Enums;
 using PRIREREN.Scenarii;
+using Tutorial1Scenario = PRIREREN.Scenarii.ScenarioRome1_1;
+using Tutorial2Scenario = PRIREREN.Scenarii.ScenarioRome1_2;
 using System.Reflection;
 
 /// <summary>
@@ -206,7 +208,7 @@ public class CityWindow : PRIRERENWindow
                            (tabsHeight - quarterTabStyle.normal.background.height) / 2,
                            quarterTabStyle.normal.background.width,
                            quarterTabStyle.normal.background.height), 
-                           LocalizationManager.Instance.GetString(LocalizationID.CITYWINDOW_RECRUIT_TAB_LABEL),
+                           LocalizationManager.Instance.GetString(LocalizationID.ID_UNITS),
                            AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, new Color(0,0,0,0.5f)));
         // ----------
         GUIStyle quarterTabStyle2 = _skin.GetStyle("DefenseNavigationButton");
@@ -231,7 +233,7 @@ public class CityWindow : PRIRERENWindow
                            (tabsHeight - quarterTabStyle2.normal.background.height) / 2,
                            quarterTabStyle2.normal.background.width,
                            quarterTabStyle2.normal.background.height),
-                           LocalizationManager.Instance.GetString(LocalizationID.CITYWINDOW_DEFENSE_TAB_LABEL),
+                           LocalizationManager.Instance.GetString(LocalizationID.ID_DEFENSES),
                            AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, new Color(0, 0, 0, 0.5f)));
         // ----------
 
@@ -255,7 +257,7 @@ public class CityWindow : PRIRERENWindow
                            (tabsHeight - quarterTabStyle3.normal.background.height) / 2,
                            quarterTabStyle3.normal.background.width,
                            quarterTabStyle3.normal.background.height),
-                           LocalizationManager.Instance.GetString(LocalizationID.BUILDINGS),
+                           LocalizationManager.Instance.GetString(LocalizationID.ID_BUILDINGS),
                            AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, new Color(0, 0, 0, 0.5f)));
         // ----------
 
@@ -278,7 +280,7 @@ public class CityWindow : PRIRERENWindow
                            (tabsHeight - quarterTabStyle4.normal.background.height) / 2,
                            quarterTabStyle4.normal.background.width,
                            quarterTabStyle4.normal.background.height),
-                           LocalizationManager.Instance.GetString(LocalizationID.CITYWINDOW_UPGRADE_TAB_LABEL),
+                           LocalizationManager.Instance.GetString(LocalizationID.ID_UPGRADE),
                            AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, new Color(0, 0, 0, 0.5f)));
         // ----------
 	    GUI.EndGroup();
@@ -334,7 +336,7 @@ public class CityWindow : PRIRERENWindow
                 }
                 if (ScenariiManager.Instance.Scenario.CurrentObjectiveIndex == (int)Tutorial2Scenario.TutorialObjectives.BUY_LUMINAIRE)
                 {
-                    if (!_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.LUMINAIRE))
+                    if (!_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.Tir))
                     {
 						if (_currentField != 2)
 						{
@@ -412,7 +414,7 @@ public class CityWindow : PRIRERENWindow
             sea |= MapInfo.Instance.IsSea(neighbours[i]);
         }
 
-        bool harborShip = _city.GetBuildingPresence(BuildingType.HARBOR) && sea;
+        bool harborShip = _city.GetBuildingPresence(BuildingType.Fort) && sea;
         // Number of carrousel slots: one per recruitable soldier type, plus one for the ship when
         // the city has a harbour and at least one neighbouring sea region. Zero shows the "cannot
         // recruit" text instead of the carrousel.
@@ -447,7 +449,7 @@ public class CityWindow : PRIRERENWindow
                 }
                 else
                 {
-                    _suDetailsDisplay = LocalizationManager.Instance.GetString(LocalizationID.CARROUSEL_NEGATIVE_UNIT_DESC);
+                    _suDetailsDisplay = LocalizationManager.Instance.GetString(LocalizationID.ID_NO_PLACE_FOR_BUYING_SHIP);
                 }
                 pricetxt = Convert.ToInt32(_boardRulesManager.RecruitPriceMultiplier * Ship.ShipOnlyCost).ToString();
             }
@@ -560,7 +562,7 @@ public class CityWindow : PRIRERENWindow
                 { // Affiche un bouton sur les unitées recrutables
                     if (GUI.Button(new Rect((groupWidth - buttonMargin) / 2, 0, buttonMargin, buttonMargin),
                                     string.Empty, _skin.GetStyle("CarrouselButton")) &&
-                        ScenariiManager.Instance.Scenario.CheckRestrictorsForAuthorization(new CityUnitShoppingEvent(tmp.GetType().Name), isUnityFunction: true))
+                        ScenariiManager.Instance.Scenario.CheckRestrictorsForAuthorization(new CityUnitShoppingEvent(tmp.GetType().Name), notifyPlayer: true))
 					{
 						_assetHolder.audio.PlayOneShot(_assetHolder.SoundStandardPressButton, SaveManager.Instance.SoundVolume);
 						_newRecruitUnit.AddSubUnit(tmp);
@@ -774,7 +776,7 @@ public class CityWindow : PRIRERENWindow
                                 new RecruitOrderedEvent(_boardRulesManager.GetRegionForCity(_city),
                                                         newUnit.SubUnits,
                                                         _boardRulesManager.GetCurrentPlayer().Civilization,
-                                                        newUnit), isUnityFunction: true))
+                                                        newUnit), notifyPlayer: true))
                     {
                         // Raising the event assumes at least one subscriber, since an event with
                         // no handlers is null.
@@ -917,7 +919,7 @@ public class CityWindow : PRIRERENWindow
         else // Pas d'unité recrutable dans cette ville
         {
             GUI.Label(new Rect(panelWidth / 16, 0, panelWidth * 14 / 16, panelHeight * 4 / 5),
-                       LocalizationManager.Instance.GetString(LocalizationID.CANNOT_RECRUIT),
+                       LocalizationManager.Instance.GetString(LocalizationID.ID_CITY_NO_RECRUITMENT_BUILDINGS),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.MiddleCenter, Color.black, true, true));
 
         }
@@ -1012,7 +1014,7 @@ public class CityWindow : PRIRERENWindow
 				
 				if (ScenariiManager.Instance.Scenario.CurrentObjectiveIndex == (int)Tutorial2Scenario.TutorialObjectives.BUY_LUMINAIRE)
 				{
-				    if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.LUMINAIRE))
+				    if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.Tir))
 				    {
 						int arrowSize = Convert.ToInt32(_width * 2.0f / 16.0f);
 
@@ -1218,7 +1220,7 @@ public class CityWindow : PRIRERENWindow
 	                ScenariiManager.Instance.Scenario.CheckRestrictorsForAuthorization(
 	                        new CityDefenseConstructionEvent(_boardRulesManager.GetRegionForCity(_city)
 	                            , _boardRulesManager.GetCurrentPlayer().Civilization,
-	                            _carrouselPosition + 1), isUnityFunction: true))
+	                            _carrouselPosition + 1), notifyPlayer: true))
 	            {
 		            SaveManager.Instance.Trophies.DefenseBuilt(_carrouselPosition + 1);
 		            _boardRulesManager.BuyDefensesForCity(_city, _carrouselPosition + 1);
@@ -1246,13 +1248,13 @@ public class CityWindow : PRIRERENWindow
         else if (_city.DefenseLevel == 6)
         {
             GUI.Label(new Rect(panelWidth / 16, 0, panelWidth * 14 / 16, panelHeight * 4 / 5),
-                       LocalizationManager.Instance.GetString(LocalizationID.CITYWINDOW_DEFENSE_NO_MORE_UPGRADE_ON_LEVEL03),
+                       LocalizationManager.Instance.GetString(LocalizationID.ID_CITY_MAX_DEFENSE),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.MiddleCenter, Color.black, true, true));
         }
         else if (_city.Level < 2)
         {
             GUI.Label(new Rect(panelWidth / 16, 0, panelWidth * 14 / 16, panelHeight * 4 / 5),
-                       LocalizationManager.Instance.GetString(LocalizationID.CITYWINDOW_DEFENSE_NO_MORE_UPGRADE_ON_LEVEL01),
+                       LocalizationManager.Instance.GetString(LocalizationID.ID_CITY_INSUFFICIENT_LEVEL_FOR_DEFENSE),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.MiddleCenter, Color.black, true, true));
         }
 
@@ -1278,25 +1280,25 @@ public class CityWindow : PRIRERENWindow
 	{
 		List<BuildingType> buildableBuildings = new List<BuildingType>();
 
-		if (!_city.GetBuildingPresence(BuildingType.BARRACK))
+		if (!_city.GetBuildingPresence(BuildingType.Caserne))
 		{
-			buildableBuildings.Add(BuildingType.BARRACK);
+			buildableBuildings.Add(BuildingType.Caserne);
 		}
-		if (!_city.GetBuildingPresence(BuildingType.HARBOR))
+		if (!_city.GetBuildingPresence(BuildingType.Fort))
 		{
-			buildableBuildings.Add(BuildingType.HARBOR);
+			buildableBuildings.Add(BuildingType.Fort);
 		}
-		if (!_city.GetBuildingPresence(BuildingType.STABLE))
+		if (!_city.GetBuildingPresence(BuildingType.Ecurie))
 		{
-			buildableBuildings.Add(BuildingType.STABLE);
+			buildableBuildings.Add(BuildingType.Ecurie);
 		}
-		if (!_city.GetBuildingPresence(BuildingType.LUMINAIRE))
+		if (!_city.GetBuildingPresence(BuildingType.Tir))
 		{
-			buildableBuildings.Add(BuildingType.LUMINAIRE);
+			buildableBuildings.Add(BuildingType.Tir);
 		}
-		if (!_city.GetBuildingPresence(BuildingType.TEMPLE))
+		if (!_city.GetBuildingPresence(BuildingType.Temple))
 		{
-			buildableBuildings.Add(BuildingType.TEMPLE);
+			buildableBuildings.Add(BuildingType.Temple);
 		}
      
         // Buildings need city level 3. Only buildings not yet present are listed, so the list
@@ -1434,7 +1436,7 @@ public class CityWindow : PRIRERENWindow
             	if (GUI.Button(groupShieldBuyButtonPos, string.Empty, _skin.GetStyle("BuyButton")) &&
                     ScenariiManager.Instance.Scenario.CheckRestrictorsForAuthorization(
                         new CityBuildingConstructionEvent(_boardRulesManager.GetRegionForCity(_city),
-                            buildableBuildings[_carrouselPosition]), isUnityFunction: true))
+                            buildableBuildings[_carrouselPosition]), notifyPlayer: true))
             	{
 					_boardRulesManager.BuyBuildingAtCity(_city, buildableBuildings[_carrouselPosition]);
                     ScenariiManager.Instance.Scenario.ReceiveScenarioEvent(
@@ -1475,13 +1477,13 @@ public class CityWindow : PRIRERENWindow
         else if (buildableBuildings.Count == 0)
         {
             GUI.Label(new Rect(panelWidth / 16, 0, panelWidth * 14 / 16, panelHeight * 4 / 5),
-                       LocalizationManager.Instance.GetString(LocalizationID.CITYWINDOW_BUILDING_NO_MORE_UPGRADE_ON_LEVEL04),
+                       LocalizationManager.Instance.GetString(LocalizationID.ID_ALL_BUILDINGS_BUILT),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.MiddleCenter, Color.black, true, true));
         }
         else if (_city.Level < 3)
         {
             GUI.Label(new Rect(panelWidth / 16, 0, panelWidth * 14 / 16, panelHeight * 4 / 5),
-                       LocalizationManager.Instance.GetString(LocalizationID.CITYWINDOW_BUILDING_NO_MORE_UPGRADE_ON_LEVEL01),
+                       LocalizationManager.Instance.GetString(LocalizationID.ID_CITY_INSUFFICIENT_LEVEL_FOR_BUILDINGS),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.MiddleCenter, Color.black, true, true));
         }
 
@@ -1493,13 +1495,13 @@ public class CityWindow : PRIRERENWindow
         if ((ScenariiManager.Instance.Scenario.ScenarioID >= 0) 
                 && (ScenariiManager.Instance.Scenario.ScenarioID == (int) Scenario.SINGLEPLAYER_SCENARIOS.TUTORIAL2))
             if (ScenariiManager.Instance.Scenario.CurrentObjectiveIndex == (int)Tutorial2Scenario.TutorialObjectives.BUY_LUMINAIRE) 
-                if (!_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.LUMINAIRE))
+                if (!_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.Tir))
                 {
                     int arrowSize = Convert.ToInt32(_width * 2.0f / 16.0f);
 
 					// The index is safe here only because LUMINAIRE is absent, which keeps the
 					// list non-empty.
-					if (buildableBuildings[_carrouselPosition] == PRIREREN.Enums.BuildingType.LUMINAIRE)
+					if (buildableBuildings[_carrouselPosition] == PRIREREN.Enums.BuildingType.Tir)
 					{
 						drawArrow(new Rect(_width * 21.0f / 32.0f, _height * 19.0f / 32.0f, arrowSize, arrowSize), "upright");
 					}
@@ -1565,14 +1567,14 @@ public class CityWindow : PRIRERENWindow
                        LocalizationManager.Instance.GetString("CityLevel/" + (_city.Level).ToString() + "/Name"),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.UpperCenter, Color.black));
             GUI.Label(new Rect(panelWidth / 2 - (groupWidth / 2 + groupTextWidth), 0, groupTextWidth, groupHeight),
-                       LocalizationManager.Instance.GetString(LocalizationID.INCOME) + " " + (100 * MapInfo.Instance.IncomeMultiplierForCityLevel(_city.Level)) + "%",
+                       LocalizationManager.Instance.GetString(LocalizationID.ID_CITY_INCOME) + " " + (100 * MapInfo.Instance.IncomeMultiplierForCityLevel(_city.Level)) + "%",
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.LowerCenter, Color.black));
 
             GUI.Label(new Rect(panelWidth / 2 + groupWidth / 2, 0, groupTextWidth, groupHeight),
                        LocalizationManager.Instance.GetString("CityLevel/" + (_city.Level + 1).ToString() + "/Name"),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.UpperCenter, Color.black));
             GUI.Label(new Rect(panelWidth / 2 + groupWidth / 2, 0, groupTextWidth, groupHeight),
-                       LocalizationManager.Instance.GetString(LocalizationID.INCOME) + " " + (100 * MapInfo.Instance.IncomeMultiplierForCityLevel(_city.Level + 1)) + "%",
+                       LocalizationManager.Instance.GetString(LocalizationID.ID_CITY_INCOME) + " " + (100 * MapInfo.Instance.IncomeMultiplierForCityLevel(_city.Level + 1)) + "%",
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.LowerCenter, Color.black));
 
             GUI.EndGroup();
@@ -1599,7 +1601,7 @@ public class CityWindow : PRIRERENWindow
             {
 	            if (GUI.Button(upgradeButtonPos, string.Empty, _skin.GetStyle("BuyButton")) &&
                     ScenariiManager.Instance.Scenario.CheckRestrictorsForAuthorization(
-                        new CityUpgradeEvent(_boardRulesManager.GetRegionForCity(_city), _boardRulesManager.GetCurrentPlayer().Civilization), isUnityFunction: true))
+                        new CityUpgradeEvent(_boardRulesManager.GetRegionForCity(_city), _boardRulesManager.GetCurrentPlayer().Civilization), notifyPlayer: true))
 	            {
 					_boardRulesManager.UpgradeCity(_boardRulesManager.GetRegionForCity(_city));
 					_playSoundAtEndup = false;
@@ -1622,7 +1624,7 @@ public class CityWindow : PRIRERENWindow
         else
         {
             GUI.Label(new Rect(panelWidth / 16, 0, panelWidth * 14 / 16, panelHeight * 4 / 5),
-                       LocalizationManager.Instance.GetString(LocalizationID.CITYWINDOW_UPGRADE_NO_MORE_UPGRADE_ON_LAST_LEVEL),
+                       LocalizationManager.Instance.GetString(LocalizationID.ID_CITY_MAX_LEVEL_REACHED),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.MiddleCenter, Color.black, true, true));
         }
 
@@ -1680,7 +1682,7 @@ public class CityWindow : PRIRERENWindow
 		// building number
 		GUI.Label(new Rect(_width * 20.0f / 64.0f, 0, unitWidth, groupHeight),
 		           _city.GetBuildingsNumber().ToString() + " " + LocalizationManager.Instance.GetString(_city.GetBuildingsNumber() == 1?
-			                                                       LocalizationID.BUILDING : LocalizationID.BUILDINGS),
+			                                                       LocalizationID.ID_BUILDING : LocalizationID.ID_BUILDINGS),
 		           AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, Color.black));
 
 		// level
@@ -1724,7 +1726,7 @@ public class CityWindow : PRIRERENWindow
 		}
 		images.Add(Resources.Load("Cities/" + owner + "/03_Decor_01") as Texture); // goblet & barrel
 
-		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.TEMPLE))
+		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.Temple))
 		{
 			images.Add( Resources.Load("Cities/" + owner + "/04_Temple") as Texture );
 		}
@@ -1738,7 +1740,7 @@ public class CityWindow : PRIRERENWindow
 			images.Add(Resources.Load("Cities/" + owner + "/06_Palais") as Texture);
 		}
 
-		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.HARBOR))
+		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.Fort))
 		{
 			images.Add(Resources.Load("Cities/" + owner + "/07_Fort") as Texture);
 		}
@@ -1750,17 +1752,17 @@ public class CityWindow : PRIRERENWindow
 			                          ((_city.Level >= 3) ? 3 : _city.Level)) as Texture);
 		}
 		
-		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.LUMINAIRE))
+		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.Tir))
 		{
 			images.Add(Resources.Load("Cities/" + owner + "/09_Tir") as Texture);
 		}
 		
-		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.STABLE))
+		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.Ecurie))
 		{
 			images.Add(Resources.Load("Cities/" + owner + "/10_Ecurie") as Texture);
 		}
 		
-		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.BARRACK))
+		if (_city.GetBuildingPresence(PRIREREN.Enums.BuildingType.Caserne))
 		{
 			images.Add(Resources.Load("Cities/" + owner + "/11_Caserne") as Texture);
 		}

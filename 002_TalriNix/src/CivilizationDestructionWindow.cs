@@ -51,13 +51,13 @@ public class CivilizationDestructionWindow : EndWindow
         GUI.Label(new Rect(
             0, 0,
             labelsContainerWidth, labelsContainerHeight / 3),
-            LocalizationManager.Instance.GetString(LocalizationID.Ennemy_Domination),
+            LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_CIVILIZATION_WIPED_1),
             AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black, true, true));
 
         GUI.Label(new Rect(
             0, labelsContainerHeight / 3,
             labelsContainerWidth, labelsContainerHeight / 3),
-            LocalizationManager.Instance.GetString(LocalizationID.Defeat_Is_Complete),
+            LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_CIVILIZATION_WIPED_2),
             AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black, true, true));
 
         // The localization key is built from the enum name, e.g. a value named X looks up

@@ -200,16 +200,16 @@ public class DialogWindow : PRIRERENWindow
 
         switch (PRIREREN.SaveManager.Instance.LocaleID)
         {
-            case PRIREREN.Enums.LocaleID.English_US:
+            case PRIREREN.Enums.LocaleID.English:
                 clickToContinue = "\n\n(Tap to continue)";
                 break;
-            case PRIREREN.Enums.LocaleID.French_FR:
+            case PRIREREN.Enums.LocaleID.French:
                 clickToContinue = "\n\n(Toucher pour continuer)";
                 break;
-            case PRIREREN.Enums.LocaleID.German_DE:
+            case PRIREREN.Enums.LocaleID.German:
                 clickToContinue = "\n\n(Tippe zum Weitermachen" + (char)9786 + ")";
                 break;
-            case PRIREREN.Enums.LocaleID.Russian_RU:
+            case PRIREREN.Enums.LocaleID.Russian:
                 clickToContinue = "\n\n(Нажми в любом месте, чтобы продолжить)";
                 break;
 			default:

@@ -155,9 +155,9 @@ public class DispensableGoalsNotificationWindow : PRIRERENWindow
         Rect pictureRect = new Rect(x0,y0,116,194);
         Rect labelRect = new Rect(x1, y1, _width*0.9f - x1, _height /2.0f);
 
-        string labeltext =  _accomplishmentStatus ? LocalizationManager.Instance.GetString(LocalizationID.Goal_Reached) :
-                            _useForUnlocking ? LocalizationManager.Instance.GetString(LocalizationID.Goal_Unlocked) :
-                                                LocalizationManager.Instance.GetString(LocalizationID.Goal_Failed);
+        string labeltext =  _accomplishmentStatus ? LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_DISPENSABLE_GOAL_ACHIEVED_PREFACE) :
+                            _useForUnlocking ? LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_DISPENSABLE_GOAL_UNLOCKED_PREFACE) :
+                                                LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_DISPENSABLE_GOAL_FAILED_PREFACE);
         GUI.DrawTexture(pictureRect, goalPicture);
 		
         // label

@@ -153,7 +153,7 @@ public class EnteringMissionWindow : PRIRERENWindow
         
         
         
-        GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.Your_Objectives), AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.UpperLeft, Color.black, false, true));
+        GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_MAIN_GOAL), AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.UpperLeft, Color.black, false, true));
 
         // Only the string of each entry is drawn; the nested bool pair is not used here.
         List<KeyValuePair<KeyValuePair<bool, bool>, string>> mainGoalDisplay = ScenariiManager.Instance.Scenario.GetMainGoalsLabelForDisplay();
@@ -169,7 +169,7 @@ public class EnteringMissionWindow : PRIRERENWindow
         // The performance heading is shown only when there is at least one annex goal.
         if (mAnnexeGoalDisplay.Count > 0)
         {
-            GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.PerformanceGoals), AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.UpperLeft, Color.black, false, true));
+            GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_DISPENSABLE_GOALS), AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.UpperLeft, Color.black, false, true));
 
             for (int i = 0; i < mAnnexeGoalDisplay.Count; i++)
             {

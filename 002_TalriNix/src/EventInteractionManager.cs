@@ -99,7 +99,7 @@ public class EventInteractionManager : PuzzleInteractionManager
             _legendRoundBoxes[token].transform.localScale *= scale;
 		}
         _countdownValue = 90f;
-		_gridVisual.DoFirstTurn(LocalizationID.EXPLAIN_EVENT);
+		_gridVisual.DoFirstTurn(LocalizationID.ID_M3EVENT_START);
         (FindObjectOfType(typeof(PuzzleAudioPlayer)) as PuzzleAudioPlayer).StartPlaying(_assetHolder.EventPlaylist, -1);
 	}
 	
@@ -192,7 +192,7 @@ public class EventInteractionManager : PuzzleInteractionManager
             // Shows the full-gauge text only when the displayed fraction is exactly 1; otherwise
             // the capacity number is shown.
             GUI.Label(new Rect(0f, 0f, eventElementWidth, legendHeight - eventElementHeight), (_gauges[entry.Key] == 1) ? 
-                LocalizationManager.Instance.GetString(LocalizationID.FULL_EVENT_GAUGE) : entry.Value.Capacity.ToString(), _assetHolder.EventInterfaceSkin.GetStyle("EventGaugeMaxCapacity"));
+                LocalizationManager.Instance.GetString(LocalizationID.ID_EVENT_PUZZLE_FILLED_GAUGE_LABEL) : entry.Value.Capacity.ToString(), _assetHolder.EventInterfaceSkin.GetStyle("EventGaugeMaxCapacity"));
             GUI.DrawTexture(new Rect(0f, (legendHeight - eventElementHeight), eventElementWidth, eventElementHeight), _assetHolder.EventBarEmptyTexture);
             float gaugeValue = _gauges[entry.Key];
             float x0 = eventElementWidth / 10f;

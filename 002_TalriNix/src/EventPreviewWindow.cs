@@ -173,7 +173,7 @@ public class EventPreviewWindow : EventWindow
 			// The ratio here is height over width, and the Width and Height options below take the
 			// two values swapped.
 			w = h * _skin.GetStyle("DefiButton").normal.background.height / _skin.GetStyle("DefiButton").normal.background.width;
-			if(GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.UI_PA_Distracted), _skin.GetStyle("DefiButton"), GUILayout.Width(h), GUILayout.Height(w)))
+			if(GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_ACCEPT_CHALLENGE), _skin.GetStyle("DefiButton"), GUILayout.Width(h), GUILayout.Height(w)))
 			{
 				// Only shown when SetEvent found a rule manager for the current difficulty.
 				GameSingleton.Instance.StartPuzzle(_ruleManager);

@@ -6,6 +6,7 @@ using PRIREREN;
 using PRIREREN.Enums;
 using PRIREREN.Items;
 using PRIREREN.SubUnits;
+using static PuzzleState;
 using PRIREREN.RuleManagers;
 using PRIREREN.Scenarii;
 
@@ -282,7 +283,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
 						}
 						// When the time runs out, the rule manager picks the move with GetBestMove
 						// at D20 and plays it on the player's behalf.
-						this._ruleManager.DoMove(this._ruleManager.GetBestMove(Difficulty.D20));
+						this._ruleManager.DoMove(this._ruleManager.GetBestMove(Difficulty.Easy));
 					}
 				}
 			}
@@ -871,7 +872,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
 				unit.SubUnits[i].SetPowerPoints(dUnit.SubUnits[i].CurrentPowerPoints);
 			}
 
-			if (GUI.Button(new Rect(0, 0, unitHeight, unitHeight),"", this._skin.GetStyle("SubUnitDetailButton")) && unit.Civilization != CivilizationType.Barbarians && 
+			if (GUI.Button(new Rect(0, 0, unitHeight, unitHeight),"", this._skin.GetStyle("SubUnitDetailButton")) && unit.Civilization != CivilizationType.Barbare && 
 				this._gridVisual.PlayingAnimations == 0 && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0 && FindObjectsOfType(typeof(PRIRERENWindow)).Length == 0)
        		{
 				SubUnitWindow suw = this.gameObject.AddComponent<SubUnitWindow>() as SubUnitWindow;
@@ -1016,7 +1017,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
 			// store WorldPos
 			this.UpdateWorldPos(zone, unit);
 		}
-		if (GUI.Button(new Rect(pos.x, pos.y, zone.height, zone.height),"", this._skin.GetStyle("SubUnitDetailButton")) && unit.Civilization != CivilizationType.Barbarians &&
+		if (GUI.Button(new Rect(pos.x, pos.y, zone.height, zone.height),"", this._skin.GetStyle("SubUnitDetailButton")) && unit.Civilization != CivilizationType.Barbare &&
 			this._gridVisual.PlayingAnimations == 0 && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0)
 		{
 			SubUnitWindow suw = this.gameObject.AddComponent<SubUnitWindow>() as SubUnitWindow;
@@ -1536,7 +1537,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
 		bloodTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		bloodTexture.pixelInset = new Rect(0f, 0f, 0f, 0f);
 		StartCoroutine(this.coScale(bloodTexture, 0.1f, 292, 512));
-		this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForSubUnit(playingCiv, typeof(Ship), PuzzleSoundContext.Attack), SaveManager.Instance.SoundVolume);
+		this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForSubUnit(playingCiv, typeof(Ship), PuzzleSoundContext.Strike), SaveManager.Instance.SoundVolume);
 		Coroutine damageCoroutine;
 		if(newHitPoints <= 0)
 		{
@@ -1638,10 +1639,10 @@ public class FightingInteractionManager : PuzzleInteractionManager
 				}
 				BoardRulesManager brm = GameSingleton.Instance.BoardRulesManager;
 				
-				bool strikingUnitIsSouthBarbarian = playingCiv == CivilizationType.Barbarians
+				bool strikingUnitIsSouthBarbarian = playingCiv == CivilizationType.Barbare
 					&& brm != null && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(this._ruleManager.Defender));
 				
-				if(playingCiv == CivilizationType.Monsters)
+				if(playingCiv == CivilizationType.Monster)
 				{
 					// If this is a monster
 					attackerTexture.texture = Resources.Load("SubUnits/Combat/"
@@ -1663,10 +1664,10 @@ public class FightingInteractionManager : PuzzleInteractionManager
 				{
 					if (consolidatedAttacks.ContainsKey(kv2.Key))
 					{
-						bool strikedUnitIsSouthBarbarian = kv2.Key.Civilization == CivilizationType.Barbarians
+						bool strikedUnitIsSouthBarbarian = kv2.Key.Civilization == CivilizationType.Barbare
 							&& brm != null && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(this._ruleManager.Defender));
 						
-						if (kv2.Key.Civilization == CivilizationType.Monsters)
+						if (kv2.Key.Civilization == CivilizationType.Monster)
 						{
 							int monsterRegion = GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(this._ruleManager.Defender);
 							defenderTexture.texture = Resources.Load("SubUnits/Combat/" + kv2.Key.Civilization + "/" + monsterRegion.ToString()) as Texture;
@@ -1683,11 +1684,11 @@ public class FightingInteractionManager : PuzzleInteractionManager
 						bloodTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 						bloodTexture.pixelInset = new Rect(0f, 0f, 0f, 0f);
 						StartCoroutine(this.coScale(bloodTexture, 0.1f, 292, 512));
-						if (playingCiv == CivilizationType.Monsters)
+						if (playingCiv == CivilizationType.Monster)
 						{
 							// play Monster sound here
 							int monsterRegion = GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(this._ruleManager.Defender);
-							this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForMonster(monsterRegion, PuzzleSoundContext.Attack), SaveManager.Instance.SoundVolume);
+							this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForMonster(monsterRegion, PuzzleSoundContext.Strike), SaveManager.Instance.SoundVolume);
 						}
 						else
 						{
@@ -1695,15 +1696,15 @@ public class FightingInteractionManager : PuzzleInteractionManager
 							// types.
 							if(strikingUnitIsSouthBarbarian && kv.Key == typeof(Cavalerie))
 							{
-								this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForSubUnit(playingCiv, typeof(Eclaireur), PuzzleSoundContext.Attack), SaveManager.Instance.SoundVolume);
+								this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForSubUnit(playingCiv, typeof(Eclaireur), PuzzleSoundContext.Strike), SaveManager.Instance.SoundVolume);
 							}
 							else if(strikingUnitIsSouthBarbarian && kv.Key == typeof(Pretre))
 							{
-								this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForSubUnit(playingCiv, typeof(Special), PuzzleSoundContext.Attack), SaveManager.Instance.SoundVolume);
+								this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForSubUnit(playingCiv, typeof(Special), PuzzleSoundContext.Strike), SaveManager.Instance.SoundVolume);
 							}
 							else
 							{
-								this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForSubUnit(playingCiv, kv.Key, PuzzleSoundContext.Attack), SaveManager.Instance.SoundVolume);
+								this._assetHolder.audio.PlayOneShot(this._soundAssetHolder.GetRandomContextualSoundForSubUnit(playingCiv, kv.Key, PuzzleSoundContext.Strike), SaveManager.Instance.SoundVolume);
 							}
 						}
 						// A skull is shown when the total loss reaches the target's full real
@@ -1801,7 +1802,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
 				textureGO.transform.localScale = Vector3.zero;
 				textureGO.transform.Translate(0, 0, 1);
 				BoardRulesManager brm = GameSingleton.Instance.BoardRulesManager;
-				if(unit == this._defender && brm != null && this._ruleManager.Defender.Civilization == CivilizationType.Barbarians && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(this._ruleManager.Defender)))
+				if(unit == this._defender && brm != null && this._ruleManager.Defender.Civilization == CivilizationType.Barbare && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(this._ruleManager.Defender)))
 				{
 					textureGO.guiTexture.texture =
 						Resources.Load("SubUnits/Portraits/" + unit.Civilization	+ "/" + su.GetType().Name + "_south")
@@ -1829,17 +1830,17 @@ public class FightingInteractionManager : PuzzleInteractionManager
 		GUITexture defenderTexture, GUITexture damageTexture)
 	{
 
-		if (strikedCivilization == CivilizationType.Monsters)
+		if (strikedCivilization == CivilizationType.Monster)
 		{
 			int monsterRegion = GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(this._ruleManager.Defender);
 			StartCoroutine(
 				this.coPlayShiftedSound(
-					this._soundAssetHolder.GetRandomContextualSoundForMonster(monsterRegion, PuzzleSoundContext.Defence),
+					this._soundAssetHolder.GetRandomContextualSoundForMonster(monsterRegion, PuzzleSoundContext.Death),
 					0.3f));
 		}
 		else
 		{
-			bool isSouthestBarbarian = strikedCivilization == CivilizationType.Barbarians
+			bool isSouthestBarbarian = strikedCivilization == CivilizationType.Barbare
 				&& GameSingleton.Instance.BoardRulesManager != null
 				&& MapInfo.Instance.IsSouthernBarbarianRegion(GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(this._ruleManager.Defender));
 			if (isSouthestBarbarian)
@@ -1848,26 +1849,26 @@ public class FightingInteractionManager : PuzzleInteractionManager
 				{
 					StartCoroutine(
 							this.coPlayShiftedSound(
-							this._soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, typeof(Eclaireur), PuzzleSoundContext.Defence), 0.3f));
+							this._soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, typeof(Eclaireur), PuzzleSoundContext.Death), 0.3f));
 				}
 				else if (strikedSubUnitType == typeof(Pretre))
 				{
 					StartCoroutine(
 							this.coPlayShiftedSound(
-							this._soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, typeof(Special), PuzzleSoundContext.Defence), 0.3f));
+							this._soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, typeof(Special), PuzzleSoundContext.Death), 0.3f));
 				} 
 				else
 				{
 					StartCoroutine(
 							this.coPlayShiftedSound(
-							this._soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, strikedSubUnitType, PuzzleSoundContext.Defence), 0.3f));
+							this._soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, strikedSubUnitType, PuzzleSoundContext.Death), 0.3f));
 				}
 			}
 			else
 			{
 				StartCoroutine(
 						this.coPlayShiftedSound(
-						this._soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, strikedSubUnitType, PuzzleSoundContext.Defence), 0.3f));
+						this._soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, strikedSubUnitType, PuzzleSoundContext.Death), 0.3f));
 			}
 		}
 		

@@ -69,7 +69,7 @@ public class FightingResultWindow : PuzzleResultWindow
 		// about 164 high and about 547 wide, and it is centered in the 588-wide window.
 		float _width_tex = _height_tex * 460f/138f;
 		GUI.DrawTexture(new Rect((_width - _width_tex)/2f, _height * 14f/192f, _width_tex, _height_tex), tex);
-		GUI.Label(new Rect(_width/12f, 165f*scale_, 360f*scale_, 60f*scale_), _retreat?LocalizationManager.Instance.GetString(LocalizationID.TID_BATTLE_WINNER_WITHDRAW):_won?LocalizationManager.Instance.GetString(LocalizationID.TID_BATTLE_WINNER):LocalizationManager.Instance.GetString(LocalizationID.TID_BATTLE_LOSER), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.UpperCenter, Color.black));
+		GUI.Label(new Rect(_width/12f, 165f*scale_, 360f*scale_, 60f*scale_), _retreat?LocalizationManager.Instance.GetString(LocalizationID.ID_ENDFIGHT_RETREAT):_won?LocalizationManager.Instance.GetString(LocalizationID.ID_ENDFIGHT_VICTORY):LocalizationManager.Instance.GetString(LocalizationID.ID_ENDFIGHT_DEFEAT), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.UpperCenter, Color.black));
 		string text = string.Empty;
 		// Text priority is: multiplayer game over without a valid retreat, then a valid
 		// multiplayer retreat, then a local retreat, then victory, then defeat.
@@ -171,7 +171,7 @@ public class FightingResultWindow : PuzzleResultWindow
 					Texture t = Resources.Load("SubUnits/Portraits/"+d.Civilization+"/"+_result.DefenderCasualties[i].GetType().Name) as Texture;
 					// Barbarians in southern regions use the "_south" portrait variant, and only
 					// when a board is present.
-					if(_ruleManager.Defender.Civilization == PRIREREN.Enums.CivilizationType.BARBARIAN && _boardRulesManager != null && PRIREREN.MapInfo.Instance.IsSouthernBarbarianRegion(_ruleManager.DefenderRegion))
+					if(_ruleManager.Defender.Civilization == PRIREREN.Enums.CivilizationType.Barbare && _boardRulesManager != null && PRIREREN.MapInfo.Instance.IsSouthernBarbarianRegion(_ruleManager.DefenderRegion))
 						t = Resources.Load("SubUnits/Portraits/"+d.Civilization+"/"+_result.DefenderCasualties[i].GetType().Name+"_south") as Texture;
 					GUI.DrawTexture(new Rect((ii+i*j)*scale_, 365f*scale_, 65f*scale_, 65f*scale_), t);
 					GUI.DrawTexture(new Rect((ii+40+i*j)*scale_, 360f*scale_, 25f*scale_, 25f*scale_), _assetHolder.Skull);
@@ -195,7 +195,7 @@ public class FightingResultWindow : PuzzleResultWindow
 			GUILayout.BeginArea(new Rect((_width - width)/2f, 355f*scale_, width, howHigh*scale_));
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
-			GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.TID_VICTORY_EXCLAMATION), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleCenter, Color.black));
+			GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_ENDFIGHT_VICTORY), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleCenter, Color.black));
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal();
@@ -398,22 +398,22 @@ public class FightingResultWindow : PuzzleResultWindow
 				#region important OpenFeint
 				switch(_loser.Civilization)
 				{
-				case PRIREREN.Enums.CivilizationType.ROMAN:
+				case PRIREREN.Enums.CivilizationType.Rome:
 					loser = "Romans";
 					break;
-				case PRIREREN.Enums.CivilizationType.GREEK:
+				case PRIREREN.Enums.CivilizationType.Grece:
 					loser = "Greeks";
 					break;
-				case PRIREREN.Enums.CivilizationType.PERSIAN:
+				case PRIREREN.Enums.CivilizationType.Perse:
 					loser = "Persians";
 					break;
-				case PRIREREN.Enums.CivilizationType.EGYPT:
+				case PRIREREN.Enums.CivilizationType.Egypte:
 					loser = "Egyptians";
 					break;
-				case PRIREREN.Enums.CivilizationType.CARTHAGE:
+				case PRIREREN.Enums.CivilizationType.Carthage:
 					loser = "Carthaginians";
 					break;
-				case PRIREREN.Enums.CivilizationType.BARBARIAN:
+				case PRIREREN.Enums.CivilizationType.Barbare:
 					loser = "Barbarians";
 					break;
 				}
@@ -423,19 +423,19 @@ public class FightingResultWindow : PuzzleResultWindow
 			// A winner civilization missing from this switch leaves leaderboard at 0.
 			switch(_winner.Civilization)
 			{
-			case PRIREREN.Enums.CivilizationType.ROMAN:
+			case PRIREREN.Enums.CivilizationType.Rome:
 				leaderboard = 782906;
 				break;
-			case PRIREREN.Enums.CivilizationType.GREEK:
+			case PRIREREN.Enums.CivilizationType.Grece:
 				leaderboard = 782916;
 				break;
-			case PRIREREN.Enums.CivilizationType.PERSIAN:
+			case PRIREREN.Enums.CivilizationType.Perse:
 				leaderboard = 782926;
 				break;
-			case PRIREREN.Enums.CivilizationType.EGYPT:
+			case PRIREREN.Enums.CivilizationType.Egypte:
 				leaderboard = 782936;
 				break;
-			case PRIREREN.Enums.CivilizationType.CARTHAGE:
+			case PRIREREN.Enums.CivilizationType.Carthage:
 				leaderboard = 782946;
 				break;
 			}

@@ -47,10 +47,10 @@ public class GUIGameMenuWndMng : MonoBehaviour
 		{
 			case MENU_WND: 
 			game_menu_wnd.activateAllChildren();
-			game_menu_wnd.getChild("load_button").GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetString(LocalizationID.UI_LoadButton);
-			game_menu_wnd.getChild("save_button").GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetString(LocalizationID.UI_SaveButton);
-			game_menu_wnd.getChild("options_button").GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetString(LocalizationID.Options);
-			game_menu_wnd.getChild("quit_button").GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetString(LocalizationID.UI_QuitButton);
+			game_menu_wnd.getChild("load_button").GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetString(LocalizationID.ID_LOAD);
+			game_menu_wnd.getChild("save_button").GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetString(LocalizationID.ID_SAVE);
+			game_menu_wnd.getChild("options_button").GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetString(LocalizationID.ID_PARAMETERS);
+			game_menu_wnd.getChild("quit_button").GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetString(LocalizationID.ID_QUIT);
 			break;
 			
 			case LOAD_WND: 

@@ -180,8 +180,8 @@ public class GameSingleton
 			// site that is not a capital.
 			if (MapInfo.Instance.IsMonsterRegion(i) && _boardRulesManager.BoardState.SpecialLocationsEnabled)
 			{
-				MonsterUnit monster = new MonsterUnit("monster " + i, CivilizationType.Neutral);
-				monster.AddSubUnit(new PRIREREN.SubUnits.Monster(CivilizationType.Neutral, i));
+				MonsterUnit monster = new MonsterUnit("monster " + i, CivilizationType.Monster);
+				monster.AddSubUnit(new PRIREREN.SubUnits.Monster(CivilizationType.Monster, i));
 				_boardRulesManager.BoardState.AddUnit(monster, i);
 			}
 			if (MapInfo.Instance.IsCitySite(i) && ! _boardRulesManager.IsCapital(i))
@@ -217,7 +217,7 @@ public class GameSingleton
 	public void InitPuzzleFight(Difficulty difficulty, Unit attacker, bool attackerIsCPU, Unit defender, bool defenderIsCPU, float defenseBonus, int attackerRegion, int defenderRegion)
 	{
 		FightingRuleManager rm = new FightingRuleManager(
-					new PuzzleState(9, 9, new TokenType[] { TokenType.Sword, TokenType.Bow, TokenType.Shield, TokenType.Horse, TokenType.Gold, TokenType.Skull, TokenType.Star }, 6), 
+					new PuzzleState(9, 9, new TokenType[] { TokenType.CorpsACorps, TokenType.Distance, TokenType.Tactique, TokenType.Rapide, TokenType.Personnage, TokenType.Mystique, TokenType.Bomb }, 6), 
 					difficulty, 
 					attacker, 
 					attackerIsCPU, 
@@ -232,7 +232,7 @@ public class GameSingleton
 	public void InitPuzzleNavalFight(Difficulty difficulty, Unit attacker, bool attackerIsCPU, Unit defender, bool defenderIsCPU, int attackerRegion, int defenderRegion)
 	{
 		_puzzleRuleManager = new FightingRuleManager(
-					new PuzzleState(9, 9, new TokenType[] { TokenType.Sword, TokenType.Bow, TokenType.Shield, TokenType.Horse, TokenType.Gold, TokenType.Skull, TokenType.Anchor, TokenType.Star }, 7), 
+					new PuzzleState(9, 9, new TokenType[] { TokenType.CorpsACorps, TokenType.Distance, TokenType.Tactique, TokenType.Rapide, TokenType.Personnage, TokenType.Mystique, TokenType.Bateau, TokenType.Bomb }, 7), 
 					difficulty, 
 					attacker, 
 					attackerIsCPU, 
@@ -246,7 +246,7 @@ public class GameSingleton
 	public void InitPuzzleMonsterFight(Difficulty difficulty, Unit attacker, bool attackerIsCPU, Unit defender, bool defenderIsCPU, int attackerRegion, int defenderRegion)
 	{
 		_puzzleRuleManager = new FightingRuleManager(
-					new PuzzleState(9, 9, new TokenType[] { TokenType.Sword, TokenType.Bow, TokenType.Shield, TokenType.Horse, TokenType.Gold, TokenType.Skull, TokenType.Star }, 6), 
+					new PuzzleState(9, 9, new TokenType[] { TokenType.CorpsACorps, TokenType.Distance, TokenType.Tactique, TokenType.Rapide, TokenType.Personnage, TokenType.Mystique, TokenType.Bomb }, 6), 
 					difficulty, 
 					attacker, 
 					attackerIsCPU, 
@@ -438,7 +438,7 @@ public class GameSingleton
 	{
 		if (_boardRulesManager.BoardState.IsCPUDrivenCivilization(attacker.Civilization) && _boardRulesManager.BoardState.IsCPUDrivenCivilization(defender.Civilization))
 		{
-			InitFight(Difficulty.VETERAN, attacker, defender, attackerRegion);
+			InitFight(Difficulty.Hard, attacker, defender, attackerRegion);
 
 			new FightAutoResolver(_puzzleRuleManager ,null);
 
@@ -571,45 +571,45 @@ public class GameSingleton
 	{
 		Scenarii.Scenario s = null;
 		if(id == 0)
-			s = new Scenarii.ScenarioRome1_1(Difficulty.ROOKIE, CreateBoardRulesManager(false, Difficulty.ROOKIE));
+			s = new Scenarii.ScenarioRome1_1(Difficulty.Easy, CreateBoardRulesManager(false, Difficulty.Easy));
 		if(id == 1)
-			s = new Scenarii.ScenarioRome1_2(Difficulty.ROOKIE, CreateBoardRulesManager(true, Difficulty.ROOKIE));
+			s = new Scenarii.ScenarioRome1_2(Difficulty.Easy, CreateBoardRulesManager(true, Difficulty.Easy));
 		if(id == 2)
-			s = new Scenarii.ScenarioRome1_3(Difficulty.ROOKIE, CreateBoardRulesManager(true, Difficulty.ROOKIE));
+			s = new Scenarii.ScenarioRome1_3(Difficulty.Easy, CreateBoardRulesManager(true, Difficulty.Easy));
 		if(id == 3)
-			s = new Scenarii.ScenarioRome1_4(Difficulty.ROOKIE, CreateBoardRulesManager(true, Difficulty.ROOKIE));
+			s = new Scenarii.ScenarioRome1_4(Difficulty.Easy, CreateBoardRulesManager(true, Difficulty.Easy));
 		if(id == 4)
-			s = new Scenarii.ScenarioGrece2_1(Difficulty.ROOKIE, CreateBoardRulesManager(true, Difficulty.ROOKIE));
+			s = new Scenarii.ScenarioGrece2_1(Difficulty.Easy, CreateBoardRulesManager(true, Difficulty.Easy));
 		if(id == 5)
-			s = new Scenarii.ScenarioGrece2_2(Difficulty.ROOKIE, CreateBoardRulesManager(true, Difficulty.ROOKIE));
+			s = new Scenarii.ScenarioGrece2_2(Difficulty.Easy, CreateBoardRulesManager(true, Difficulty.Easy));
 		if(id == 6)
-			s = new Scenarii.ScenarioGrece2_3(Difficulty.ROOKIE, CreateBoardRulesManager(true, Difficulty.ROOKIE));
+			s = new Scenarii.ScenarioGrece2_3(Difficulty.Easy, CreateBoardRulesManager(true, Difficulty.Easy));
 		if(id == 7)
-			s = new Scenarii.ScenarioGrece2_4(Difficulty.ROOKIE, CreateBoardRulesManager(true, Difficulty.ROOKIE));
+			s = new Scenarii.ScenarioGrece2_4(Difficulty.Easy, CreateBoardRulesManager(true, Difficulty.Easy));
 		if(id == 8)
-			s = new Scenarii.ScenarioPerse3_1(Difficulty.TRAINING, CreateBoardRulesManager(true, Difficulty.TRAINING));
+			s = new Scenarii.ScenarioPerse3_1(Difficulty.Medium, CreateBoardRulesManager(true, Difficulty.Medium));
 		if(id == 9)
-			s = new Scenarii.ScenarioPerse3_2(Difficulty.TRAINING, CreateBoardRulesManager(true, Difficulty.TRAINING));
+			s = new Scenarii.ScenarioPerse3_2(Difficulty.Medium, CreateBoardRulesManager(true, Difficulty.Medium));
 		if(id == 10)
-			s = new Scenarii.ScenarioPerse3_3(Difficulty.TRAINING, CreateBoardRulesManager(true, Difficulty.TRAINING));
+			s = new Scenarii.ScenarioPerse3_3(Difficulty.Medium, CreateBoardRulesManager(true, Difficulty.Medium));
 		if(id == 11)
-			s = new Scenarii.ScenarioPerse3_4(Difficulty.TRAINING, CreateBoardRulesManager(true, Difficulty.TRAINING));
+			s = new Scenarii.ScenarioPerse3_4(Difficulty.Medium, CreateBoardRulesManager(true, Difficulty.Medium));
 		if(id == 12)
-			s = new Scenarii.ScenarioEgypte4_1(Difficulty.TRAINING, CreateBoardRulesManager(true, Difficulty.TRAINING));
+			s = new Scenarii.ScenarioEgypte4_1(Difficulty.Medium, CreateBoardRulesManager(true, Difficulty.Medium));
 		if(id == 13)
-			s = new Scenarii.ScenarioEgypte4_2(Difficulty.TRAINING, CreateBoardRulesManager(true, Difficulty.TRAINING));
+			s = new Scenarii.ScenarioEgypte4_2(Difficulty.Medium, CreateBoardRulesManager(true, Difficulty.Medium));
 		if(id == 14)
-			s = new Scenarii.ScenarioEgypte4_3(Difficulty.TRAINING, CreateBoardRulesManager(true, Difficulty.TRAINING));
+			s = new Scenarii.ScenarioEgypte4_3(Difficulty.Medium, CreateBoardRulesManager(true, Difficulty.Medium));
 		if(id == 15)
-			s = new Scenarii.ScenarioEgypte4_4(Difficulty.TRAINING, CreateBoardRulesManager(true, Difficulty.TRAINING));
+			s = new Scenarii.ScenarioEgypte4_4(Difficulty.Medium, CreateBoardRulesManager(true, Difficulty.Medium));
 		if(id == 16)
-			s = new Scenarii.ScenarioCarthage5_1(Difficulty.VETERAN, CreateBoardRulesManager(true, Difficulty.VETERAN));
+			s = new Scenarii.ScenarioCarthage5_1(Difficulty.Hard, CreateBoardRulesManager(true, Difficulty.Hard));
 		if(id == 17)
-			s = new Scenarii.ScenarioCarthage5_2(Difficulty.VETERAN, CreateBoardRulesManager(true, Difficulty.VETERAN));
+			s = new Scenarii.ScenarioCarthage5_2(Difficulty.Hard, CreateBoardRulesManager(true, Difficulty.Hard));
 		if(id == 18)
-			s = new Scenarii.ScenarioCarthage5_3(Difficulty.VETERAN, CreateBoardRulesManager(true, Difficulty.VETERAN));
+			s = new Scenarii.ScenarioCarthage5_3(Difficulty.Hard, CreateBoardRulesManager(true, Difficulty.Hard));
 		if(id == 19)
-			s = new Scenarii.ScenarioCarthage5_4(Difficulty.VETERAN, CreateBoardRulesManager(true, Difficulty.VETERAN));
+			s = new Scenarii.ScenarioCarthage5_4(Difficulty.Hard, CreateBoardRulesManager(true, Difficulty.Hard));
 		StartScenario(s);
 	}
 

@@ -117,13 +117,13 @@ public class LogoFader : MonoBehaviour
 				SystemLanguage sys_lang = Application.systemLanguage;
 				
 				if(sys_lang == SystemLanguage.French && BuildInfo.UseFrenchLocalization) {
-					GameSingleton.Instance.SetLocale(PRIREREN.Enums.LocaleID.FR);
+					GameSingleton.Instance.SetLocale(PRIREREN.Enums.LocaleID.French);
 				} else if(sys_lang == SystemLanguage.German && BuildInfo.UseGermanLocalization) {
-					GameSingleton.Instance.SetLocale(PRIREREN.Enums.LocaleID.DE);
+					GameSingleton.Instance.SetLocale(PRIREREN.Enums.LocaleID.German);
 				} else if(sys_lang == SystemLanguage.English && BuildInfo.UseEnglishLocalization) {
-					GameSingleton.Instance.SetLocale(PRIREREN.Enums.LocaleID.EN);
+					GameSingleton.Instance.SetLocale(PRIREREN.Enums.LocaleID.English);
 				} else if(sys_lang == SystemLanguage.Russian && BuildInfo.UseRussianLocalization) {
-					GameSingleton.Instance.SetLocale(PRIREREN.Enums.LocaleID.RU);
+					GameSingleton.Instance.SetLocale(PRIREREN.Enums.LocaleID.Russian);
 				} else {
 					GameSingleton.Instance.SetLocale(GameSingleton.Instance.GetDefaultLocale());
 				}
@@ -133,7 +133,7 @@ public class LogoFader : MonoBehaviour
 				Resolution resolution = new Resolution();
 				resolution.width = 1024;
 				resolution.height = 768;
-				SaveManager.Instance.GraphicsQuality = PRIREREN.Enums.GraphicsQuality.Standard;
+				SaveManager.Instance.GraphicsQuality = PRIREREN.Enums.GraphicsQuality.Medium;
 				SaveManager.Instance.ScreenWidth = resolution.width;
 				SaveManager.Instance.ScreenHeight = resolution.height;
 				SaveManager.Instance.FullScreen = true;

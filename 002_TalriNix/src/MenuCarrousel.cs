@@ -54,7 +54,7 @@ public class MenuCarrousel : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		_selectedCiv = Enums.CivilizationType.nabooAmidala;
+		_selectedCiv = Enums.CivilizationType.Rome;
 		_assetHolder = FindObjectOfType(typeof(AssetHolder)) as AssetHolder;
 		
 		if(_assetHolder == null)
@@ -63,7 +63,7 @@ public class MenuCarrousel : MonoBehaviour
 			throw new Exception("[MenuCarrousel] no assetHolder found");
 		}
 		
-		_lastHoveredCiv = Enums.CivilizationType.nabooAmidala;
+		_lastHoveredCiv = Enums.CivilizationType.Rome;
 	}
 	void OnDisable()
 	{
@@ -228,27 +228,27 @@ public class MenuCarrousel : MonoBehaviour
 		// 72.
 		if(y >= 36 && y < 108) 
 		{
-			_selectedCiv = Enums.CivilizationType.native;
+			_selectedCiv = Enums.CivilizationType.Egypte;
 			staticTarget = _middleAngle[(int)_selectedCiv];
 		}
 		if(y >= 108 && y < 180) 
 		{
-			_selectedCiv = Enums.CivilizationType.separatist;
+			_selectedCiv = Enums.CivilizationType.Carthage;
 			staticTarget = _middleAngle[(int)_selectedCiv];
 		}
 		if(y >= 180 && y < 252) 
 		{
-			_selectedCiv = Enums.CivilizationType.trade;
+			_selectedCiv = Enums.CivilizationType.Grece;
 			staticTarget = _middleAngle[(int)_selectedCiv];
 		}
 		if(y >= 252 && y < 324) 
 		{
-			_selectedCiv = Enums.CivilizationType.jakkuFoundation;
+			_selectedCiv = Enums.CivilizationType.Perse;
 			staticTarget = _middleAngle[(int)_selectedCiv];
 		}		
 		if((y >= 324 && y < 360)||(y >= 0 && y < 36))
 		{
-			_selectedCiv = Enums.CivilizationType.nabooAmidala;
+			_selectedCiv = Enums.CivilizationType.Rome;
 			// The sector spans the 0/360 seam, so the target is taken on whichever side y sits,
 			// avoiding a near full turn.
 			staticTarget = y >= 324 && y < 360 ? 360 : 0;
@@ -264,27 +264,27 @@ public class MenuCarrousel : MonoBehaviour
 		
 		// Hover uses the current angle, not the predicted one, so the tick sound plays as each
 		// sector passes the front.
-		Enums.CivilizationType currHoveredCiv = Enums.CivilizationType.nabooAmidala;
+		Enums.CivilizationType currHoveredCiv = Enums.CivilizationType.Rome;
 		
 		if(oldY >= 36 && oldY < 108) 
 		{
-			currHoveredCiv = Enums.CivilizationType.native;
+			currHoveredCiv = Enums.CivilizationType.Egypte;
 		}
 		if(oldY >= 108 && oldY < 180) 
 		{
-			currHoveredCiv = Enums.CivilizationType.separatist;
+			currHoveredCiv = Enums.CivilizationType.Carthage;
 		}
 		if(oldY >= 180 && oldY < 252) 
 		{
-			currHoveredCiv = Enums.CivilizationType.trade;
+			currHoveredCiv = Enums.CivilizationType.Grece;
 		}
 		if(oldY >= 252 && oldY < 324) 
 		{
-			currHoveredCiv = Enums.CivilizationType.jakkuFoundation;
+			currHoveredCiv = Enums.CivilizationType.Perse;
 		}		
 		if((oldY >= 324 && oldY < 360)||(oldY >= 0 && oldY < 36))
 		{
-			currHoveredCiv = Enums.CivilizationType.nabooAmidala;
+			currHoveredCiv = Enums.CivilizationType.Rome;
 		}
 		
 		if(_lastHoveredCiv != currHoveredCiv)

@@ -48,29 +48,29 @@ public class MenuHighScores : MonoBehaviour
 		GeneralSkin norm = FindObjectOfType(typeof(GeneralSkin)) as GeneralSkin;
 		_skin = norm.NormalizeSkin(_assetHolder.HighScoresSkin);
 		
-		_titleText = LocalizationManager.Instance.GetString(LocalizationID.HighScoresTitle);
+		_titleText = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_TITLE);
 		
 		// Index 0 is the mission header with five columns, index 1 the combat header with four;
 		// _columnSize must match these counts.
 		_columnText = new string[][] {
 			new string[5] { 
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresCiv),
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresName),
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresDifficulty),
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresMission),
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresPoints)
+				LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_NATION),
+				LocalizationManager.Instance.GetString(LocalizationID.ID_NAME),
+				LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_DIFFICULTY),
+				LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_MISSION),
+				LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_SCORE)
 			},
 			new string[4] { 
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresCiv),
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresName),
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresLevel),
-				LocalizationManager.Instance.GetString(LocalizationID.HighScoresPoints)
+				LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_NATION),
+				LocalizationManager.Instance.GetString(LocalizationID.ID_NAME),
+				LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_BUDGET),
+				LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_SCORE)
 			}
 		};
 		
 		_buttonText = new string[2] {
-			LocalizationManager.Instance.GetString(LocalizationID.HighScoresMissions),
-			LocalizationManager.Instance.GetString(LocalizationID.HighScoresCombat)
+			LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_BUTTON_MISSION),
+			LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_HIGHSCORES_BUTTON_FIGHT)
 		};
 	}
 	

@@ -96,7 +96,7 @@ public class MenuIntroGameManager : UnityEngine.MonoBehaviour {
                     // Only one of the two random armies is player-controlled, and a coin flip
                     // decides which one.
                     bool firstArmyIsPlayer = UnityEngine.Random.Range(0, 2) == 0;
-                    GameSingleton.Instance.InitPuzzleFight(PRIREREN.Enums.Difficulty.Normal, PRIREREN.Army.GetRandomArmy(5000, false), firstArmyIsPlayer, PRIREREN.Army.GetRandomArmy(5000, false), !firstArmyIsPlayer, -1f, 0, 0);
+                    GameSingleton.Instance.InitPuzzleFight(PRIREREN.Enums.Difficulty.Medium, PRIREREN.Army.GetRandomArmy(5000, false), firstArmyIsPlayer, PRIREREN.Army.GetRandomArmy(5000, false), !firstArmyIsPlayer, -1f, 0, 0);
                     MusicPlayer musicPlayer = UnityEngine.Object.FindObjectOfType(typeof(MusicPlayer)) as MusicPlayer;
                     musicPlayer.StopPlaying();
                     HUBTransition.Instance.StartTransition("PuzzleGame");
@@ -193,15 +193,15 @@ public class MenuIntroGameManager : UnityEngine.MonoBehaviour {
         int columnHeight = groupHeight * 64 / 64;
         int columnWidth = groupWidth * 7 / 32;
         UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(groupWidth * 23 / 32), 0f, (float)columnWidth, (float)columnHeight));
-        _mainButtonsText[0] = LocalizationManager.Instance.GetString(LocalizationID.MenuCampaign);
-        _mainButtonsText[1] = LocalizationManager.Instance.GetString(LocalizationID.MenuSolo);
-        _mainButtonsText[2] = LocalizationManager.Instance.GetString(LocalizationID.MenuQuickGame);
-        _mainButtonsText[3] = LocalizationManager.Instance.GetString(LocalizationID.MenuTraining);
-        _mainButtonsText[4] = LocalizationManager.Instance.GetString(LocalizationID.MenuLoad);
-        _mainButtonsText[5] = LocalizationManager.Instance.GetString(LocalizationID.MenuOptions);
-        _soloButtonsText[0] = LocalizationManager.Instance.GetString(LocalizationID.MenuNewGame);
-        _soloButtonsText[1] = LocalizationManager.Instance.GetString(LocalizationID.MenuLoad);
-        _soloButtonsText[2] = LocalizationManager.Instance.GetString(LocalizationID.MenuBack);
+        _mainButtonsText[0] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_CAMPAIGN);
+        _mainButtonsText[1] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_SOLO);
+        _mainButtonsText[2] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_QUICKBATTLE);
+        _mainButtonsText[3] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_TRAINING);
+        _mainButtonsText[4] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_LOAD);
+        _mainButtonsText[5] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_OPTIONS);
+        _soloButtonsText[0] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_FREEPLAY);
+        _soloButtonsText[1] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_LOAD);
+        _soloButtonsText[2] = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_RETURN);
         int buttonCount = _selectedMenu == 1 ? _MAIN_BUTTONS_QTE : _SOLO_BUTTONS_QTE;
         UnityEngine.Vector2[] positions = _selectedMenu == 1 ? _mainCurrentVerticalPositions : _soloCurrentVerticalPositions;
         bool[] buttonsEnabled = _selectedMenu == 1 ? _mainButtonsEnabled : _soloButtonsEnabled;

@@ -88,7 +88,7 @@ public class MenuStartupPopup : PRIRERENWindow
 		
 		GUI.Label(new Rect(0, 0,
 			warning_width, warning_height),
-			LocalizationManager.Instance.GetString(LocalizationID.EverythingWillBeDeleted_popup_description),
+			LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_STARTUP_POPUP_LABEL),
 			AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 26, TextAnchor.UpperCenter, Color.black, true, true));
 		
 		GUIStyle yes_button_style = _skin.GetStyle("YesButton");
@@ -100,7 +100,7 @@ public class MenuStartupPopup : PRIRERENWindow
 		
 		if(GUI.Button(new Rect(0, height - button_yes_height, button_yes_width, button_yes_height), string.Empty, yes_button_style))
 		{
-			PRIREREN.BoardRulesManager boardRulesManager = GameSingleton.Instance.CreateBoardRulesManager(false);
+			PRIREREN.BoardRulesManager boardRulesManager = GameSingleton.Instance.CreateBoardRulesManager(false, PRIREREN.Enums.Difficulty.Easy);
 			// The music is stopped and the scene switched only after the new scenario is started.
 			GameSingleton.Instance.StartScenario(new ScenarioRome1_1(PRIREREN.Enums.Difficulty.Easy, boardRulesManager));
 			MusicPlayer musicPlayer = FindObjectOfType(typeof(MusicPlayer)) as MusicPlayer;
@@ -112,7 +112,7 @@ public class MenuStartupPopup : PRIRERENWindow
 		// Labels are drawn over the empty-text buttons after them so the text sits on top of the
 		// button art.
 		GUI.Label(new Rect(0, height - button_yes_height, button_yes_width, button_yes_height),
-			LocalizationManager.Instance.GetString(LocalizationID.YESIMSURE),
+			LocalizationManager.Instance.GetString(LocalizationID.ID_YES),
 			AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 26, TextAnchor.MiddleCenter, Color.black, true, true));
 		
 		GUIStyle no_button_style = _skin.GetStyle("NoButton");
@@ -124,7 +124,7 @@ public class MenuStartupPopup : PRIRERENWindow
 			closeWindow();
 		
 		GUI.Label(new Rect(width - button_no_width, height - button_no_height, button_no_width, button_no_height),
-			LocalizationManager.Instance.GetString(LocalizationID.NOWAY_YO),
+			LocalizationManager.Instance.GetString(LocalizationID.ID_NO),
 			AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 26, TextAnchor.MiddleCenter, Color.black, true, true));
 		GUI.EndGroup();
 	}

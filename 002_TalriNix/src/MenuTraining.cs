@@ -13,7 +13,7 @@ public class MenuTraining : MonoBehaviour
 		
 	private ArmyBuilder _attackerBuilder, _defenderBuilder;
 	private int _budgetNum;
-	private PRIREREN.Enums.Difficulty _difficulty = PRIREREN.Enums.Difficulty.Normal;
+	private PRIREREN.Enums.Difficulty _difficulty = PRIREREN.Enums.Difficulty.Medium;
 	private int[] _budgets = {3500, 5000, 8000};
 	
 	private bool _interactionEnabled = true;
@@ -124,11 +124,11 @@ public class MenuTraining : MonoBehaviour
 			GUI.BeginGroup(areaContentFrameNationPortrait);
 			
 			// Points
-			string civPointString = LocalizationManager.Instance.GetString((LocalizationID)((int)LocalizationID.CivilizationChoiceWindow_PointsLabel_P1 + (_isLeft ? 0 : 1)));
+			string civPointString = LocalizationManager.Instance.GetString((LocalizationID)((int)LocalizationID.ID_MENU_YOUR_ARMY + (_isLeft ? 0 : 1)));
 			
 			if (_isLeft)
 			{
-				GUI.Label(new Rect(0, 0, areaContentFrameNationPortrait.width * .23f, unitSize), LocalizationManager.Instance.GetString(LocalizationID.MenuTraining_BudgetLeft), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.MiddleRight, Color.black));
+				GUI.Label(new Rect(0, 0, areaContentFrameNationPortrait.width * .23f, unitSize), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_BALANCE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.MiddleRight, Color.black));
 				GUI.Label(new Rect(0, unitSize * .9f, areaContentFrameNationPortrait.width * .23f - unitSize, unitSize), (_budget - cost).ToString(), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.MiddleRight, Color.black));
 				GUI.DrawTexture(new Rect((areaContentFrameNationPortrait.width * .23f - unitSize), unitSize, unitSize, unitSize), _assetHolder.IconMoney);
 				
@@ -138,7 +138,7 @@ public class MenuTraining : MonoBehaviour
 			}
 			else
 			{
-				GUI.Label(new Rect(areaContentFrameNationPortrait.width * .75f, 0, areaContentFrameNationPortrait.width * .25f, unitSize), LocalizationManager.Instance.GetString(LocalizationID.MenuTraining_BudgetLeft), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.MiddleRight, Color.black));
+				GUI.Label(new Rect(areaContentFrameNationPortrait.width * .75f, 0, areaContentFrameNationPortrait.width * .25f, unitSize), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_BALANCE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.MiddleRight, Color.black));
 				GUI.Label(new Rect(areaContentFrameNationPortrait.width * .75f, unitSize * .9f, areaContentFrameNationPortrait.width * .25f - unitSize, unitSize), (_budget - cost).ToString(), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.MiddleRight, Color.black));
 				GUI.DrawTexture(new Rect((areaContentFrameNationPortrait.width - unitSize), unitSize, unitSize, unitSize), _assetHolder.IconMoney);
 				
@@ -372,8 +372,8 @@ public class MenuTraining : MonoBehaviour
 		_assetHolder = FindObjectOfType(typeof(AssetHolder)) as AssetHolder;
 		
 		// Both builders start with the first budget (3500), since _budgetNum defaults to 0.
-		_attackerBuilder = new ArmyBuilder(_assetHolder, _skin, CivilizationType.Iroquois, _budgets[_budgetNum], true);
-		_defenderBuilder = new ArmyBuilder(_assetHolder, _skin, CivilizationType.Jungle, _budgets[_budgetNum], false);
+		_attackerBuilder = new ArmyBuilder(_assetHolder, _skin, CivilizationType.Rome, _budgets[_budgetNum], true);
+		_defenderBuilder = new ArmyBuilder(_assetHolder, _skin, CivilizationType.Carthage, _budgets[_budgetNum], false);
 		
 		// Thresholds are checked from widest to narrowest. Only the first match applies, and
 		// scale_ keeps its default of 1 below 1400.
@@ -418,7 +418,7 @@ public class MenuTraining : MonoBehaviour
 		
 		GUI.DrawTexture(new Rect(Screen.width / 2 - Screen.height * .22f, Screen.height *.036f, -titleHeight, titleWidth), _assetHolder.RightTitlePictureTex);
 		GUI.DrawTexture(new Rect(Screen.width / 2 + Screen.height * .22f, Screen.height *.036f, titleHeight, titleWidth), _assetHolder.RightTitlePictureTex);
-		GUI.Label(new Rect(0, Screen.height * .05f, Screen.width, titleWidth), LocalizationManager.Instance.GetString(LocalizationID.MenuTraining_Title), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 56, TextAnchor.MiddleCenter, Color.black));
+		GUI.Label(new Rect(0, Screen.height * .05f, Screen.width, titleWidth), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_TRAINING), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 56, TextAnchor.MiddleCenter, Color.black));
 		
 		
 		// Difficulty Choice
@@ -427,7 +427,7 @@ public class MenuTraining : MonoBehaviour
 		
 		GUI.BeginGroup(difficultyAreaPos);
 		GUI.DrawTexture(difficultyChoiceButtonPos, _assetHolder.CarrouselDifficultyChoiceTex);
-		GUI.Label(new Rect(0, -.16f * difficultyChoiceButtonPos.height, difficultyChoiceButtonPos.width, difficultyChoiceButtonPos.height), LocalizationManager.Instance.GetString(LocalizationID.MenuTraining_DifficultyTitle), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, Color.black));
+		GUI.Label(new Rect(0, -.16f * difficultyChoiceButtonPos.height, difficultyChoiceButtonPos.width, difficultyChoiceButtonPos.height), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_CARROUSEL_DIFFICULTY), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, Color.black));
 		GUI.Label(new Rect(0, .09f * difficultyChoiceButtonPos.height, difficultyChoiceButtonPos.width, difficultyChoiceButtonPos.height), LocalizationManager.Instance.GetString("AILevel/" + (int) _difficulty), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.MiddleCenter, Color.white));
 		
 		GUI.EndGroup();
@@ -454,7 +454,7 @@ public class MenuTraining : MonoBehaviour
 			GUI.DrawTexture(easyPosition, _assetHolder.CarrouselEasyButtonDisabledTex);
 		}
 		
-		if (_difficulty == PRIREREN.Enums.Difficulty.Normal || !_interactionEnabled)
+		if (_difficulty == PRIREREN.Enums.Difficulty.Medium || !_interactionEnabled)
 		{
 			float diffButtonHeight = difficultyChoiceButtonPos.height * .6f;
 			float diffButtonWidth = diffButtonHeight * 82 / 102;
@@ -467,7 +467,7 @@ public class MenuTraining : MonoBehaviour
 			Rect normalPosition = new Rect((difficultyAreaPos.xMin + difficultyAreaPos.xMax - diffButtonWidth) / 2 , diffButtonY - diffButtonHeight / 2, diffButtonWidth, diffButtonHeight);
 			if (GUI.Button(normalPosition, string.Empty))
 			{
-				_difficulty = PRIREREN.Enums.Difficulty.Normal;
+				_difficulty = PRIREREN.Enums.Difficulty.Medium;
 			}
 			GUI.DrawTexture(normalPosition, _assetHolder.CarrouselMediumButtonDisabledTex);
 		}
@@ -495,7 +495,7 @@ public class MenuTraining : MonoBehaviour
 		
 		GUI.BeginGroup(difficultyAreaPos);
 		GUI.DrawTexture(difficultyChoiceButtonPos, _assetHolder.CarrouselVictoryChoiceTex);
-		GUI.Label(new Rect(0, -.16f * difficultyChoiceButtonPos.height, difficultyChoiceButtonPos.width, difficultyChoiceButtonPos.height), LocalizationManager.Instance.GetString(LocalizationID.MenuTraining_Budget), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, Color.black));
+		GUI.Label(new Rect(0, -.16f * difficultyChoiceButtonPos.height, difficultyChoiceButtonPos.width, difficultyChoiceButtonPos.height), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_BUDGET), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, Color.black));
 		GUI.Label(new Rect(0, .09f * difficultyChoiceButtonPos.height, difficultyChoiceButtonPos.width, difficultyChoiceButtonPos.height), _budgets[_budgetNum].ToString(), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 16, TextAnchor.MiddleCenter, Color.white));
 		
 		GUI.EndGroup();
@@ -607,12 +607,12 @@ public class MenuTraining : MonoBehaviour
 				HUBTransition.Instance.StartTransition("PuzzleGame");
 			}
 			
-			GUI.Label(playButtonPosition, LocalizationManager.Instance.GetString(LocalizationID.MenuTraining_BoutonPlay), playButtonStyle);
+			GUI.Label(playButtonPosition, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PLAY), playButtonStyle);
 		}
 		else
 		{
 			GUI.DrawTexture(playButtonPosition, _assetHolder.ButtonPlayDisabledTex);
-			GUI.Label(playButtonPosition, LocalizationManager.Instance.GetString(LocalizationID.MenuTraining_BoutonPlay), playButtonStyle);
+			GUI.Label(playButtonPosition, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PLAY), playButtonStyle);
 		}
 
 		// Back

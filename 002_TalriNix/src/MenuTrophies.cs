@@ -22,9 +22,9 @@ public class MenuTrophies: MonoBehaviour {
 		// delegates compare by target and method.
 		SaveManager.Instance.Trophies.TrophyUnlocked += new Trophies.TrophyUnlockedHandler(onTrophyUnlocked);
 		_assetHolder = FindObjectOfType(typeof(TrophiesAssetHolder)) as TrophiesAssetHolder;
-		_titleText   = LocalizationManager.Instance.GetString(LocalizationID.MENU_TROPHIES_TITLE);
-		_toggleText  = new LocalizationID[] { LocalizationID.STORE_TAB_GLOBAL, LocalizationID.STORE_TAB_COCONUT, LocalizationID.STORE_TAB_DEVIL,
-											  LocalizationID.STORE_TAB_KEY, LocalizationID.STORE_TAB_BEACH};
+		_titleText   = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_ACHIEVEMENTS);
+		_toggleText  = new LocalizationID[] { LocalizationID.ID_MENU_TROPHIES_TOGGLE_1, LocalizationID.ID_MENU_TROPHIES_TOGGLE_2, LocalizationID.ID_MENU_TROPHIES_TOGGLE_3,
+											  LocalizationID.ID_MENU_TROPHIES_TOGGLE_4, LocalizationID.ID_MENU_TROPHIES_TOGGLE_5};
 	}
 	
 	private void Start() {

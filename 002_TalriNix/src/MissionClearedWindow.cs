@@ -78,7 +78,7 @@ public class MissionClearedWindow : PRIRERENWindow
 		if (sdk_obj != null)
 		{
 			CoreCmp cmp = ((CoreCmp)sdk_obj.GetComponent<CoreCmp>());
-			cmp.enabled = true;
+			cmp.set_enabled(true);
 		}
 	}
 	
@@ -192,7 +192,7 @@ public class MissionClearedWindow : PRIRERENWindow
 	{
 		GUILayout.BeginVertical(GUILayout.Width(_height*_textWidth));
 		{	
-			GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.Victory), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 48, TextAnchor.MiddleCenter, Color.black, true, true), GUILayout.Height(_height*0.1f));
+			GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_VICTORY), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 48, TextAnchor.MiddleCenter, Color.black, true, true), GUILayout.Height(_height*0.1f));
 			
 			GUILayout.FlexibleSpace();
 			
@@ -206,7 +206,7 @@ public class MissionClearedWindow : PRIRERENWindow
 			if(list.Count>0)
 			{
 				GUILayout.BeginVertical();
-				GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.MainVictoryGoal) + " :", AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 20, TextAnchor.UpperLeft, Color.black, true, true));
+				GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_MAIN_GOAL) + " :", AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 20, TextAnchor.UpperLeft, Color.black, true, true));
 				
 				foreach(PRIREREN.Scenarii.Scenario.VisualGoalContainer container in list)
 				{
@@ -221,7 +221,7 @@ public class MissionClearedWindow : PRIRERENWindow
 				GUILayout.BeginVertical();
 				
 				GUILayout.BeginHorizontal();
-				GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.AnotherGoalWasClearee) + " :", AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 20, TextAnchor.UpperLeft, Color.black, true, true));
+				GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_DISPENSABLE_GOALS) + " :", AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 20, TextAnchor.UpperLeft, Color.black, true, true));
 				GUILayout.FlexibleSpace();
 				GUILayout.EndHorizontal();
 				
@@ -299,16 +299,16 @@ public class MissionClearedWindow : PRIRERENWindow
 		// other locales leave it unchanged.
 		switch (locale_id)
 		{
-		case PRIREREN.Enums.LocaleID.en_us:
+		case PRIREREN.Enums.LocaleID.English:
 			Strings.setLocale("en");
 			break;
-		case PRIREREN.Enums.LocaleID.fr_fr:
+		case PRIREREN.Enums.LocaleID.French:
 			Strings.setLocale("fr");
 			break;
-		case PRIREREN.Enums.LocaleID.de_de:
+		case PRIREREN.Enums.LocaleID.German:
 			Strings.setLocale("de");
 			break;
-		case PRIREREN.Enums.LocaleID.ru_ru:
+		case PRIREREN.Enums.LocaleID.Russian:
 			Strings.setLocale("ru");
 			break;
 		}

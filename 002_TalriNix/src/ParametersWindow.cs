@@ -250,7 +250,7 @@ public class ParametersWindow : PRIRERENWindow {
 		float num5 = num2;
 		float num6 = (float)this._assetHolder.CasqueRightTex.width * num2 / (float)this._assetHolder.CasqueRightTex.height;
 		GUI.DrawTexture(new Rect(num - num6, 0f, num6, num5), this._assetHolder.CasqueRightTex);
-		GUI.Label(new Rect(0f, 0f, num, num2), LocalizationManager.Instance.GetString(LocalizationID.SETTINGS), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 48, TextAnchor.MiddleCenter, Color.black));
+		GUI.Label(new Rect(0f, 0f, num, num2), LocalizationManager.Instance.GetString(LocalizationID.ID_PARAMETERS), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 48, TextAnchor.MiddleCenter, Color.black));
 		GUI.EndGroup();
 		GUIStyle style = this._skin.GetStyle("CreditsButton");
 		float num7 = this._width;
@@ -297,7 +297,7 @@ public class ParametersWindow : PRIRERENWindow {
 				};
 				this.gui_enabled_ = false;
 			}
-			GUI.Label(rect, LocalizationManager.Instance.GetString(LocalizationID.ABOUT), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black));
+			GUI.Label(rect, LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_OPTIONS_CREDITS), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black));
 		}
 		GUIStyle style2 = this._skin.GetStyle("HelpButton");
 		float num16 = (float)style2.normal.background.width * this.scale_;
@@ -309,7 +309,7 @@ public class ParametersWindow : PRIRERENWindow {
 			this._showHelp = true;
 			TalriNix.SDK.Utils.Analytics.track("SelectHelpScreen", null);
 		}
-		GUI.Label(new Rect((!this._isIngame) ? (this._width * 0.7f) : (this._width * 0.55f), 0f, num16, num17), LocalizationManager.Instance.GetString(LocalizationID.HELP), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black));
+		GUI.Label(new Rect((!this._isIngame) ? (this._width * 0.7f) : (this._width * 0.55f), 0f, num16, num17), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_OPTIONS_HELP), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black));
 		GUI.EndGroup();
 		float num18 = this._width;
 		float num19 = (!this._isIngame) ? this._height : this._height;
@@ -333,7 +333,7 @@ public class ParametersWindow : PRIRERENWindow {
 		// Writes straight into SaveManager every frame. The values are persisted only in
 		// closeWindow.
 		SaveManager.Instance.MusicVolume = GUI.HorizontalSlider(new Rect(num21 - num22 + num26, 0f, num27, num23), SaveManager.Instance.MusicVolume, 0f, 1f, this._skin.GetStyle("InvisibleElement"), this._skin.GetStyle("InvisibleElement"));
-		GUI.Label(new Rect(0f, 0f, (num21 - num22) * 15f / 16f, num23), LocalizationManager.Instance.GetString(LocalizationID.MUSIC), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleRight, Color.black));
+		GUI.Label(new Rect(0f, 0f, (num21 - num22) * 15f / 16f, num23), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_OPTIONS_MUSIC_VOLUME), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleRight, Color.black));
 		GUI.EndGroup();
 		float num28 = num18 * 48f / 64f;
 		float num29 = num28 * 38f / 64f;
@@ -346,7 +346,7 @@ public class ParametersWindow : PRIRERENWindow {
 		float num33 = num29 * 2f / 32f;
 		float num34 = num29 * 28f / 32f;
 		SaveManager.Instance.SoundVolume = GUI.HorizontalSlider(new Rect(num33 + (num28 - num29), 0f, num34, num30), SaveManager.Instance.SoundVolume, 0f, 1f, this._skin.GetStyle("InvisibleElement"), this._skin.GetStyle("InvisibleElement"));
-		GUI.Label(new Rect(0f, 0f, (num28 - num29) * 15f / 16f, num30), LocalizationManager.Instance.GetString(LocalizationID.EFFECTS), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleRight, Color.black));
+		GUI.Label(new Rect(0f, 0f, (num28 - num29) * 15f / 16f, num30), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_OPTIONS_SOUND_EFFECTS_VOLUME), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleRight, Color.black));
 		GUI.EndGroup();
 		// Resolution values are computed but no resolution control is drawn here.
 		int num38 = this._resolutionID;

@@ -207,13 +207,13 @@ public partial class ProfileWindow : PRIRERENWindow
 
         _skin = _assetHolder.ProfileWindowSkin;
 
-        _currentProfilText = LocalizationManager.Instance.GetString(LocalizationID.ProfileCurrentProfile);
-        _profilAvailable = LocalizationManager.Instance.GetString(LocalizationID.ProfileAvailable);
-        _titleText = LocalizationManager.Instance.GetString(LocalizationID.ProfileTitle);
-        _newProfileText = LocalizationManager.Instance.GetString(LocalizationID.ProfileNew);
-        _choiceButton = LocalizationManager.Instance.GetString(LocalizationID.ProfileChoice);
-        _newButton = LocalizationManager.Instance.GetString(LocalizationID.ProfileNewButton);
-        _createButton = LocalizationManager.Instance.GetString(LocalizationID.ProfileCreate);
+        _currentProfilText = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_CURRENT);
+        _profilAvailable = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_AVAILABLE);
+        _titleText = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_OPTION);
+        _newProfileText = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_NAME);
+        _choiceButton = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_CHOICE);
+        _newButton = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_NEW);
+        _createButton = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_CREATE);
 
 
         PRIREREN.Logger.Log("Loading profiles...");
@@ -379,7 +379,7 @@ public partial class ProfileWindow : PRIRERENWindow
             }
             catch (Exception)
             {
-                _errorCreate = LocalizationManager.Instance.GetString(LocalizationID.ProfileForbiden);
+                _errorCreate = LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_ERROR);
 
             }
         }
@@ -516,7 +516,7 @@ public partial class ProfileWindow : PRIRERENWindow
 
         GUILayout.FlexibleSpace();
 
-        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ProfileDelete), _skin.GetStyle("Button1"), bigScaleButton))
+        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_PROFIL_DELETE), _skin.GetStyle("Button1"), bigScaleButton))
         {
             _showPopup = true;
         }
@@ -549,7 +549,7 @@ public partial class ProfileWindow : PRIRERENWindow
 
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
-        GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ProfileDeleteSure), _skin.GetStyle("DynamicText"));
+        GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_SAVE_DESTRUCTION_CONFIRMATION), _skin.GetStyle("DynamicText"));
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
@@ -572,7 +572,7 @@ public partial class ProfileWindow : PRIRERENWindow
         float heightBut = _width * _buttonScale[1];
         float widthBut = _width * _buttonScale[0];
 
-        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ProfileDeleteAllYes), _skin.GetStyle("Button1"), GUILayout.Width(widthBut), GUILayout.Height(heightBut)))
+        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_YES), _skin.GetStyle("Button1"), GUILayout.Width(widthBut), GUILayout.Height(heightBut)))
         {
             // supprimer profil
             try
@@ -588,7 +588,7 @@ public partial class ProfileWindow : PRIRERENWindow
             _showPopup = false;
         }
         GUILayout.FlexibleSpace();
-        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ProfileDeleteAllCancel), _skin.GetStyle("Button2"), GUILayout.Width(widthBut), GUILayout.Height(heightBut)))
+        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_CANCEL), _skin.GetStyle("Button2"), GUILayout.Width(widthBut), GUILayout.Height(heightBut)))
         {
             _showPopup = false;
         }

@@ -98,7 +98,7 @@ public class QuestWindow : PRIRERENWindow
         int height = Convert.ToInt32(this._height * 26f / 32f);
         GUI.BeginGroup(new Rect(this._width * 5f / 32f, this._height * 3f / 32f, (float)left, (float)height));
         int num = height * 1 / 8;
-        GUI.Label(new Rect(0f, 0f, (float)left, (float)num), LocalizationManager.Instance.GetString(LocalizationID.QUEST_TITLE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 26, TextAnchor.UpperCenter, Color.black, true, true));
+        GUI.Label(new Rect(0f, 0f, (float)left, (float)num), LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_QUESTWINDOW_TITLE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 26, TextAnchor.UpperCenter, Color.black, true, true));
         int num2 = height * 7 / 8;
         // Each goal row has an indent of 2/32 of the list width, then a 3/32 icon column, then the
         // text.
@@ -110,7 +110,7 @@ public class QuestWindow : PRIRERENWindow
         GUI.EndGroup();
         GUILayout.BeginArea(new Rect(vector2.x - vector.x, vector2.y - vector.y, (float)left, (float)num2));
         GUILayout.BeginVertical(new GUILayoutOption[0]);
-        GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.MOON_QUEST_TITLE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 22, TextAnchor.UpperLeft, Color.black, true, true), new GUILayoutOption[0]);
+        GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_MAIN_GOAL), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 22, TextAnchor.UpperLeft, Color.black, true, true), new GUILayoutOption[0]);
         List<KeyValuePair<KeyValuePair<bool, bool>, string>> mainGoalsLabelForDisplay = ScenariiManager.Instance.Scenario.GetMainGoalsLabelForDisplay();
         for (int i = 0; i < mainGoalsLabelForDisplay.Count; i++)
         {
@@ -150,7 +150,7 @@ public class QuestWindow : PRIRERENWindow
         // The optional heading is shown only when there are optional goals.
         if (annexGoalsLabelForDisplay.Count > 0)
         {
-            GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.QUEST_OPTIONALS), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 22, TextAnchor.UpperLeft, Color.black, true, true), new GUILayoutOption[0]);
+            GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_PLAYER_DISPENSABLE_GOALS), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 22, TextAnchor.UpperLeft, Color.black, true, true), new GUILayoutOption[0]);
             for (int j = 0; j < annexGoalsLabelForDisplay.Count; j++)
             {
                 GUILayout.BeginHorizontal(new GUILayoutOption[0]);

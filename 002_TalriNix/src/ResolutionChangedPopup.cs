@@ -48,7 +48,7 @@ public class ResolutionChangedPopup : PRIRERENWindow {
 
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
-        GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.RESOLUTION_STILL_GOOD), _assetHolder.ProfileWindowSkin.GetStyle("DynamicText"), GUILayout.Width(_width * 0.8F));
+        GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_OPTION_RESOLUTION_TEXT), _assetHolder.ProfileWindowSkin.GetStyle("DynamicText"), GUILayout.Width(_width * 0.8F));
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
 
@@ -63,7 +63,7 @@ public class ResolutionChangedPopup : PRIRERENWindow {
         float buttonConfirmWidth = 0.6F * styleConfirm.normal.background.width;
         float buttonConfirmHeight = 0.6F * styleConfirm.normal.background.height;
 
-        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.CONFIRM), styleConfirm, GUILayout.Width(buttonConfirmWidth), GUILayout.Height(buttonConfirmHeight))) {
+        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_OK), styleConfirm, GUILayout.Width(buttonConfirmWidth), GUILayout.Height(buttonConfirmHeight))) {
             // Both events are optional; listeners are told before the component removes itself.
             if (Confirmed != null)
                 Confirmed();
@@ -79,7 +79,7 @@ public class ResolutionChangedPopup : PRIRERENWindow {
 
         // Escape and a countdown reaching zero both count as cancel, so no choice still falls back
         // to cancel.
-        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.CANCEL) + " (" + timeLeft + ")", styleCancel, GUILayout.Width(buttonCancelWidth), GUILayout.Height(buttonCancelHeight)) || Input.GetKeyDown(KeyCode.Escape) || timeLeft == 0) {
+        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_CANCEL) + " (" + timeLeft + ")", styleCancel, GUILayout.Width(buttonCancelWidth), GUILayout.Height(buttonCancelHeight)) || Input.GetKeyDown(KeyCode.Escape) || timeLeft == 0) {
             if (Canceled != null)
                 Canceled();
             Destroy(this);

@@ -86,7 +86,7 @@ public class SaveLoadWindow : PRIRERENWindow {
         GUI.BeginGroup(new Rect(_width * 16F / 256F, _height * 18F / 256F, g_width, g_height));
         int labelw = g_width;
         int labelh = g_height / 12;
-        GUI.Label(new Rect((g_width - labelw) / 2, 0, labelw, labelh), _saveMode ? LocalizationManager.Instance.GetString(LocalizationID.SAVE) : LocalizationManager.Instance.GetString(LocalizationID.LOAD), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black));
+        GUI.Label(new Rect((g_width - labelw) / 2, 0, labelw, labelh), _saveMode ? LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_SAVEMODE_TITLE) : LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_LOADMODE_TITLE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black));
 
         #region Upper part
         int savesListArea_x = g_width * 2 / 256;
@@ -137,7 +137,7 @@ public class SaveLoadWindow : PRIRERENWindow {
 
                     string comment;
                     if (_currentIndexList[i + _savesListPosition].AutoSave) {
-                        comment = LocalizationManager.Instance.GetString(LocalizationID.AUTOSAVE);
+                        comment = LocalizationManager.Instance.GetString(LocalizationID.ID_AUTOSAVE_NAME);
                     } else {
                         comment = getCommentForSave(i + _savesListPosition);
                     }
@@ -167,7 +167,7 @@ public class SaveLoadWindow : PRIRERENWindow {
                 }
             }
             if (!nothingDisplayed) {
-                GUI.Label(new Rect(0, 0, savesList_width, savesList_height), LocalizationManager.Instance.GetString(LocalizationID.NO_SAVE_TO_DISPLAY), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleCenter, Color.black, true, true));
+                GUI.Label(new Rect(0, 0, savesList_width, savesList_height), LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_NO_SAVES), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleCenter, Color.black, true, true));
             }
         }
         GUI.EndGroup(); // saveListDisplay
@@ -179,10 +179,10 @@ public class SaveLoadWindow : PRIRERENWindow {
         
         GUI.BeginGroup(new Rect(savesListArea_width - previewArea_width, 0, previewArea_width, previewArea_height));
         int label1_height = previewArea_height * 6 / 32;
-        GUI.Label(new Rect(previewArea_width / 32, 0, previewArea_width * 30 / 32, label1_height), LocalizationManager.Instance.GetString(LocalizationID.PREVIEW), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, new Color(0.32F, 0.18F, 0.04F)));
+        GUI.Label(new Rect(previewArea_width / 32, 0, previewArea_width * 30 / 32, label1_height), LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_DETAILS_TITLE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, new Color(0.32F, 0.18F, 0.04F)));
         if (_selectedSave != null) {
             // The date is formatted with the culture from the saved locale id.
-            GUI.Label(new Rect(previewArea_width / 16, label1_height * 1.1F, previewArea_width * 28 / 32, previewArea_height - label1_height), _selectedSave.CreationDate.ToString("g", CultureInfo.GetCultureInfo((int)PRIREREN.SaveManager.Instance.LocaleID)) + "\n" + LocalizationManager.Instance.GetString(LocalizationID.COMMANDER) + " " + _selectedSave.PlayingCiv + "\n" + LocalizationManager.Instance.GetString(LocalizationID.MISSION) + " " + LocalizationManager.Instance.GetString(_selectedSave.MissionNameIndex) + "\n" + LocalizationManager.Instance.GetString(LocalizationID.TURN) + " " + _selectedSave.TurnNumber + "\n" + LocalizationManager.Instance.GetString(LocalizationID.SCORE) + " " + _selectedSave.Score.ToString(), AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 14, TextAnchor.UpperLeft, new Color(0.32F, 0.18F, 0.04F)));
+            GUI.Label(new Rect(previewArea_width / 16, label1_height * 1.1F, previewArea_width * 28 / 32, previewArea_height - label1_height), _selectedSave.CreationDate.ToString("g", CultureInfo.GetCultureInfo((int)PRIREREN.SaveManager.Instance.LocaleID)) + "\n" + LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_DETAILS_CIVILIZATION) + " " + _selectedSave.PlayingCiv + "\n" + LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_DETAILS_MISSION) + " " + LocalizationManager.Instance.GetString(_selectedSave.MissionNameIndex) + "\n" + LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_DETAILS_TURN) + " " + _selectedSave.TurnNumber + "\n" + LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_DETAILS_SCORE) + " " + _selectedSave.Score.ToString(), AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 14, TextAnchor.UpperLeft, new Color(0.32F, 0.18F, 0.04F)));
         }
         GUI.EndGroup(); // previewZone
         #endregion
@@ -218,7 +218,7 @@ public class SaveLoadWindow : PRIRERENWindow {
             } else {
                 GUI.DrawTexture(buttonSaveRect, _assetHolder.AntiClockwiseButtonDisabledTex);
             }
-            GUI.Label(buttonSaveRect, LocalizationManager.Instance.GetString(LocalizationID.OVERWRITE_SAVE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+            GUI.Label(buttonSaveRect, LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_OVERWRITE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
             #endregion
             #region Delete Button
             int buttonDestroy_height = buttonArea_height * 11 / 16;
@@ -230,7 +230,7 @@ public class SaveLoadWindow : PRIRERENWindow {
             } else if (GUI.Button(deleteRect, string.Empty, _skin.GetStyle("DestroyButton"))) {
                 createYesNoPopUpForErase();
             }
-            GUI.Label(deleteRect, LocalizationManager.Instance.GetString(LocalizationID.DELETE_SAVE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+            GUI.Label(deleteRect, LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_DESTROY), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
             #endregion
         } else {
             int buttonLoad_height = buttonArea_height * 11 / 16;
@@ -264,8 +264,8 @@ public class SaveLoadWindow : PRIRERENWindow {
                 GUI.DrawTexture(buttonLoadRect, _assetHolder.AntiClockwiseButtonDisabledTex);
                 GUI.DrawTexture(deleteRect, _assetHolder.ClockwiseButtonDisabledTex);
             }
-            GUI.Label(buttonLoadRect, LocalizationManager.Instance.GetString(LocalizationID.LOAD_SAVE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
-            GUI.Label(deleteRect, LocalizationManager.Instance.GetString(LocalizationID.DELETE_SAVE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+            GUI.Label(buttonLoadRect, LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_LOAD), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+            GUI.Label(deleteRect, LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_DESTROY), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
         }
         GUI.EndGroup();
         #endregion
@@ -283,7 +283,7 @@ public class SaveLoadWindow : PRIRERENWindow {
 
         // Save comment zone
         if (_saveMode) {
-            GUI.Label(new Rect(labelLeftComment, g_width * 39 / 64, labelWidthComment, labelHeightComment), LocalizationManager.Instance.GetString(LocalizationID.NAME_SAVE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, new Color(.33f, .04f, .18f)));
+            GUI.Label(new Rect(labelLeftComment, g_width * 39 / 64, labelWidthComment, labelHeightComment), LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_COMMENT_TITLE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, new Color(.33f, .04f, .18f)));
             GUI.SetNextControlName("FocusMe");
             // Names are limited to 32 characters.
             _comment = GUI.TextArea(commentArea, _comment, 32, AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 18, TextAnchor.MiddleCenter, Color.black, true, true));
@@ -355,7 +355,7 @@ public class SaveLoadWindow : PRIRERENWindow {
         // Adds the popup to this same GameObject; its answer comes back through
         // onYesNoConfirmationForSaveDestruction.
         StandardYesNoPopUp yesNoPopUpScript = gameObject.AddComponent<StandardYesNoPopUp>() as StandardYesNoPopUp;
-        yesNoPopUpScript.SetTextToDisplay(getCommentForSave(_currentIndexList.FindIndex(delegate (PRIREREN.SaveHeader save) { return (save == _selectedSave); })) + "\n\n" + LocalizationManager.Instance.GetString(LocalizationID.ARE_YOU_SURE_ABOUT_DELETION), false);
+        yesNoPopUpScript.SetTextToDisplay(getCommentForSave(_currentIndexList.FindIndex(delegate (PRIREREN.SaveHeader save) { return (save == _selectedSave); })) + "\n\n" + LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_DELETE_POPUP_MESSAGE), false);
         yesNoPopUpScript.YesNoButtonClicked += onYesNoConfirmationForSaveDestruction;
     }
     #endregion

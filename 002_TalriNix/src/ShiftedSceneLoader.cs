@@ -62,10 +62,10 @@ public class ShiftedSceneLoader : MonoBehaviour {
 				// The core component runs only when heading to "Menu" and is switched off for
 				// every other destination.
 				if (destination != "Menu") {
-					c.enabled = false;
+					c.set_enabled(false);
 				}
 				else {
-					c.enabled = true;
+					c.set_enabled(true);
 				}
 			}
 				
@@ -84,7 +84,7 @@ public class ShiftedSceneLoader : MonoBehaviour {
 	//
 	
 	private void OnGUI() {
-		GUI.Label(new Rect(0,0,Screen.width, Screen.height), LocalizationManager.Instance.GetString(LocalizationID.Loading) , AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 44, TextAnchor.MiddleCenter, Color.black));
+		GUI.Label(new Rect(0,0,Screen.width, Screen.height), LocalizationManager.Instance.GetString(LocalizationID.ID_GAME_LOADING) , AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 44, TextAnchor.MiddleCenter, Color.black));
 	}
 	
 	IEnumerator loadLevel() {

@@ -203,15 +203,15 @@ public class SpecialLocationWindow : PRIRERENWindow
 			string piecesMessage;
 			if (_puzzleRuleManager != null)
 			{
-				piecesMessage = LocalizationManager.Instance.GetString(LocalizationID.STRING_47);
+				piecesMessage = LocalizationManager.Instance.GetString(LocalizationID.ID_SPECIAL_LOCATION_WINDOW_LOOT);
 			}
 			else if (fighting)
 			{
-				piecesMessage = LocalizationManager.Instance.GetString(LocalizationID.STRING_49);
+				piecesMessage = LocalizationManager.Instance.GetString(LocalizationID.ID_SPECIAL_LOCATION_WINDOW_SCOUT_REPORT);
 			}
 			else
 			{
-				piecesMessage = LocalizationManager.Instance.GetString(LocalizationID.STRING_50);
+				piecesMessage = LocalizationManager.Instance.GetString(LocalizationID.ID_SPECIAL_LOCATION_WINDOW_SCOUT_NO_REPORT);
 			}
 			GUI.Label(new Rect(0f, 0, picesZoneWidth, picesZoneHeight / 3), piecesMessage, AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleCenter, Color.black, false, true));
 
@@ -282,19 +282,19 @@ public class SpecialLocationWindow : PRIRERENWindow
 				{
 					// Starts a 9x9 search puzzle using these six token types; return skips the
 					// rest of this frame's drawing, leaving its groups open.
-					GameSingleton.Instance.StartPuzzle(new SearchRuleManager(new PuzzleState(9, 9, new PRIREREN.Enums.TokenType[]{ PRIREREN.Enums.TokenType.STONE,
-						PRIREREN.Enums.TokenType.WOOD,
-						PRIREREN.Enums.TokenType.METAL,
-						PRIREREN.Enums.TokenType.BONE, 
-						PRIREREN.Enums.TokenType.CRYSTAL,
-						PRIREREN.Enums.TokenType.SCROLL }, 6),
+					GameSingleton.Instance.StartPuzzle(new SearchRuleManager(new PuzzleState(9, 9, new PRIREREN.Enums.TokenType[]{ PRIREREN.Enums.TokenType.Search0,
+						PRIREREN.Enums.TokenType.Search1,
+						PRIREREN.Enums.TokenType.Search2,
+						PRIREREN.Enums.TokenType.Monster, 
+						PRIREREN.Enums.TokenType.Search3,
+						PRIREREN.Enums.TokenType.Key }, 6),
 					                                                 this._boardRulesManager.Difficulty,
 					                                                 this._searchingUnit,
 					                                                 _regionID));
 					return;
 				}
 
-				GUI.Label(new Rect((rightPanelWidth - buttonWidth) / 2, rightHeight - (buttonHeight + rightHeight / 16), buttonWidth, buttonHeight), LocalizationManager.Instance.GetString(LocalizationID.STRING_48), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black, false, true));
+				GUI.Label(new Rect((rightPanelWidth - buttonWidth) / 2, rightHeight - (buttonHeight + rightHeight / 16), buttonWidth, buttonHeight), LocalizationManager.Instance.GetString(LocalizationID.ID_SPECIAL_LOCATION_WINDOW_SEARCH), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 28, TextAnchor.MiddleCenter, Color.black, false, true));
 				
 				// Tutorial arrow only in scenario 1 at objectives 5 and 6.
 				if (PRIREREN.Scenarii.ScenariiManager.Instance.Scenario.ScenarioID >= 0 && PRIREREN.Scenarii.ScenariiManager.Instance.Scenario.ScenarioID == 1)

@@ -102,7 +102,7 @@ public class StandardInfoPopUp : PRIRERENWindow
 			this.closeWindow();
 		}
 		// The caption is drawn after the button so it stays on top of the button background.
-		GUI.Label(new Rect((zoneLargeur - boutonLargeur) / 2, zoneHauteur - boutonHauteur, boutonLargeur, boutonHauteur), LocalizationManager.Instance.GetString(LocalizationID.STRING_89), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black, true, true));
+		GUI.Label(new Rect((zoneLargeur - boutonLargeur) / 2, zoneHauteur - boutonHauteur, boutonLargeur, boutonHauteur), LocalizationManager.Instance.GetString(LocalizationID.ID_MENU_INTRO_QUIT), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black, true, true));
 		GUI.EndGroup();
 	}
 

@@ -145,7 +145,7 @@ public class StandardYesNoPopUp : PRIRERENWindow
         }
         // The label is drawn over the empty-text button so the localized caption uses its own font
         // style.
-        UnityEngine.GUI.Label(new UnityEngine.Rect(0, h - yesheight, yeswidth, yesheight), LocalizationManager.Instance.GetString(LocalizationID.id_74), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek,26,UnityEngine.TextAnchor.MiddleCenter,UnityEngine.Color.black, true, true));
+        UnityEngine.GUI.Label(new UnityEngine.Rect(0, h - yesheight, yeswidth, yesheight), LocalizationManager.Instance.GetString(LocalizationID.ID_YES), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek,26,UnityEngine.TextAnchor.MiddleCenter,UnityEngine.Color.black, true, true));
 
         UnityEngine.GUIStyle tmp_no = _skin.GetStyle("NoButton");
         int noheight = h/3;
@@ -156,7 +156,7 @@ public class StandardYesNoPopUp : PRIRERENWindow
             YesNoButtonClicked(false);
             closeWindow();
         }
-        UnityEngine.GUI.Label(new UnityEngine.Rect(l - nowidth, h - noheight, nowidth, noheight), LocalizationManager.Instance.GetString(LocalizationID.id_75), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek,26,UnityEngine.TextAnchor.MiddleCenter,UnityEngine.Color.black, true, true));
+        UnityEngine.GUI.Label(new UnityEngine.Rect(l - nowidth, h - noheight, nowidth, noheight), LocalizationManager.Instance.GetString(LocalizationID.ID_NO), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek,26,UnityEngine.TextAnchor.MiddleCenter,UnityEngine.Color.black, true, true));
 
         UnityEngine.GUI.EndGroup();
     }

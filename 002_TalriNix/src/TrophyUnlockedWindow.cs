@@ -102,7 +102,7 @@ internal class TrophyUnlockedWindow : PRIRERENWindow
 			GUILayout.BeginVertical();
 			GUILayout.BeginHorizontal(GUILayout.Height(_height * _titleHeight));
 			GUILayout.FlexibleSpace();
-			GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.PRIREREN_Trophy_Unlocked), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 32, TextAnchor.MiddleCenter, Color.black, bold: true, italic: true));
+			GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.ID_TROPHY_UNLOCKED), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 32, TextAnchor.MiddleCenter, Color.black, word_wrap: true, rich_text: true));
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(GUILayout.Height(_height * _trophyHeight));
@@ -115,9 +115,9 @@ internal class TrophyUnlockedWindow : PRIRERENWindow
 			GUILayout.FlexibleSpace();
 			GUILayout.BeginVertical(GUILayout.Width(widthRatio + _height * _trophyRight));
 			GUILayout.FlexibleSpace();
-			GUILayout.Label(LocalizationManager.Instance.GetString("Trophy/" + num + "/Name"), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black, bold: true, italic: true));
+			GUILayout.Label(LocalizationManager.Instance.GetString("Trophy/" + num + "/Name"), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black, word_wrap: true, rich_text: true));
 			GUILayout.FlexibleSpace();
-			GUILayout.Label(LocalizationManager.Instance.GetString("Trophy/" + num + "/Description"), AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 20, TextAnchor.MiddleCenter, Color.black, bold: true, italic: true));
+			GUILayout.Label(LocalizationManager.Instance.GetString("Trophy/" + num + "/Description"), AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 20, TextAnchor.MiddleCenter, Color.black, word_wrap: true, rich_text: true));
 			GUILayout.FlexibleSpace();
 			GUILayout.FlexibleSpace();
 			GUILayout.EndVertical();

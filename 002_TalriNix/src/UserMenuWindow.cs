@@ -93,11 +93,11 @@ public class UserMenuWindow : PRIRERENWindow
 		}
 		if (ScenariiManager.Instance.Scenario.SaveEnabled)
 		{
-			GUI.Label(position, LocalizationManager.Instance.GetString(LocalizationID.Menu_Parameters), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+			GUI.Label(position, LocalizationManager.Instance.GetString(LocalizationID.ID_PARAMETERS), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
 		}
 		else
 		{
-			GUI.Label(position, LocalizationManager.Instance.GetString(LocalizationID.Board_Exit), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+			GUI.Label(position, LocalizationManager.Instance.GetString(LocalizationID.ID_QUIT), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
 		}
 		GUIStyle style2 = _skin.GetStyle("ChargeButton");
 		// This top slot is Load when saving is allowed and Settings otherwise.
@@ -117,7 +117,7 @@ public class UserMenuWindow : PRIRERENWindow
 				// clicked but still gets its label.
 				GUI.DrawTexture(position2, _assetHolder.LoadButtonDisabledTex);
 			}
-			GUI.Label(position2, LocalizationManager.Instance.GetString(LocalizationID.Menu_Load), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+			GUI.Label(position2, LocalizationManager.Instance.GetString(LocalizationID.ID_LOAD), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
 		}
 		else
 		{
@@ -125,7 +125,7 @@ public class UserMenuWindow : PRIRERENWindow
 			{
 				pressParametersButton();
 			}
-			GUI.Label(position2, LocalizationManager.Instance.GetString(LocalizationID.Menu_Parameters), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+			GUI.Label(position2, LocalizationManager.Instance.GetString(LocalizationID.ID_PARAMETERS), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
 		}
 		GUIStyle style3 = _skin.GetStyle("SaveButton");
 		// This slot is Save when saving is allowed and Restart otherwise.
@@ -143,7 +143,7 @@ public class UserMenuWindow : PRIRERENWindow
 			{
 				GUI.DrawTexture(position3, _assetHolder.SaveButtonDisabledTex);
 			}
-			GUI.Label(position3, LocalizationManager.Instance.GetString(LocalizationID.Menu_Save), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+			GUI.Label(position3, LocalizationManager.Instance.GetString(LocalizationID.ID_SAVE), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
 		}
 		else
 		{
@@ -151,7 +151,7 @@ public class UserMenuWindow : PRIRERENWindow
 			{
 				pressRestartButton();
 			}
-			GUI.Label(position3, LocalizationManager.Instance.GetString(LocalizationID.RestartLevel_Button), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+			GUI.Label(position3, LocalizationManager.Instance.GetString(LocalizationID.ID_RESTART), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
 		}
 		// Unlabelled close button near the bottom right; touch input is unlocked before the window
 		// closes.
@@ -170,7 +170,7 @@ public class UserMenuWindow : PRIRERENWindow
 			{
 				pressExitButton();
 			}
-			GUI.Label(position4, LocalizationManager.Instance.GetString(LocalizationID.Board_Exit), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
+			GUI.Label(position4, LocalizationManager.Instance.GetString(LocalizationID.ID_QUIT), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 24, TextAnchor.MiddleCenter, Color.black));
 		}
 	}
 
@@ -210,7 +210,7 @@ public class UserMenuWindow : PRIRERENWindow
 		// for this window.
 		_playSoundAtEndup = false;
 		SaveLoadWindow saveLoadWindow = base.gameObject.AddComponent<SaveLoadWindow>();
-		saveLoadWindow.SetMode(saveMode: true);
+		saveLoadWindow.SetMode(willBeSaveMode: true);
 		Object.Destroy(this);
 	}
 
@@ -218,7 +218,7 @@ public class UserMenuWindow : PRIRERENWindow
 	{
 		_playSoundAtEndup = false;
 		SaveLoadWindow saveLoadWindow = base.gameObject.AddComponent<SaveLoadWindow>();
-		saveLoadWindow.SetMode(saveMode: false);
+		saveLoadWindow.SetMode(willBeSaveMode: false);
 		Object.Destroy(this);
 	}
 

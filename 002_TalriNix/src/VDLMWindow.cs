@@ -312,7 +312,7 @@ public class VDLMWindow : PRIRERENWindow
 						             true)
 						          );
 						
-						GUI.Label(new Rect(0, blabla_height/5, blabla_width, blabla_height*4/5), LocalizationManager.Instance.GetString(LocalizationID.VDLM_Description), AFontHelper.getStyle(
+						GUI.Label(new Rect(0, blabla_height/5, blabla_width, blabla_height*4/5), LocalizationManager.Instance.GetString(LocalizationID.ID_VDLM_ITEMS_WELCOME), AFontHelper.getStyle(
 						              AFontHelper.AFontFamily.Komica,
 						              20,
 						              TextAnchor.UpperLeft,
@@ -654,7 +654,7 @@ public class VDLMWindow : PRIRERENWindow
 				int generalButton_height = buttonBar_height*4/5;
 				int generalButton_width = buttonS.normal.background.width*generalButton_height/buttonS.normal.background.height;
 				Rect generalButton_rect = new Rect(0, buttonBar_height-generalButton_height, generalButton_width, generalButton_height);
-				String generalButton_text = LocalizationManager.Instance.GetString(LocalizationID.VDLM_ProposeGeneral);
+				String generalButton_text = LocalizationManager.Instance.GetString(LocalizationID.ID_VDLM_WINDOW_GENERALS_SECTION_BUTTON);
 				// Hiring is possible only when the region's unit shares the market's civilization;
 				// otherwise the disabled texture is drawn with plain text.
 				if (_boardRulesManager.GetUnitForRegion(_region) != null && _boardRulesManager.GetUnitForRegion(_region).Civilization == _vdlm.Civilization)
@@ -694,7 +694,7 @@ public class VDLMWindow : PRIRERENWindow
 				int itemsButton_height = buttonBar_height*4/5;
 				int itemsButton_width = buttonS2.normal.background.width*itemsButton_height/buttonS2.normal.background.height;
 				Rect itemsButton_rect = new Rect(buttonBar_width - itemsButton_width, 0, itemsButton_width, itemsButton_height);
-				String itemsButton_text = LocalizationManager.Instance.GetString(LocalizationID.VDLM_Items);
+				String itemsButton_text = LocalizationManager.Instance.GetString(LocalizationID.ID_VDLM_WINDOW_ITEMS_SECTION_BUTTON);
 				// The items page needs a unit with a Personnage, the same condition
 				// VDLMWindowItemsSectionDisplay enforces by throwing.
 				if (_boardRulesManager.GetUnitForRegion(_region) != null && _boardRulesManager.GetUnitForRegion(_region).GetPersonnage() != null)
@@ -1020,7 +1020,7 @@ public class VDLMWindow : PRIRERENWindow
 							GUILayout.BeginVertical();
 							GUILayout.FlexibleSpace();
 							
-							GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.Cost), AFontHelper.getStyle(
+							GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.PRICE), AFontHelper.getStyle(
 							                 AFontHelper.AFontFamily.Dalek,
 							                 24,
 							                 TextAnchor.MiddleLeft,
@@ -1057,7 +1057,7 @@ public class VDLMWindow : PRIRERENWindow
 				}
 				else if (!_boardRulesManager.CanBuyGeneralIntoRegion(_vdlm))
 				{
-					GUI.Label(new Rect(0, 0, graphicBlockCountL2_width, graphicBlockCountL2_height), LocalizationManager.Instance.GetString(LocalizationID.VDLM_MyRegionIsNotFull), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black, true, true));
+					GUI.Label(new Rect(0, 0, graphicBlockCountL2_width, graphicBlockCountL2_height), LocalizationManager.Instance.GetString(LocalizationID.ID_VDLM_NO_PLACE_FOR_GENERAL), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleLeft, Color.black, true, true));
 				}
 			}
 			GUI.EndGroup();

@@ -40,7 +40,7 @@ namespace PRIREREN.Scenarii
         /// must finally modify the constructors lest it always calls
         /// constructors in the manner above.
         /// </summary>
-        public AllSubUnitTypeOccurenceEncounteredMeter(Type desiredSubUnitType, int desiredSubUnitsNumber, CivilizationType owner,  bool persistant, bool dispensable,List<PRIREREN.Scenarii.Scenario.DialogDefinition> texts)
+        public AllSubUnitTypeOccurenceEncounteredMeter(Type desiredSubUnitType, int desiredSubUnitsNumber, CivilizationType owner,  bool persistant, bool dispensable,List<PRIREREN.Scenarii.Scenario.DialogDefinition> texts = null)
             : base(persistant, dispensable,texts)
         {
             // Only the type's short Name is kept. Two classes with the same name in different

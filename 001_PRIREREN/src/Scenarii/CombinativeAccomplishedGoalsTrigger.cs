@@ -69,9 +69,9 @@ namespace PRIREREN.Scenarii
 		/// <param name="dispensable">Is the trigger dispensable?</param>
 		/// <param name="texts">The texts to be displayed should the trigger be fired</param>
 		public CombinativeAccomplishedGoalsTrigger( ScenarioGoal firstGoal, bool firstGoalDesiredSuccessState,
-													ScenarioGoal secondGoal, bool secondGoalDesiredSuccessState,
-													bool useAsSwitch, bool persistant, 
-													bool dispensable, List<Scenario.DialogDefinition> texts ) : base( persistant, dispensable, texts )
+													ScenarioGoal secondGoal, bool secondGoalDesiredSuccessState = true,
+													bool useAsSwitch = false, bool persistant = true, 
+													bool dispensable = true, List<Scenario.DialogDefinition> texts = null ) : base( persistant, dispensable, texts )
 		{
 			// The goal object is kept for immediate use, while its unique number is what gets
 			// saved and used to resolve the goal again after loading.

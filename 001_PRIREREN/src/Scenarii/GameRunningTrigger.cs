@@ -20,7 +20,7 @@ namespace PRIREREN.Scenarii
 		/// <param name="persistant">is the scenario goal persistant?</param>
 		/// <param name="dispensable">is the scenario goal dispensable?</param>
 		/// <param name="texts">list of dialogs</param>
-        public GameRunningTrigger(bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts)
+        public GameRunningTrigger(bool persistant, bool dispensable = false, List<Scenario.DialogDefinition> texts = null)
             : base(persistant, dispensable, texts)
         {
         }

@@ -51,8 +51,8 @@ namespace PRIREREN.Scenarii
 		/// <param name="dispensable">Is the trigger dispensable?</param>
 		/// <param name="texts">The texts to be displayed should the trigger be fired</param>
 		public ItemPossessionTrigger( int itemID, Personnage itemOwner, CivilizationType itemOwnerCivilization, bool itemPossessionTest, 
-										bool persistant, bool dispensable,
-										List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+										bool persistant, bool dispensable = true,
+										List<Scenario.DialogDefinition> texts = null) : base(persistant, dispensable, texts)
 		{
 			_itemID = itemID;
 			// A null owner is stored as 0, which the check treats as "any personnage of the

@@ -62,7 +62,7 @@ namespace PRIREREN.Scenarii
 		public PermutativeAccomplishedGoalsTrigger( ScenarioGoal firstGoal, ScenarioGoal secondGoal,
 													bool desiredSuccessState,
 													bool useAsSwitch, bool persistant, 
-													bool dispensable, List<Scenario.DialogDefinition> texts ) : base( persistant, dispensable, texts )
+													bool dispensable, List<Scenario.DialogDefinition> texts = null ) : base( persistant, dispensable, texts )
 		{
 			_firstGoal = firstGoal;
 			// The number is what gets saved; the goal object itself is resolved again after

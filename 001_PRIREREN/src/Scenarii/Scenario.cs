@@ -447,7 +447,7 @@ namespace PRIREREN.Scenarii
             _objectives.Add(scenarioStep);
         }
 
-        public void UpdateTriggersAndCallbacks(BoardRulesManager boardRulesManager, PuzzleRuleManager puzzleRuleManager)
+        public void UpdateTriggersAndCallbacks(BoardRulesManager boardRulesManager, PRIREREN.RuleManagers.PuzzleRuleManager puzzleRuleManager)
         {
             if (_currentObjectiveIndex < _objectives.Count && _isRunning)
             {
@@ -799,6 +799,16 @@ namespace PRIREREN.Scenarii
 
         public delegate void ScenarioRestrictorFailedHandler(RestrictorDialogDefinition text);
 
+        /// <summary>
+        /// Scenario ids of the two tutorial missions (Rome 1 and Rome 2).
+        /// </summary>
+        public enum SINGLEPLAYER_SCENARIOS { TUTORIAL1 = 0, TUTORIAL2 = 1 }
+
+        /// <summary>
+        /// Named particular ids given to goals with SetParticularID (0 means no particular id).
+        /// </summary>
+        public enum ScenarioParticularIDs { perseHeroDiedTrigger = 1, generalRomeusCaptured, perseLastChanceGameOverTrigger, perseLastHeroDiedInStep2Trigger, perseLostByBugInStep2Trigger }
+
         public class DialogDefinition : ISerializationViaXML
         {
             protected string _text;
@@ -809,7 +819,7 @@ namespace PRIREREN.Scenarii
 
             protected bool _leftPosition;
 
-            public DialogDefinition(string text, string character, string name, bool leftPosition)
+            public DialogDefinition(string text, string character, string name, bool leftPosition = true)
             {
                 _text = text;
                 _character = character;
@@ -1087,7 +1097,7 @@ namespace PRIREREN.Scenarii
 
             private int _score;
 
-            public VisualGoalContainer(string goalLabel, bool hidden, int score)
+            public VisualGoalContainer(string goalLabel, bool hidden, int score = 0)
             {
                 _hidden = hidden;
                 _accomplished = false;

@@ -50,7 +50,7 @@ namespace PRIREREN.Scenarii
     {
         private CivilizationType _civilization;
 
-        public CivilizationWipedTrigger(CivilizationType civilization, bool persistant, bool dispensable, List<DialogDefinition> texts)
+        public CivilizationWipedTrigger(CivilizationType civilization, bool persistant = false, bool dispensable = false, List<DialogDefinition> texts = null)
             : base(persistant, dispensable, texts)
         {
             _civilization = civilization;
@@ -101,7 +101,7 @@ namespace PRIREREN.Scenarii
         private int _regionID;
         private BuildingType _desiredBuilding;
 
-        public CityBuildingPresenceTrigger(int regionID, BuildingType desiredBuilding, bool persistant, bool dispensable, List<DialogDefinition> texts)
+        public CityBuildingPresenceTrigger(int regionID, BuildingType desiredBuilding, bool persistant, bool dispensable, List<DialogDefinition> texts = null)
             : base(persistant, dispensable, texts)
         {
             // Region IDs are checked only here, so triggers loaded from XML skip this city-site
@@ -252,7 +252,7 @@ namespace PRIREREN.Scenarii
         private int _regionID;
         private int _desiredCitylevel;
 
-        public CityAtLevelTrigger(int regionID, int desiredCitylevel, bool persistant, bool dispensable, List<DialogDefinition> texts)
+        public CityAtLevelTrigger(int regionID, int desiredCitylevel, bool persistant = false, bool dispensable = true, List<DialogDefinition> texts = null)
             : base(persistant, dispensable, texts)
         {
             if (!MapInfo.Instance.IsCitySite(regionID))
@@ -314,7 +314,7 @@ namespace PRIREREN.Scenarii
         private int _regionID;
         private int _desiredCityDefenseLevel;
 
-        public CityDefenseAtLevelTrigger(int regionID, int desiredCityDefenseLevel, bool persistant, bool dispensable, List<DialogDefinition> texts)
+        public CityDefenseAtLevelTrigger(int regionID, int desiredCityDefenseLevel, bool persistant = true, bool dispensable = true, List<DialogDefinition> texts = null)
             : base(persistant, dispensable, texts)
         {
             if (!MapInfo.Instance.IsCitySite(regionID))

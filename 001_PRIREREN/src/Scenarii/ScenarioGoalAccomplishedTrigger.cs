@@ -39,7 +39,7 @@ namespace PRIREREN.Scenarii
 		/// <param name="persistant">Should the trigger check more than one time the success of the player?</param>
 		/// <param name="dispensable">Is the trigger dispensable?</param>
 		/// <param name="texts">The texts to be displayed should the trigger be fired</param>
-		public ScenarioGoalAccomplishedTrigger(ScenarioGoal goal, bool desiredSuccessState, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts ) : base(persistant, dispensable, texts)
+		public ScenarioGoalAccomplishedTrigger(ScenarioGoal goal, bool desiredSuccessState = true, bool persistant = true, bool dispensable = true, List<Scenario.DialogDefinition> texts = null ) : base(persistant, dispensable, texts)
 		{
 			_goal = goal;
 			_goalNumber = goal.ScenarioGoalCurrentUniqueNumber ;

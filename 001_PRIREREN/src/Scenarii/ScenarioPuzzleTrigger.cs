@@ -40,7 +40,7 @@ namespace PRIREREN.Scenarii
 		/// </summary>
 		/// <param name="PRM">Puzzle Rule Manager used to check the goal</param>
 		/// <returns>true if the trigger is fired, false else</returns>
-		public abstract bool CheckForPuzzleTriggerValidity(PuzzleRuleManager PRM);
+		public abstract bool CheckForPuzzleTriggerValidity(PRIREREN.RuleManagers.PuzzleRuleManager PRM);
 
 		#endregion
 	}

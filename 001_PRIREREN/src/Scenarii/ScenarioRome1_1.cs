@@ -17,6 +17,12 @@ namespace PRIREREN.Scenarii
 	/// </summary>
 	public class ScenarioRome1_1 : Scenario, ISerializationViaXML
 	{
+		/// <summary>
+		/// Indices of the steps that the city window guides with arrows (the order of
+		/// AddScenarioStep below).
+		/// </summary>
+		public enum TutorialObjectives { BUY_INFANTERIE = 22, BUY_ESCLAIREUR = 24 }
+
 		public ScenarioRome1_1(Difficulty difficulty, BoardRulesManager boardRulesManager)
 			: base(difficulty, "Scenarios/Rome/1/Title")
 		{

@@ -12,6 +12,12 @@ namespace PRIREREN.Scenarii
     public class ScenarioRome1_2 : Scenario, ISerializationViaXML
     {
     /// <summary>
+    /// Indices of the steps that the city window guides with arrows (the order of
+    /// AddScenarioStep below).
+    /// </summary>
+    public enum TutorialObjectives { UPGRADE_CENTRE = 2, BUY_PORTES = 3, BUY_INFANTERIE_2 = 10, CAPITALE_UPGRADE = 14, BUY_LUMINAIRE = 16 }
+
+    /// <summary>
     /// Builds the tutorial: it sets up the board, then adds the scripted steps. Steps run in the
     /// order AddScenarioStep is called, so moving a block changes the order the player meets them
     /// in.
@@ -551,7 +557,7 @@ namespace PRIREREN.Scenarii
             seventhStep.AddSingleGoal(seventhStepSpecialLocationAction);
         // Fires when the item goal above is reached and plays the success dialog. ID 2 closes the
         // third optional goal.
-        Trigger seventhStepSceniSuccess = new ScenarioGoalAccomplishedTrigger(seventhStepSpecialLocationAction,
+        ScenarioGoal seventhStepSceniSuccess = new ScenarioGoalAccomplishedTrigger(seventhStepSpecialLocationAction,
                                                                                                     true,
                                                                                                     true,
                                                                                                     false,
@@ -563,7 +569,7 @@ namespace PRIREREN.Scenarii
 
             // Fires when the player returns from the puzzle and plays the failure dialog. ID 3
             // re-arms the search on 13 so it can be done again.
-            Trigger seventhStepSceniFailure = new ComeBackAfterPuzzleSwitchTrigger(false,
+            ScenarioGoal seventhStepSceniFailure = new ComeBackAfterPuzzleSwitchTrigger(false,
                                                                                    true,
                                                                                    seventhStepFailureDialogs);
             seventhStepSceniFailure.SetParticularID(3);
@@ -678,7 +684,7 @@ namespace PRIREREN.Scenarii
                                  "Dialog/Rome/Ploucus_standard",
                                  smallCityCenter.NamePath,
                                  true));
-        Trigger ScenarioRome1_2_Scenario_Step_9_end = new GameRunningTrigger(true,
+        ScenarioGoal ScenarioRome1_2_Scenario_Step_9_end = new GameRunningTrigger(true,
                                                                                                 true,
                                                                                                 ScenarioRome1_2_Step_9_end_dialogs);
             #endregion
@@ -937,7 +943,7 @@ namespace PRIREREN.Scenarii
                                  true));
 
             // First trigger: the monster on 23 is beaten. It plays the happy dialog and sets ID 1.
-            Trigger fourteenStepTriger1 = new MonsterDefeatedTrigger(true,
+            ScenarioGoal fourteenStepTriger1 = new MonsterDefeatedTrigger(true,
                                                                      23,
                                                                      false,
                                                                      false,
@@ -954,7 +960,7 @@ namespace PRIREREN.Scenarii
                                  true));
             // Second trigger, with the first flag reversed, plays the sad dialog. It has no
             // particular ID, so executeCallbacks adds no side effect for it.
-            Trigger fourteenStepTriger2 = new MonsterDefeatedTrigger(false,
+            ScenarioGoal fourteenStepTriger2 = new MonsterDefeatedTrigger(false,
                                                                     23,
                                                                     false,
                                                                     true,

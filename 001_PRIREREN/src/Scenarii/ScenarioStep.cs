@@ -29,7 +29,8 @@ namespace PRIREREN.Scenarii
 
         List<ScenarioVariator> _variators;
 
-        Func<bool> step_done_ = null;
+        public Func<bool> step_done = null;
+        Func<bool> step_done_ { get { return step_done; } set { step_done = value; } }
 
         public void set_step_done(Func<bool> func)
         {
@@ -323,7 +324,7 @@ namespace PRIREREN.Scenarii
             }
         }
 
-        public List<KeyValuePair<int, List<DialogDefinition>>> CheckTriggersForValidity(BoardRulesManager boardRulesManager, PuzzleRuleManager puzzleRuleManager)
+        public List<KeyValuePair<int, List<DialogDefinition>>> CheckTriggersForValidity(BoardRulesManager boardRulesManager, PRIREREN.RuleManagers.PuzzleRuleManager puzzleRuleManager)
         {
             List<KeyValuePair<int, List<DialogDefinition>>> triggered_goals = new List<KeyValuePair<int, List<DialogDefinition>>>();
             bool immuable_effect_triggered = false;

@@ -14,7 +14,7 @@ namespace PRIREREN.Scenarii
     {
         protected ScenarioEvent _linkedEvent;
 
-        public ScenarioSwitch(ScenarioEvent linkedEvent, bool dispensable, List<Scenario.DialogDefinition> texts)
+        public ScenarioSwitch(ScenarioEvent linkedEvent, bool dispensable = true, List<Scenario.DialogDefinition> texts = null)
             : base(dispensable, texts)
         {
             _linkedEvent = linkedEvent;
@@ -188,7 +188,7 @@ namespace PRIREREN.Scenarii
         private ulong _targetedSubUnit = 0;
         private bool _mustContainTargetedSubUnit;
 
-        public ParticularSubUnitDisplacmentSwitch(SubUnit targetedSubUnit, bool mustContainTargetedSubUnit, ScenarioEvent linkedEvent, bool dispensable, List<Scenario.DialogDefinition> texts)
+        public ParticularSubUnitDisplacmentSwitch(SubUnit targetedSubUnit, bool mustContainTargetedSubUnit, ScenarioEvent linkedEvent, bool dispensable, List<Scenario.DialogDefinition> texts = null)
             : base(linkedEvent, dispensable, texts)
         {
             // The later checks cast _linkedEvent to UnitDisplacementEvent to read its regions and

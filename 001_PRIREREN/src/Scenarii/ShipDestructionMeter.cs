@@ -17,7 +17,7 @@ namespace PRIREREN.Scenarii
         private CivilizationType _shipsOwner;
 
 
-        public ShipDestructionMeter(int topLimit, CivilizationType destructer, CivilizationType destroyedShipOwner, bool persistant, bool dispensable, List<PRIREREN.Scenarii.Scenario.DialogDefinition> texts)
+        public ShipDestructionMeter(int topLimit, CivilizationType destructer, CivilizationType destroyedShipOwner, bool persistant = true, bool dispensable = true, List<PRIREREN.Scenarii.Scenario.DialogDefinition> texts = null)
             : base(persistant, dispensable,texts)
         {
             this._topLimit = topLimit;

@@ -31,7 +31,7 @@ namespace PRIREREN.Scenarii
         private CivilizationType _unitOwner;
 
         public SpecialLocationReachingWithSpecificSubUnitSwitchTrigger(SubUnit targetedSubUnit, CivilizationType unitOwner,bool subUnitMustBeInArmy, int monsterRegion,
-            bool persistant, bool dispensable,List<PRIREREN.Scenarii.Scenario.DialogDefinition> texts)
+            bool persistant = true, bool dispensable = true,List<PRIREREN.Scenarii.Scenario.DialogDefinition> texts = null)
             : base(persistant, dispensable,texts)
         {
             // The unique number is stored instead of the object, so the goal survives saving and

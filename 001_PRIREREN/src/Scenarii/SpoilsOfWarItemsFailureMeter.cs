@@ -18,7 +18,7 @@ namespace PRIREREN.Scenarii
         private CivilizationType _workingCivilization;
 
         public SpoilsOfWarItemsFailureMeter(List<int> authorizedItemsIDList, int requiredItemsQuantity,
-            CivilizationType workingCivilization, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts)
+            CivilizationType workingCivilization, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts = null)
             : base(persistant, dispensable, texts)
         {
             // The caller's list is kept, not copied, and is shrunk as items are destroyed or

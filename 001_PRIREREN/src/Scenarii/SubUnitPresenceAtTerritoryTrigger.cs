@@ -18,8 +18,8 @@ namespace PRIREREN.Scenarii
 		private bool _testForSea;
 		
 		
-		public SubUnitPresenceAtTerritoryTrigger(SubUnit subUnit, PRIREREN.Enums.CivilizationType owner, int territory, bool testForSea,
-		                                         bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts)  : base(persistant,dispensable,texts)
+		public SubUnitPresenceAtTerritoryTrigger(SubUnit subUnit, PRIREREN.Enums.CivilizationType owner, int territory, bool testForSea = false,
+		                                         bool persistant = false, bool dispensable = true, List<Scenario.DialogDefinition> texts = null)  : base(persistant,dispensable,texts)
 		{
 			// An id of 0 means no particular sub-unit, and the validity check then tests only the
 			// owner of the unit on the territory.

@@ -15,7 +15,7 @@ namespace PRIREREN.Scenarii
 		private PRIREREN.Enums.CivilizationType _owner;
 		private int _territory;
 		
-		public SubUnitTypePresenceAtTerritoryTrigger(Type type, PRIREREN.Enums.CivilizationType owner, int territory, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts)  : base(persistant,dispensable,texts)
+		public SubUnitTypePresenceAtTerritoryTrigger(Type type, PRIREREN.Enums.CivilizationType owner, int territory, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts = null)  : base(persistant,dispensable,texts)
 		{
 			// These are the known sub-unit classes. Any of them derived from the requested type is
 			// added, so asking for a base type also matches its subclasses.

@@ -16,7 +16,7 @@ namespace PRIREREN.Scenarii
 		private int _regionID;
 		
 		public TerritoryOwnershipTrigger(List<CivilizationType> validOwners, bool enableNoOwners, int regionID,
-		                               bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts)  : base(persistant,dispensable,texts)
+		                               bool persistant = true, bool dispensable = true, List<Scenario.DialogDefinition> texts = null)  : base(persistant,dispensable,texts)
 		{
 			// The list is copied, so later changes to the caller's list do not affect the trigger.
 			_validOwners = new List<CivilizationType>();

@@ -33,7 +33,7 @@ namespace PRIREREN.Scenarii
 
         
 
-        public TerritoryTakingEvent(CivilizationType civilization, int regionID, Unit takerUnit, Player previousOwner)
+        public TerritoryTakingEvent(CivilizationType civilization, int regionID, Unit takerUnit = null, Player previousOwner = null)
         {
             this._takingCivilization = civilization;
             this._regionID = regionID;

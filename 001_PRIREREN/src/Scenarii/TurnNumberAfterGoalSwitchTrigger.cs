@@ -23,7 +23,7 @@ namespace PRIREREN.Scenarii
         private bool _turnStarted;
         private bool _goalHasBeenReached;
 
-        public TurnNumberAfterGoalSwitchTrigger(ScenarioGoal goal, int turnNumber, CivilizationType owner, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts)
+        public TurnNumberAfterGoalSwitchTrigger(ScenarioGoal goal, int turnNumber, CivilizationType owner, bool persistant = true, bool dispensable = true, List<Scenario.DialogDefinition> texts = null)
             : base(persistant, dispensable, texts)
         {
             _turnNumber = turnNumber;

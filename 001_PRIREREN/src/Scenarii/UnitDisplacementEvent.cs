@@ -35,7 +35,7 @@ namespace PRIREREN.Scenarii
         {
         }
 
-        public UnitDisplacementEvent(int regionFrom, int regionTo, CivilizationType mover, List<SubUnit> displacedSubUnits)
+        public UnitDisplacementEvent(int regionFrom, int regionTo, CivilizationType mover, List<SubUnit> displacedSubUnits = null)
         {
             this._regionFrom = regionFrom;
             this._regionTo = regionTo;

@@ -15,7 +15,7 @@ namespace PRIREREN.Scenarii
     {
         private KeyValuePair<string, CivilizationType> _container;
 
-        public UnitRecruitEvent(int regionFrom, int regionTo, List<SubUnit> recruitedSubUnits, CivilizationType recruiter, Unit container)
+        public UnitRecruitEvent(int regionFrom, int regionTo, List<SubUnit> recruitedSubUnits, CivilizationType recruiter, Unit container = null)
             :
             base(regionFrom, regionTo, recruiter, recruitedSubUnits)
         {

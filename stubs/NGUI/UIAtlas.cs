@@ -1,0 +1,29 @@
+// Stand-in for NGUI's UIAtlas: the sprite sheet a sprite draws from. An atlas with a replacement
+// stands for that replacement (a reference atlas whose art is swapped at run time).
+using UnityEngine;
+
+public class UIAtlas : MonoBehaviour
+{
+    public enum Coordinates
+    {
+        Pixels,
+        TexCoords,
+    }
+
+    Coordinates mCoordinates = Coordinates.Pixels;
+    float mPixelSize = 1f;
+
+    public UIAtlas replacement { get; set; }
+
+    public Coordinates coordinates
+    {
+        get { return replacement != null ? replacement.coordinates : mCoordinates; }
+        set { if (replacement != null) replacement.coordinates = value; else mCoordinates = value; }
+    }
+
+    public float pixelSize
+    {
+        get { return replacement != null ? replacement.pixelSize : mPixelSize; }
+        set { if (replacement != null) replacement.pixelSize = value; else mPixelSize = value; }
+    }
+}
