@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PRIREREN;
 using PRIREREN.Enums;
+using PRIREREN.RuleManagers;
 using TalriNix.SDK;
 using TalriNix.SDK.Utils;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using PRIREREN;
 using PRIREREN.Items;
+using PRIREREN.RuleManagers;
 
 /// <summary>
 /// Abstract class for EventPreviewWindow and EventResultWindow

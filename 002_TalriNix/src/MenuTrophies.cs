@@ -214,7 +214,7 @@ public class MenuTrophies: MonoBehaviour {
 			bool backup = GUI.enabled;
 			// Disabling only the name and description greys them for locked entries; the previous
 			// state is restored below.
-			GUI.enabled = bUnlocked;
+			GUI.enabled = SaveManager.Instance.Trophies.IsUnlocked(id + 1);
 			GUILayout.Label(LocalizationManager.Instance.GetString("Trophy/" + (id + 1) + "/Name"), GUI.skin.GetStyle("TrophyName_D16"),
 							GUILayout.Width(Screen.height * _trophyWidth), GUILayout.Height(Screen.height * _trophyTitleHeight));
 			GUILayout.Label(LocalizationManager.Instance.GetString("Trophy/" + (id + 1) + "/Description"), GUI.skin.GetStyle("TrophyDefinition_UDT"),

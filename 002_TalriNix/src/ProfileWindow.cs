@@ -404,6 +404,19 @@ public partial class ProfileWindow : PRIRERENWindow
     }
 
     /// <summary>
+    /// Title of both window parts: the title text centred under the top marging.
+    /// </summary>
+    void makeTitle()
+    {
+        GUILayout.Space(_height * _upMarging);
+        GUILayout.BeginHorizontal();
+        GUILayout.FlexibleSpace();
+        GUILayout.Label(_titleText, _skin.GetStyle("StaticText"));
+        GUILayout.FlexibleSpace();
+        GUILayout.EndHorizontal();
+    }
+
+    /// <summary>
     /// profile window "part 2"
     /// </summary>
     /// <param name="id"></param>
