@@ -1,8 +1,130 @@
-// The host: plays the engine's part (see README).
+// The host: plays the engine's part (see README). It loads the boot scene, runs frames, and takes
+// commands from standard input or from the file named as argument; it prints each scene change, the
+// GUI texts of a frame when they change, and (through the engine stand-in) the game's log.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
 public static class Program
 {
-    public static int Main(string[] args)
-    {
-        return 0;
-    }
+	// After a command, frames run until the GUI texts have stayed the same this many frames (at most
+	// MaxFrames); after a click at a point only a few, so that two of them make a double click (0.2 s).
+	const int StableFrames = 10;
+	const int ClickFrames = 3;
+	const int MaxFrames = 300;
+
+	static string s_Level;
+	static string s_Shown = string.Empty;
+
+	public static int Main(string[] args)
+	{
+		TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+		EngineHost.SceneBuilder = Scenes.Build;
+		Application.LoadLevel(Scenes.Boot);
+		Settle(StableFrames);
+		string line;
+		while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			if (!Command(line)) break;
+		}
+		if (EngineHost.QuitRequested) Console.WriteLine("[host] the game quit");
+		return 0;
+	}
+
+	// Runs one command; false on quit.
+	static bool Command(string line)
+	{
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space);
+		string arg = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
+		int n;
+		string[] xy = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		float x, y;
+		switch (verb)
+		{
+			case "quit":
+				return false;
+			case "click":
+				if (arg.StartsWith("#") && int.TryParse(arg.Substring(1), out n)) GUIRecorder.Click(n);
+				else GUIRecorder.Click(arg);
+				break;
+			case "key":
+				KeyCode key;
+				try { key = (KeyCode)Enum.Parse(typeof(KeyCode), arg, true); }
+				catch (ArgumentException) { Console.WriteLine("[host] no key " + arg + " (keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode))) + ")"); return true; }
+				Input.SetKeyDown(key);
+				break;
+			case "type":
+				Input.TypeText(arg);
+				break;
+			case "mouse":
+				if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+					|| !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+				{ Console.WriteLine("[host] usage: mouse X Y"); return true; }
+				Input.SetMouse(new Vector3(x, y, 0), true);
+				Step();
+				Settle(ClickFrames);
+				return true;
+			case "wait":
+				if (!int.TryParse(arg, out n)) { Console.WriteLine("[host] usage: wait N"); return true; }
+				for (int i = 0; i < n && !EngineHost.QuitRequested; i++) Step();
+				return true;
+			case "scene":
+				Application.LoadLevel(arg);
+				break;
+			default:
+				Console.WriteLine("[host] commands: click TEXT, click #N, key KEYCODE, type TEXT, mouse X Y, wait N, scene NAME, quit");
+				return true;
+		}
+		Settle(StableFrames);
+		return true;
+	}
+
+	// Runs frames until the GUI texts and the scene stay the same for a while (bounded).
+	static void Settle(int window)
+	{
+		int stable = 0;
+		for (int i = 0; i < MaxFrames && stable < window && !EngineHost.QuitRequested; i++)
+			stable = Step() || i == 0 ? 0 : stable + 1;
+	}
+
+	// One frame; prints what changed and tells whether anything did.
+	static bool Step()
+	{
+		EngineHost.Frame();
+		bool changed = false;
+		string shown = "texts: " + Join(GUIRecorder.Texts, t => t) + "\n  buttons: " + Join(GUIRecorder.Buttons, b => "\"" + b + "\"", true);
+		// The board's panels write NGUI labels, not GUI texts.
+		List<string> labels = new List<string>();
+		foreach (UILabel label in Object.FindObjectsOfType(typeof(UILabel)))
+			if (!string.IsNullOrEmpty(label.text)) labels.Add(label.name + "=" + label.text);
+		if (labels.Count > 0) shown += "\n  labels: " + Join(labels, l => l);
+		if (shown != s_Shown)
+		{
+			s_Shown = shown;
+			Console.WriteLine("[frame " + EngineHost.FrameCount + "] " + shown);
+			changed = true;
+		}
+		if (Application.loadedLevelName != s_Level)
+		{
+			s_Level = Application.loadedLevelName;
+			Console.WriteLine("== scene " + s_Level);
+			changed = true;
+		}
+		return changed;
+	}
+
+	static string Join(IList<string> items, Func<string, string> format, bool numbered = false)
+	{
+		List<string> parts = new List<string>();
+		for (int i = 0; i < items.Count; i++)
+			parts.Add((numbered ? "#" + i + " " : string.Empty) + format(items[i].Replace("\n", "\\n")));
+		return string.Join(numbered ? " " : " | ", parts.ToArray());
+	}
 }

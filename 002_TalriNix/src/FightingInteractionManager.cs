@@ -1196,8 +1196,8 @@ public class FightingInteractionManager : PuzzleInteractionManager
 	
 	private void turnEnded()
 	{
-		// Despite the name, this is true when the side to play is a CPU or the remote player. It
-		// is passed to DoNextTurn and also used as InteractionEnabled.
+		// PlayingUnit is still the side that has just played: when that is a CPU or the remote
+		// player, the local player plays next. It is passed to DoNextTurn and used as InteractionEnabled.
 		bool playerTurn = (this._ruleManager.PlayingUnit == this._ruleManager.Attacker && (this._ruleManager.AttackerIsCPU || MultiPlayer.Instance.WasClient)) ||
 						  (this._ruleManager.PlayingUnit == this._ruleManager.Defender && ((this._ruleManager.DefenderIsCPU || MultiPlayer.Instance.WasServer || MultiPlayer.Instance.PlayVSBot)));
 		

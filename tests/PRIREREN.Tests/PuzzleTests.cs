@@ -58,6 +58,7 @@ public class PuzzleTests
 	[Fact]
 	public void TokensChargeTheirSubUnitsAndTheStrikeHurtsWhomTheUnitChooses()
 	{
+		GameSingleton.Instance.Reset(); // no mission nor board; the sub-units' tables are loaded
 		RandomGenerator.Instance.SetRandomSeed(RandomSeedType.PuzzleState, 4);
 		Infanterie infantry = new Infanterie(CivilizationType.Rome);
 		Army attacker = army(CivilizationType.Rome, infantry);
@@ -70,8 +71,9 @@ public class PuzzleTests
 		fight.ResultDone += (state, result) => played = (FightingPlayResult)result;
 		fight.NextTurn();
 
-		// Both sides swap in turn (the defender never strikes) until the infantry is charged.
-		for (int i = 0; i < 1000 && !(infantry.CanStrike && fight.PlayingUnit == attacker); i++)
+		// Both sides swap in turn (the defender never strikes), the screen asking for each next turn,
+		// until the infantry is charged.
+		for (int i = 0; i < 1000 && !(infantry.CanStrike && fight.PlayingUnit == attacker); i++, fight.NextTurn())
 		{
 			if (fight.PlayingUnit == defender)
 			{
@@ -102,6 +104,7 @@ public class PuzzleTests
 	[Fact]
 	public void RetreatCostsTheAttackerItsDeserterAndIsLeftToTheScreen()
 	{
+		GameSingleton.Instance.Reset(); // no mission nor board; the sub-units' tables are loaded
 		Army attacker = army(CivilizationType.Rome, new Infanterie(CivilizationType.Rome), new Tir(CivilizationType.Rome));
 		Army defender = army(CivilizationType.Grece, new Infanterie(CivilizationType.Grece));
 		FightingRuleManager fight = new FightingRuleManager(new PuzzleState(9, 9, FightTokens, 6), Difficulty.Easy,
@@ -219,7 +222,7 @@ public class PuzzleTests
 	{
 		SearchRuleManager search = new SearchRuleManager(new PuzzleState(9, 9, new[] {
 				TokenType.Search0, TokenType.Search1, TokenType.Search2, TokenType.Search3, TokenType.Key, TokenType.Monster }, 6),
-			Difficulty.Easy, army(CivilizationType.Rome, new Eclaireur(CivilizationType.Rome)), 1);
+			Difficulty.Easy, new Army("searchers", CivilizationType.Rome), 1);
 		search.CountdownBonus += delta => { };
 		int finished = 0, reported = 0;
 		search.PuzzleFinished += () => finished++;

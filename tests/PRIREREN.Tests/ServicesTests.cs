@@ -21,31 +21,40 @@ public class ServicesTests
 		GameSingleton game = GameSingleton.Instance;
 		SaveManager.Instance.operation_ = true;
 		SaveManager.Instance.Initialize(tempFolder());
-		SaveManager.Instance.SetProfileName("Tester");
-		BoardRulesManager brm = game.CreateBoardRulesManager(true, Difficulty.Easy);
-		ScenariiManager.Instance.SetScenario(new ScenarioGrece2_1(Difficulty.Easy, brm));
-		for (int i = 0; i < 4; i++)
-			brm.BoardState.NextTurn();
+		try
+		{
+			SaveManager.Instance.SetProfileName("Tester");
+			BoardRulesManager brm = game.CreateBoardRulesManager(true, Difficulty.Easy);
+			ScenariiManager.Instance.SetScenario(new ScenarioGrece2_1(Difficulty.Easy, brm));
+			for (int i = 0; i < 4; i++)
+				brm.BoardState.NextTurn();
 
-		SaveHeader saved = game.SaveState(new SaveHeader(false));
+			SaveHeader saved = game.SaveState(new SaveHeader(false));
 
-		Assert.Contains(saved.ID, SaveManager.Instance.GetAllID());
-		SaveHeader listed = SaveManager.Instance.GetSaveHeaderFromIndex(saved.ID);
-		Assert.Equal(brm.GetCurrentTurn(), listed.TurnNumber);
-		Assert.Equal(brm.GetCurrentPlayer().Civilization, listed.PlayingCiv);
-		Assert.Equal("Tester", listed.ProfileName);
-		BoardRulesManager loaded = SaveManager.Instance.LoadFromID(saved.ID).BRM;
-		Assert.Equal(brm.GetCurrentTurn(), loaded.GetCurrentTurn());
-		Assert.Equal(brm.GetCurrentPlayer().Civilization, loaded.GetCurrentPlayer().Civilization);
-		Assert.Equal(brm.GetCurrentMoney(), loaded.GetCurrentMoney());
+			Assert.Contains(saved.ID, SaveManager.Instance.GetAllID());
+			SaveHeader listed = SaveManager.Instance.GetSaveHeaderFromIndex(saved.ID);
+			Assert.Equal(brm.GetCurrentTurn(), listed.TurnNumber);
+			Assert.Equal(brm.GetCurrentPlayer().Civilization, listed.PlayingCiv);
+			Assert.Equal("Tester", listed.ProfileName);
+			BoardRulesManager loaded = SaveManager.Instance.LoadFromID(saved.ID).BRM;
+			Assert.Equal(brm.GetCurrentTurn(), loaded.GetCurrentTurn());
+			Assert.Equal(brm.GetCurrentPlayer().Civilization, loaded.GetCurrentPlayer().Civilization);
+			Assert.Equal(brm.GetCurrentMoney(), loaded.GetCurrentMoney());
 
-		// An autosave takes the place of the previous autosave; other saves stay.
-		int autoID = game.SaveState(new SaveHeader(true)).ID;
-		Assert.Equal(autoID, game.SaveState(new SaveHeader(true)).ID);
-		Assert.Equal(2, SaveManager.Instance.GetAllID().Count);
+			// An autosave takes the place of the previous autosave; other saves stay.
+			int autoID = game.SaveState(new SaveHeader(true)).ID;
+			Assert.Equal(autoID, game.SaveState(new SaveHeader(true)).ID);
+			Assert.Equal(2, SaveManager.Instance.GetAllID().Count);
 
-		SaveManager.Instance.DeleteSaveFromIndex(saved.ID);
-		Assert.DoesNotContain(saved.ID, SaveManager.Instance.GetAllID());
+			SaveManager.Instance.DeleteSaveFromIndex(saved.ID);
+			Assert.DoesNotContain(saved.ID, SaveManager.Instance.GetAllID());
+		}
+		finally
+		{
+			// Back to the folder the game uses, for the tests that follow.
+			game.Reset();
+			SaveManager.Instance.Initialize(UnityEngine.Application.persistentDataPath + "/PRIREREN_Savegames/");
+		}
 	}
 
 	[Fact]

@@ -72,6 +72,9 @@ namespace PRIREREN.RuleManagers
     int _defenderRegion;
     Unit _playingUnit;
     bool _firstStrikeDone;
+    // The turn passes to the other side when the screen asks for the next turn, so TurnEnded is
+    // raised while PlayingUnit is still the side that has just played.
+    bool _handOver;
     bool _shuffled;
     int _lastMaxAlignment;
 
@@ -186,6 +189,7 @@ namespace PRIREREN.RuleManagers
       {
         return;
       }
+      handOver();
       if (!_firstStrikeDone)
       {
         doFirstStrikes();
@@ -216,6 +220,7 @@ namespace PRIREREN.RuleManagers
       {
         return;
       }
+      handOver();
       if (move is PuzzleState.StrikeMove)
       {
         strike();
@@ -244,9 +249,18 @@ namespace PRIREREN.RuleManagers
       if (_playingUnit.AvailableMovesForPuzzle <= 0)
       {
         _playingUnit.ResetAvailableMovesForPuzzle();
-        _playingUnit = waitingUnit;
+        _handOver = true;
       }
       notifyTurnEnded();
+    }
+
+    void handOver()
+    {
+      if (_handOver)
+      {
+        _handOver = false;
+        _playingUnit = waitingUnit;
+      }
     }
 
     /// <summary>
@@ -255,6 +269,7 @@ namespace PRIREREN.RuleManagers
     /// </summary>
     public PuzzleState.Move GetBestMove(Difficulty difficulty)
     {
+      handOver();
       if (_playingUnit.CanStrike())
       {
         return new PuzzleState.StrikeMove();
@@ -299,6 +314,11 @@ namespace PRIREREN.RuleManagers
     void doFirstStrikes()
     {
       _firstStrikeDone = true;
+      // A fight between two computer sides is no puzzle played.
+      if (!_attackerIsCPU || !_defenderIsCPU)
+      {
+        notifyPuzzleStarting("Fight");
+      }
       notifyMove(_attacker.FirstStrike(_defender));
       removeDeadSubUnits();
       if (checkEnd())

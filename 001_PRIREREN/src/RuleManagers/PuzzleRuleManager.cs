@@ -27,6 +27,7 @@ namespace PRIREREN.RuleManagers
     protected PuzzleState _state;
     protected PuzzleResult _result;
     Difficulty _difficulty;
+    bool _started;
     bool _finished;
 
     protected PuzzleRuleManager(PuzzleState state, Difficulty difficulty)
@@ -91,6 +92,23 @@ namespace PRIREREN.RuleManagers
       if (TurnEnded != null)
       {
         TurnEnded();
+      }
+    }
+
+    /// <summary>
+    /// Tells the scenario, the first time only, that a puzzle of this kind ("Fight", "Search")
+    /// starts: mission steps wait for it.
+    /// </summary>
+    protected void notifyPuzzleStarting(string puzzleType)
+    {
+      if (_started)
+      {
+        return;
+      }
+      _started = true;
+      if (Scenarii.ScenariiManager.Instance.Scenario != null)
+      {
+        Scenarii.ScenariiManager.Instance.Scenario.ReceiveScenarioEvent(new Scenarii.PuzzleStartingEvent(puzzleType));
       }
     }
 

@@ -113,6 +113,7 @@ namespace PRIREREN.RuleManagers
 
     public override void NextTurn()
     {
+      notifyPuzzleStarting("Search");
       CountdownStarted();
     }
 
