@@ -17,7 +17,7 @@ public static class Program
 	const int MaxFrames = 300;
 
 	static string s_Level;
-	static string s_Shown = string.Empty;
+	static string s_Shown = "texts: \n  buttons: ";
 
 	public static int Main(string[] args)
 	{

@@ -331,6 +331,9 @@ namespace PRIREREN.RuleManagers
       {
         return;
       }
+      // The defender struck last: the attacker plays the first turn.
+      _playingUnit = _defender;
+      _handOver = true;
       notifyTurnEnded();
     }
 
