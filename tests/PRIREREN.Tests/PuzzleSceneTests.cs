@@ -40,16 +40,19 @@ public class PuzzleSceneTests
 		EngineHost.Frame();
 	}
 
-	[Fact]
-	public void QuickFightSceneStartsTheFightAndPlaysTheSwapClickedOnTheGrid()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void QuickFightSceneStartsTheFightAndPlaysTheSwapClickedOnTheGrid(bool attackerIsCPU)
 	{
 		EngineHost.Reset();
 		GameSingleton.Instance.resetBoardRulesManager();
 		ScenariiManager.Instance.SetScenario(null);
-		// As the main menu's quick fight, the computer attacking.
-		GameSingleton.Instance.InitPuzzleFight(Difficulty.Easy, Army.GetRandomArmy(5000, false), true,
-			Army.GetRandomArmy(5000, false), false, -1, 0, 0);
+		// As the main menu's quick fight, whichever side the coin gives the computer.
+		GameSingleton.Instance.InitPuzzleFight(Difficulty.Easy, Army.GetRandomArmy(5000, false), attackerIsCPU,
+			Army.GetRandomArmy(5000, false), !attackerIsCPU, -1, 0, 0);
 		FightingRuleManager fight = (FightingRuleManager)GameSingleton.Instance.PuzzleRuleManager;
+		Unit player = attackerIsCPU ? fight.Defender : fight.Attacker;
 
 		new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
 		GameObject assets = new GameObject("AssetHolder", typeof(AudioSource));
@@ -68,13 +71,13 @@ public class PuzzleSceneTests
 		EngineHost.Frame();
 		Assert.NotNull(root.GetComponent<FightingInteractionManager>());
 
-		// The first strikes, the computer's turn, then the grid opens to the player's side (and
-		// stays open).
+		// The first strikes (and the computer's turn when it attacks), then the grid opens to the
+		// player's side (and stays open).
 		int open = 0;
 		for (int frame = 0; frame < 3000 && open < 2; frame++)
 		{
 			EngineHost.Frame();
-			open = gridVisual.InteractionEnabled && gridVisual.PlayingAnimations == 0 && fight.PlayingUnit == fight.Defender ? open + 1 : 0;
+			open = gridVisual.InteractionEnabled && gridVisual.PlayingAnimations == 0 && fight.PlayingUnit == player ? open + 1 : 0;
 		}
 		Assert.True(fight.FirstStrikeDone);
 		Assert.True(open == 2, "the grid never opened for the player's turn");
