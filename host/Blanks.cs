@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 public static class Blanks
 {
-	/// <summary>Array sizes by "Class.field", where the scripts index them further than the default.</summary>
+	/// <summary>Array sizes by "Class.field", where the scripts need another length than the default.</summary>
 	public static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>();
 
 	/// <summary>The inside of a prefab by "Class.field" (children, components), where the scripts look into it.</summary>

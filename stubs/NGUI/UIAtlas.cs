@@ -18,12 +18,10 @@ public class UIAtlas : MonoBehaviour
     public Coordinates coordinates
     {
         get { return replacement != null ? replacement.coordinates : mCoordinates; }
-        set { if (replacement != null) replacement.coordinates = value; else mCoordinates = value; }
     }
 
     public float pixelSize
     {
         get { return replacement != null ? replacement.pixelSize : mPixelSize; }
-        set { if (replacement != null) replacement.pixelSize = value; else mPixelSize = value; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIButtonTween: when its trigger happens on the button (a click or a double
 // click), it plays the tweens of its target and raises onFinished with each tween as it ends.
-// A click reaches it as NGUI's OnClick/OnDoubleClick messages, or as the engine's mouse click on the
-// button's collider (OnMouseUpAsButton), which it turns into those the way NGUI's camera did.
+// A click reaches it as the engine's mouse click on the button's collider (OnMouseUpAsButton); a
+// second one soon after is also a double click.
 using System;
 using UnityEngine;
 
@@ -41,46 +41,33 @@ public class UIButtonTween : MonoBehaviour
     /// The object whose tweens are played (this one when not set).
     /// </summary>
     public GameObject tweenTarget;
-    public bool includeChildren;
     public TriggerValue trigger;
     public UITweener.OnFinished onFinished;
 
     float mLastClick = -1f;
-
-    void OnClick()
-    {
-        if (trigger.value == TriggerValue.OnClick) Play(true);
-    }
-
-    void OnDoubleClick()
-    {
-        if (trigger.value == TriggerValue.OnDoubleClick) Play(true);
-    }
 
     void OnMouseUpAsButton()
     {
         float now = Time.realtimeSinceStartup;
         bool isDouble = mLastClick >= 0f && now - mLastClick <= DOUBLE_CLICK_TIME;
         mLastClick = isDouble ? -1f : now;
-        OnClick();
-        if (isDouble) OnDoubleClick();
+        if (trigger.value == TriggerValue.OnClick || (isDouble && trigger.value == TriggerValue.OnDoubleClick)) Play();
     }
 
     /// <summary>
     /// Plays the target's tweens, unless this component or the button is switched off.
     /// </summary>
-    public void Play(bool forward)
+    void Play()
     {
         if (!enabled) return;
         UIButton button = GetComponent<UIButton>();
         if (button != null && !button.isEnabled) return;
 
         GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
-        foreach (UITweener tw in tweens)
+        foreach (UITweener tw in go.GetComponents<UITweener>())
         {
             tw.onFinished = raiseFinished;
-            tw.Play(forward);
+            tw.Play();
         }
     }
 

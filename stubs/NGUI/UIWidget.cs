@@ -20,19 +20,10 @@ public class UIWidget : MonoBehaviour
     }
 
     /// <summary>
-    /// Rounds the position and the scale to whole pixels.
+    /// Snaps a widget to whole pixels: the project's sprites override it, nothing here calls it.
     /// </summary>
     public virtual void MakePixelPerfect()
     {
-        Vector3 pos = cachedTransform.localPosition;
-        pos.x = Mathf.RoundToInt(pos.x);
-        pos.y = Mathf.RoundToInt(pos.y);
-        cachedTransform.localPosition = pos;
-
-        Vector3 scale = cachedTransform.localScale;
-        scale.x = Mathf.RoundToInt(scale.x);
-        scale.y = Mathf.RoundToInt(scale.y);
-        cachedTransform.localScale = scale;
     }
 
     /// <summary>

@@ -40,7 +40,6 @@ namespace TalriNix.SDK
         static Delegate get_scores_cb_;
         static Delegate load_cb_;
         static Delegate save_cb_;
-        static Delegate load_from_server_cb_;
         static Delegate server_save_exists_cb_;
 
         #region Core
@@ -239,7 +238,8 @@ namespace TalriNix.SDK
         public static void profileRegisterGetScoresCallback(Delegate cb) { get_scores_cb_ = cb; }
         public static void profileRegisterLoadCallback(Delegate cb) { load_cb_ = cb; }
         public static void profileRegisterSaveCallback(Delegate cb) { save_cb_ = cb; }
-        public static void profileRegisterLoadFromServerCallback(Delegate cb) { load_from_server_cb_ = cb; }
+        // No server copy ever arrives (see profileLoadFromServer), so this callback is not kept.
+        public static void profileRegisterLoadFromServerCallback(Delegate cb) { }
         public static void profileRegisterIsServerSaveExistsCallback(Delegate cb) { server_save_exists_cb_ = cb; }
 
         /// <summary>

@@ -30,7 +30,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Vector2 textureCoord { get; internal set; }
-        public Collider collider { get; internal set; }
     }
 
     /// <summary>The points p with Dot(normal, p) + distance = 0.</summary>
@@ -116,7 +115,6 @@ namespace UnityEngine
             hitInfo.textureCoord = new Vector2(
                 bounds.size.x == 0 ? 0 : (o.x - min.x) / bounds.size.x,
                 bounds.size.z == 0 ? 0 : (o.z - min.z) / bounds.size.z);
-            hitInfo.collider = this;
             return true;
         }
     }

@@ -103,17 +103,16 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { s_Objects.Add(go); }
 
-        internal static List<GameObject> LiveObjects() { return new List<GameObject>(s_Objects); }
+        internal static IEnumerable<GameObject> LiveObjects() { return s_Objects; }
 
-        /// <summary>The components of the active objects, in the order of creation.</summary>
-        internal static List<Component> ActiveComponents()
+        /// <summary>The components of the active objects, in the order of creation (the registry must not
+        /// change while they are gone through).</summary>
+        internal static IEnumerable<Component> ActiveComponents()
         {
-            List<Component> list = new List<Component>();
             foreach (GameObject go in s_Objects)
                 if (go.activeInHierarchy)
                     foreach (Component c in go.m_Components)
-                        if (!c.m_Destroyed) list.Add(c);
-            return list;
+                        if (!c.m_Destroyed) yield return c;
         }
 
         private static List<MonoBehaviour> Behaviours()
@@ -239,7 +238,9 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        private static MethodInfo[] Methods(Type type, string name)
+        /// <summary>The method of this name (private ones and base classes' too) callable with argCount (0 or 1)
+        /// arguments; with one, a method without parameters when none takes it. Looked up once per type and name.</summary>
+        internal static MethodInfo FindMethod(Type type, string name, int argCount)
         {
             Dictionary<string, MethodInfo[]> byName;
             if (!s_Methods.TryGetValue(type, out byName)) s_Methods[type] = byName = new Dictionary<string, MethodInfo[]>();
@@ -250,15 +251,13 @@ namespace UnityEngine
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (m.Name == name && !m.IsGenericMethodDefinition) list.Add(m);
-                byName[name] = found = list.ToArray();
+                byName[name] = found = new MethodInfo[] { Callable(list, 0), Callable(list, 1) ?? Callable(list, 0) };
             }
-            return found;
+            return found[argCount];
         }
 
-        /// <summary>The method of this name (private ones and base classes' too) callable with argCount arguments.</summary>
-        internal static MethodInfo FindMethod(Type type, string name, int argCount)
+        private static MethodInfo Callable(List<MethodInfo> methods, int argCount)
         {
-            MethodInfo[] methods = Methods(type, name);
             foreach (MethodInfo m in methods)
             {
                 ParameterInfo[] ps = m.GetParameters();
@@ -266,9 +265,6 @@ namespace UnityEngine
                 foreach (ParameterInfo p in ps) if (!p.IsOptional) required++;
                 if (argCount >= required && argCount <= ps.Length) return m;
             }
-            if (argCount == 1)
-                foreach (MethodInfo m in methods)
-                    if (m.GetParameters().Length == 0) return m;
             return null;
         }
 

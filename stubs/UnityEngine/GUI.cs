@@ -8,9 +8,8 @@ namespace UnityEngine
     {
         public string text;
         public Texture image;
-        public string tooltip;
 
-        public GUIContent() { text = string.Empty; tooltip = string.Empty; }
+        public GUIContent() { text = string.Empty; }
         public GUIContent(string text) : this() { this.text = text; }
         public GUIContent(Texture image) : this() { this.image = image; }
     }
@@ -57,28 +56,22 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text) { GUIRecorder.Label(text); }
         public static void Label(Rect position, Texture image) { }
-        public static void Label(Rect position, GUIContent content) { GUIRecorder.Label(TextOf(content)); }
         public static void Label(Rect position, string text, GUIStyle style) { GUIRecorder.Label(text); }
         public static void Label(Rect position, Texture image, GUIStyle style) { }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { GUIRecorder.Label(TextOf(content)); }
 
         public static void DrawTexture(Rect position, Texture image) { }
 
-        public static bool Button(Rect position, string text) { return GUIRecorder.Button(text) && enabled; }
-        public static bool Button(Rect position, Texture image) { return GUIRecorder.Button(string.Empty) && enabled; }
-        public static bool Button(Rect position, GUIContent content) { return GUIRecorder.Button(TextOf(content)) && enabled; }
-        public static bool Button(Rect position, string text, GUIStyle style) { return GUIRecorder.Button(text) && enabled; }
-        public static bool Button(Rect position, Texture image, GUIStyle style) { return GUIRecorder.Button(string.Empty) && enabled; }
-        public static bool Button(Rect position, GUIContent content, GUIStyle style) { return GUIRecorder.Button(TextOf(content)) && enabled; }
+        // A button (GUI's or GUILayout's) is clicked only while the GUI is enabled; a toggle is a button that flips its value.
+        internal static bool DoButton(string text) { return GUIRecorder.Button(text) && enabled; }
+        internal static bool DoToggle(bool value, string text) { return DoButton(text) ? !value : value; }
 
-        internal static bool DoToggle(bool value, string text) { return GUIRecorder.Button(text) && enabled ? !value : value; }
+        public static bool Button(Rect position, string text) { return DoButton(text); }
+        public static bool Button(Rect position, Texture image) { return DoButton(string.Empty); }
+        public static bool Button(Rect position, string text, GUIStyle style) { return DoButton(text); }
+        public static bool Button(Rect position, Texture image, GUIStyle style) { return DoButton(string.Empty); }
 
-        public static bool Toggle(Rect position, bool value, string text) { return DoToggle(value, text); }
         public static bool Toggle(Rect position, bool value, Texture image) { return DoToggle(value, string.Empty); }
-        public static bool Toggle(Rect position, bool value, GUIContent content) { return DoToggle(value, TextOf(content)); }
         public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return DoToggle(value, text); }
-        public static bool Toggle(Rect position, bool value, Texture image, GUIStyle style) { return DoToggle(value, string.Empty); }
-        public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style) { return DoToggle(value, TextOf(content)); }
 
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return value; }
@@ -141,7 +134,6 @@ namespace UnityEngine
 
         public static void Label(string text, params GUILayoutOption[] options) { Label(new GUIContent(text), null, options); }
         public static void Label(Texture image, params GUILayoutOption[] options) { Label(new GUIContent(image), null, options); }
-        public static void Label(GUIContent content, params GUILayoutOption[] options) { Label(content, null, options); }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(text), style, options); }
         public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(image), style, options); }
         public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
@@ -151,21 +143,15 @@ namespace UnityEngine
         }
 
         public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text), null, options); }
-        public static bool Button(Texture image, params GUILayoutOption[] options) { return Button(new GUIContent(image), null, options); }
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return Button(content, null, options); }
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(text), style, options); }
         public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(image), style, options); }
         public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
         {
             Place(content, style, options);
-            return GUIRecorder.Button(GUI.TextOf(content)) && GUI.enabled;
+            return GUI.DoButton(GUI.TextOf(content));
         }
 
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return Toggle(value, new GUIContent(text), null, options); }
-        public static bool Toggle(bool value, Texture image, params GUILayoutOption[] options) { return Toggle(value, new GUIContent(image), null, options); }
-        public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) { return Toggle(value, content, null, options); }
         public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return Toggle(value, new GUIContent(text), style, options); }
-        public static bool Toggle(bool value, Texture image, GUIStyle style, params GUILayoutOption[] options) { return Toggle(value, new GUIContent(image), style, options); }
         public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options)
         {
             Place(content, style, options);

@@ -20,7 +20,6 @@ namespace UnityEngine
         public Material material
         {
             get { if (_material == null) _material = new Material(); return _material; }
-            set { _material = value; }
         }
     }
 

@@ -19,7 +19,6 @@ namespace UnityEngine
         public Material material
         {
             get { if (_material == null) _material = new Material(); return _material; }
-            set { _material = value; }
         }
     }
 
@@ -33,8 +32,6 @@ namespace UnityEngine
     {
         public string name = string.Empty;
         public GUIStyleState normal = new GUIStyleState();
-        public GUIStyleState hover = new GUIStyleState();
-        public GUIStyleState active = new GUIStyleState();
         public Font font;
         public int fontSize;
         public FontStyle fontStyle;
@@ -89,7 +86,7 @@ namespace UnityEngine
         public GUIStyle window = new GUIStyle("window");
         public GUIStyle[] customStyles = new GUIStyle[0];
 
-        public GUIStyle FindStyle(string styleName)
+        private GUIStyle FindStyle(string styleName)
         {
             foreach (GUIStyle s in new GUIStyle[] { box, label, button, toggle, textField, window })
                 if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;

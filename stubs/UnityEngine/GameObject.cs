@@ -30,8 +30,6 @@ namespace UnityEngine
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
 
-        public bool activeSelf { get { return m_ActiveSelf; } }
-
         public bool activeInHierarchy
         {
             get
@@ -97,9 +95,7 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (Component c in m_Components)
-                if (c is T && !c.m_Destroyed) return (T)(object)c;
-            return default(T);
+            return (T)(object)GetComponent(typeof(T));
         }
 
         public T[] GetComponents<T>()
@@ -115,8 +111,6 @@ namespace UnityEngine
             T[] all = GetComponentsInChildren<T>(false);
             return all.Length > 0 ? all[0] : default(T);
         }
-
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -137,8 +131,6 @@ namespace UnityEngine
         // ---- shortcuts ----
 
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }

@@ -10,10 +10,10 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public TouchPhase phase { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
+        public int fingerId { get; }
+        public TouchPhase phase { get; }
+        public Vector2 position { get; }
+        public Vector2 deltaPosition { get; }
     }
 
     public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint, Layout, keyDown = KeyDown }
@@ -26,7 +26,6 @@ namespace UnityEngine
         public EventType type { get; set; }
         public EventType rawType { get { return type; } }
         public char character { get; set; }
-        public KeyCode keyCode { get; set; }
         /// <summary>In GUI coordinates (y down).</summary>
         public Vector2 mousePosition { get; set; }
 
@@ -104,11 +103,11 @@ namespace UnityEngine
         {
             List<Event> events = new List<Event>();
             foreach (KeyCode k in s_Down)
-                if (k != KeyCode.Mouse0) events.Add(new Event { type = EventType.KeyDown, keyCode = k });
+                if (k != KeyCode.Mouse0) events.Add(new Event { type = EventType.KeyDown });
             foreach (char c in s_InputString)
                 events.Add(new Event { type = EventType.KeyDown, character = c });
             foreach (KeyCode k in s_Up)
-                if (k != KeyCode.Mouse0) events.Add(new Event { type = EventType.KeyUp, keyCode = k });
+                if (k != KeyCode.Mouse0) events.Add(new Event { type = EventType.KeyUp });
             return events;
         }
 

@@ -13,11 +13,8 @@ namespace UnityEngine
     public class Texture : Object
     {
         // A blank placeholder (missing art) has a non-zero size.
-        private int _width = 64;
-        private int _height = 64;
-
-        public virtual int width { get { return _width; } set { _width = value; } }
-        public virtual int height { get { return _height; } set { _height = value; } }
+        public int width { get; set; } = 64;
+        public int height { get; set; } = 64;
         public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode;
         public int anisoLevel = 1;
@@ -56,8 +53,6 @@ namespace UnityEngine
         public bool isCubemap;
         public bool isPowerOfTwo;
         public bool useMipMap;
-
-        public RenderTexture() { }
 
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 

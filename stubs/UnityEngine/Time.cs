@@ -23,12 +23,6 @@ namespace UnityEngine
         {
             return max <= min ? min : s_Random.Next(min, max);
         }
-
-        /// <summary>min and max included.</summary>
-        public static float Range(float min, float max)
-        {
-            return min + (float)s_Random.NextDouble() * (max - min);
-        }
     }
 
     public static class Debug
