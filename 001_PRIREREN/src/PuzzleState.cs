@@ -411,7 +411,7 @@ public class PuzzleState
 		Queue<int> toBlow = new Queue<int>(bombs);
 		for (int index = 0; index < _tokens.Length; index++)
 		{
-			if (wiped[index] && IsBomb(_tokens[index]) && !bombs.Contains(index))
+			if (wiped[index] && IsBomb(_tokens[index]))
 			{
 				toBlow.Enqueue(index);
 			}
@@ -473,15 +473,6 @@ public class PuzzleState
 		}
 	}
 
-	bool hasAlignment()
-	{
-		for (int index = 0; index < _tokens.Length; index++)
-		{
-			if (alignmentLength(index) >= MIN_ALIGNMENT) return true;
-		}
-		return false;
-	}
-
 	/// <summary>
 	/// Fills the grid cell by cell, each cell taking a dealt type that does not make three in a
 	/// row with the two cells before it or under it; dealt again while no swap is possible.
@@ -514,13 +505,14 @@ public class PuzzleState
 	/// </summary>
 	void shuffle()
 	{
+		int maxAlignment;
 		for (int attempt = 0; attempt < 100; attempt++)
 		{
 			for (int index = _tokens.Length - 1; index > 0; index--)
 			{
 				swapTokens(index, next(index + 1));
 			}
-			if (!hasAlignment() && GetPossibleMoves().Count > 0)
+			if (computeWipes(new List<int>(), out maxAlignment).Count == 0 && GetPossibleMoves().Count > 0)
 			{
 				return;
 			}

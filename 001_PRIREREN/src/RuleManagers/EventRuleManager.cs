@@ -22,11 +22,6 @@ namespace PRIREREN.RuleManagers
       get { return _capacity; }
     }
 
-    public int Value
-    {
-      get { return _value; }
-    }
-
     public bool IsFull
     {
       get { return _value >= _capacity; }
@@ -37,7 +32,7 @@ namespace PRIREREN.RuleManagers
     /// </summary>
     public float Percent
     {
-      get { return IsFull ? 1f : (float)_value / _capacity; }
+      get { return (float)_value / _capacity; }
     }
 
     public void Fill(int tokens)
