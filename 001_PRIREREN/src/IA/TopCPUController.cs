@@ -57,8 +57,7 @@ namespace PRIREREN.IA
         private List<int> _reuseShipRegions = new List<int>();   //sea regions where a ship is wanted to carry troops
         private int _nextRequestID = 0;
         private bool _aiEnabled = true;
-        private bool _turnPlanned = false;
-        private Player _turnPlayer = null;
+        private Player _turnPlayer = null;   //null until the turn in progress is planned
         private int _turnNumber = 0;
 
         public static TopCPUController Instance
@@ -88,7 +87,6 @@ namespace PRIREREN.IA
         {
             _requests.Clear();
             _reuseShipRegions.Clear();
-            _turnPlanned = false;
             _turnPlayer = null;
             SubStrategicCPUController.Instance.Reset();
             SubEconomicCPUController.Instance.Reset();
@@ -100,9 +98,7 @@ namespace PRIREREN.IA
         /// </summary>
         public void StartTurn()
         {
-            _requests.Clear();
-            _reuseShipRegions.Clear();
-            _turnPlanned = false;
+            _turnPlayer = null;
         }
 
         /// <summary>
@@ -117,7 +113,7 @@ namespace PRIREREN.IA
             }
 
             // A game loaded or a turn begun without StartTurn is planned as well.
-            if (!_turnPlanned || _turnPlayer != boardRulesManager.GetCurrentPlayer() || _turnNumber != boardRulesManager.GetCurrentTurn())
+            if (_turnPlayer != boardRulesManager.GetCurrentPlayer() || _turnNumber != boardRulesManager.GetCurrentTurn())
             {
                 planTurn(boardRulesManager);
             }
@@ -138,7 +134,7 @@ namespace PRIREREN.IA
             }
 
             Logger.Log("[TopCPU] end of turn for " + boardRulesManager.GetCurrentPlayer().Civilization);
-            _turnPlanned = false;
+            _turnPlayer = null;
             boardRulesManager.NextTurn();
         }
 
@@ -240,7 +236,6 @@ namespace PRIREREN.IA
             _reuseShipRegions.Clear();
             _turnPlayer = boardRulesManager.GetCurrentPlayer();
             _turnNumber = boardRulesManager.GetCurrentTurn();
-            _turnPlanned = true;
 
             Logger.Log("[TopCPU] planning turn " + _turnNumber + " for " + _turnPlayer.Civilization);
 
@@ -351,15 +346,20 @@ namespace PRIREREN.IA
                     continue;
                 }
                 List<SubUnit> movers = getMovers(unit, Unit.MAX_SUBUNITS, false, false);
-                // Only a ship attacks at sea; on land the movers go in as an army.
-                Unit probe = MapInfo.Instance.IsSea(request.RegionID) ? unit : getProbe(unit, movers);
-                if (movers.Count == 0 || !boardRulesManager.CanDropUnitToRegion(probe, request.RegionID))
+                if (movers.Count == 0)
                 {
                     continue;
                 }
-                if (unit.UnitStrengthEvaluation(false) > strengthMax)
+                // Only a ship attacks at sea; on land the movers go in as an army.
+                Unit probe = MapInfo.Instance.IsSea(request.RegionID) ? unit : getProbe(unit, movers);
+                if (!boardRulesManager.CanDropUnitToRegion(probe, request.RegionID))
                 {
-                    strengthMax = unit.UnitStrengthEvaluation(false);
+                    continue;
+                }
+                float strength = unit.UnitStrengthEvaluation(false);
+                if (strength > strengthMax)
+                {
+                    strengthMax = strength;
                     attacker = unit;
                     attackerRegion = neighbour;
                     attackers = movers;
@@ -442,7 +442,7 @@ namespace PRIREREN.IA
         private bool executeRecruit(CPURequest request, BoardRulesManager boardRulesManager)
         {
             Unit unit = request.UnitToRecruit;
-            List<SubUnit> subUnits = new List<SubUnit>(unit.SubUnits);
+            List<SubUnit> subUnits = unit.SubUnits;
 
             // A general alone comes from the VDLM, which must still offer him.
             if (unit is Army && subUnits.Count == 1 && subUnits[0] is General && MapInfo.Instance.VDLMRegions.ContainsKey(request.RecruitRegion))
@@ -518,8 +518,8 @@ namespace PRIREREN.IA
 
             foreach (int neighbour in MapInfo.Instance.GetNeighbours(request.RegionID))
             {
-                if (MapInfo.Instance.IsCitySite(neighbour) && boardState.OwnerForRegion(neighbour) == player
-                    && boardState.CityForRegion(neighbour).Level > 0 && boardState.CityForRegion(neighbour).CanRecruitShip())
+                City city = ownCity(neighbour, boardRulesManager);
+                if (city != null && city.CanRecruitShip())
                 {
                     Ship ship = new Ship(string.Empty, player.Civilization);
                     if (boardRulesManager.CanRecruitSubUnitSetToRegion(neighbour, request.RegionID, ship.SubUnits, true))
@@ -536,10 +536,6 @@ namespace PRIREREN.IA
         private bool executeCity(CPURequest request, BoardRulesManager boardRulesManager)
         {
             City city = boardRulesManager.GetCityForRegion(request.RegionID);
-            if (city == null)
-            {
-                return false;
-            }
             if (city.Level == 0)
             {
                 if (!boardRulesManager.CanBuildCity(request.RegionID))
@@ -603,7 +599,7 @@ namespace PRIREREN.IA
                 return null;
             }
             City city = boardRulesManager.GetCityForRegion(regionID);
-            return city != null && city.Level > 0 ? city : null;
+            return city.Level > 0 ? city : null;
         }
 
         /// <summary>
@@ -614,7 +610,7 @@ namespace PRIREREN.IA
         private List<SubUnit> getMovers(Unit unit, int number, bool isGeneral, bool withPersonnage)
         {
             List<SubUnit> movers = new List<SubUnit>();
-            Personnage personnage = unit.ContainsPersonnage() ? unit.GetPersonnage() : null;
+            Personnage personnage = unit.GetPersonnage();
             if (withPersonnage)
             {
                 if (personnage == null || personnage.MovementPoints < 1)
