@@ -136,13 +136,13 @@ namespace PRIREREN
 			XmlDocument doc = new XmlDocument();
 			XmlElement root = doc.CreateElement("global");
 			doc.AppendChild(root);
-			root.SetAttribute("locale", ((int)LocaleID).ToString(CultureInfo.InvariantCulture));
+			writeInt(root, "locale", (int)LocaleID);
 			root.SetAttribute("sound", SoundVolume.ToString("R", CultureInfo.InvariantCulture));
 			root.SetAttribute("music", MusicVolume.ToString("R", CultureInfo.InvariantCulture));
-			root.SetAttribute("screenWidth", ScreenWidth.ToString(CultureInfo.InvariantCulture));
-			root.SetAttribute("screenHeight", ScreenHeight.ToString(CultureInfo.InvariantCulture));
+			writeInt(root, "screenWidth", ScreenWidth);
+			writeInt(root, "screenHeight", ScreenHeight);
 			root.SetAttribute("fullScreen", FullScreen ? "1" : "0");
-			root.SetAttribute("graphicsQuality", ((int)GraphicsQuality).ToString(CultureInfo.InvariantCulture));
+			writeInt(root, "graphicsQuality", (int)GraphicsQuality);
 			root.SetAttribute("hardwareCursor", HardwareCursor ? "1" : "0");
 			if (_profileName != null)
 				root.SetAttribute("profile", _profileName);
@@ -276,20 +276,18 @@ namespace PRIREREN
 		public SaveHeader SaveWithIndex(SaveHeader header, RemovableGSDataContainer data)
 		{
 			int id = -1;
+			IList<int> savedIDs = getSaveIDs(null, true);
 			if (header.AutoSave)
 			{
-				foreach (int savedID in getSaveIDs(_profileName))
+				foreach (int savedID in savedIDs)
 				{
-					if (GetSaveHeaderFromIndex(savedID).AutoSave)
+					SaveHeader saved = GetSaveHeaderFromIndex(savedID);
+					if (saved.AutoSave && saved.ProfileName == _profileName)
 						id = savedID;
 				}
 			}
 			if (id < 0)
-			{
-				id = 0;
-				foreach (int savedID in getSaveIDs(null, true))
-					id = Math.Max(id, savedID + 1);
-			}
+				id = savedIDs.Count == 0 ? 0 : savedIDs[savedIDs.Count - 1] + 1;
 			header.ID = id;
 			header.CreationDate = DateTime.Now;
 
@@ -302,11 +300,11 @@ namespace PRIREREN
 			headerElem.SetAttribute("comment", header.Comment);
 			headerElem.SetAttribute("creationDate", header.CreationDate.Ticks.ToString(CultureInfo.InvariantCulture));
 			headerElem.SetAttribute("mission", header.MissionNameIndex);
-			headerElem.SetAttribute("civ", ((int)header.PlayingCiv).ToString(CultureInfo.InvariantCulture));
+			writeInt(headerElem, "civ", (int)header.PlayingCiv);
 			if (header.ProfileName != null)
 				headerElem.SetAttribute("profile", header.ProfileName);
-			headerElem.SetAttribute("score", header.Score.ToString(CultureInfo.InvariantCulture));
-			headerElem.SetAttribute("turn", header.TurnNumber.ToString(CultureInfo.InvariantCulture));
+			writeInt(headerElem, "score", header.Score);
+			writeInt(headerElem, "turn", header.TurnNumber);
 			XmlElement game = doc.CreateElement("game");
 			root.AppendChild(game);
 			data.StaticXMLConvert(doc, game);
@@ -420,11 +418,11 @@ namespace PRIREREN
 		{
 			XmlElement elem = doc.CreateElement(name);
 			elem.SetAttribute("player", entry.PlayerName);
-			elem.SetAttribute("civ", ((int)entry.Civilization).ToString(CultureInfo.InvariantCulture));
-			elem.SetAttribute("difficulty", ((int)entry.Difficulty).ToString(CultureInfo.InvariantCulture));
+			writeInt(elem, "civ", (int)entry.Civilization);
+			writeInt(elem, "difficulty", (int)entry.Difficulty);
 			if (entry.MissionLocalizationID != null)
 				elem.SetAttribute("mission", entry.MissionLocalizationID);
-			elem.SetAttribute("score", entry.Score.ToString(CultureInfo.InvariantCulture));
+			writeInt(elem, "score", entry.Score);
 			return elem;
 		}
 
@@ -475,6 +473,11 @@ namespace PRIREREN
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			doc.Save(path);
+		}
+
+		private static void writeInt(XmlElement elem, string attribute, int value)
+		{
+			elem.SetAttribute(attribute, value.ToString(CultureInfo.InvariantCulture));
 		}
 
 		private static int readInt(XmlElement elem, string attribute)
