@@ -41,13 +41,9 @@ public class AUserRecordsWnd : PRIRERENWindow
 
 	public void show()
 	{
-		wzm_ = FindObjectOfType(typeof(PRIRERENWindowZManager)) as PRIRERENWindowZManager;
-		if(wzm_ == null)
-		{
-			wzm_ = new GameObject().AddComponent<PRIRERENWindowZManager>();
-		}
-
-		wzm_.RegisterWindow(this);
+		// PRIRERENWindow.OnEnable found (or made) the z-manager; as AGlobalRecordsWnd, the window
+		// registers once more here.
+		wzm.RegisterWindow(this);
 		allowDisplay();
 	}
 
@@ -93,7 +89,7 @@ public class AUserRecordsWnd : PRIRERENWindow
 
 		if(global_requested || close_requested)
 		{
-			wzm_.UnRegisterWindow(this);
+			wzm.UnRegisterWindow(this);
 			closeWindow();
 			// Raised after the window is closed, so the caller's WindowClosed handler runs first.
 			if(global_requested && show_global_scores_ != null)
@@ -133,6 +129,4 @@ public class AUserRecordsWnd : PRIRERENWindow
 	int global_pos_;
 	int mounth_pos_;
 	int week_pos_;
-
-	PRIRERENWindowZManager wzm_;
 }

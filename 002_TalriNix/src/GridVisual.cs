@@ -53,7 +53,6 @@ public class GridVisual : MonoBehaviour
 	
 	private AssetHolder _assetHolder;
 	private GameObject[] _tokens;
-	private TokenType[] _displayed;
 	private Queue<IEnumerator> _animations = new Queue<IEnumerator>();
 	private List<PlayResult> _pendingResults = new List<PlayResult>();
 	private bool _animating;
@@ -64,6 +63,7 @@ public class GridVisual : MonoBehaviour
 	private float _idleTime;
 	private string _text;
 	private float _textTime;
+	private GUIStyle _textStyle;
 	private bool _cheatInterface;
 	
 	#region Properties
@@ -107,6 +107,15 @@ public class GridVisual : MonoBehaviour
 	private void Start()
 	{
 		this._assetHolder = FindObjectOfType(typeof(AssetHolder)) as AssetHolder;
+		this._textStyle = new GUIStyle();
+		this._textStyle.font = this.ShowTurnFont;
+		this._textStyle.alignment = TextAnchor.MiddleCenter;
+		this._textStyle.normal.textColor = Color.white;
+		// A click on the grid's own collider (tokens without a collider of their own) is read as
+		// a token's.
+		TokenVisual gridInput = gameObject.AddComponent<TokenVisual>();
+		gridInput.Clicked += this.onTokenVisualClicked;
+		gridInput.Dropped += this.onTokenVisualDropped;
 		this.ensureLayout();
 	}
 	
@@ -135,13 +144,7 @@ public class GridVisual : MonoBehaviour
 	private void OnGUI()
 	{
 		if (this._text != null)
-		{
-			GUIStyle style = new GUIStyle();
-			style.font = this.ShowTurnFont;
-			style.alignment = TextAnchor.MiddleCenter;
-			style.normal.textColor = Color.white;
-			GUI.Label(new Rect(0, Screen.height * 0.4f, Screen.width, Screen.height * 0.2f), this._text, style);
-		}
+			GUI.Label(new Rect(0, Screen.height * 0.4f, Screen.width, Screen.height * 0.2f), this._text, this._textStyle);
 		
 		// Cheat: the selected token can be turned into any token of the grid.
 		if (this._cheatInterface && this._selected >= 0)
@@ -199,7 +202,6 @@ public class GridVisual : MonoBehaviour
 		if (this._tokens == null)
 		{
 			this._tokens = new GameObject[this.state.Width * this.state.Height];
-			this._displayed = new TokenType[this._tokens.Length];
 			this.syncTokens(this.stateTokens());
 		}
 	}
@@ -211,7 +213,7 @@ public class GridVisual : MonoBehaviour
 	{
 		for (int i = 0; i < tokens.Length; i++)
 		{
-			if (this._tokens[i] == null || this._displayed[i] != tokens[i])
+			if (this._tokens[i] == null || this.displayed(i) != tokens[i])
 				this.setToken(i, tokens[i]);
 			else
 				this._tokens[i].transform.position = this.indexToWorld(i);
@@ -223,7 +225,14 @@ public class GridVisual : MonoBehaviour
 		if (this._tokens[index] != null)
 			Destroy(this._tokens[index]);
 		this._tokens[index] = this.createToken(token, this.indexToWorld(index));
-		this._displayed[index] = token;
+	}
+	
+	/// <summary>
+	/// The token shown in a cell that has one, as its TokenVisual knows it.
+	/// </summary>
+	private TokenType displayed(int index)
+	{
+		return this._tokens[index].GetComponent<TokenVisual>().Token;
 	}
 	
 	private GameObject createToken(TokenType token, Vector3 position)
@@ -246,31 +255,6 @@ public class GridVisual : MonoBehaviour
 	private bool canInteract()
 	{
 		return this._interactionEnabled && this.PlayingAnimations == 0 && !this.ruleManager.IsFinished;
-	}
-	
-	// A click on the grid's own collider (tokens without a collider of their own).
-	private void OnMouseDown()
-	{
-		int index;
-		if (this.cellUnderMouse(out index))
-			this.onTokenClicked(index);
-	}
-	
-	private void OnMouseUp()
-	{
-		int index;
-		if (this.cellUnderMouse(out index))
-			this.onTokenDropped(index);
-	}
-	
-	private bool cellUnderMouse(out int index)
-	{
-		index = -1;
-		RaycastHit hit;
-		if (!this.collider.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
-			return false;
-		index = this.uvToIndex(hit.textureCoord);
-		return true;
 	}
 	
 	private void onTokenVisualClicked(Vector2 uv)
@@ -364,7 +348,7 @@ public class GridVisual : MonoBehaviour
 	private void setPulse(int index, float scale)
 	{
 		if (this._tokens != null && this._tokens[index] != null)
-			this._tokens[index].transform.localScale = this.TokenPrefabs[(int)this._displayed[index]].transform.localScale * scale;
+			this._tokens[index].transform.localScale = this.TokenPrefabs[(int)this.displayed(index)].transform.localScale * scale;
 	}
 	
 	public void EnableCheatInterface(bool enable)
@@ -516,22 +500,17 @@ public class GridVisual : MonoBehaviour
 			this.playSound(this._assetHolder == null ? null : this._assetHolder.SoundTokensRotation);
 		}
 		GameObject[] tokens = new GameObject[from.Length];
-		TokenType[] types = new TokenType[from.Length];
 		Vector3[] starts = new Vector3[from.Length];
 		Vector3[] ends = new Vector3[from.Length];
 		for (int i = 0; i < from.Length; i++)
 		{
 			tokens[i] = this._tokens[from[i]];
-			types[i] = this._displayed[from[i]];
 			starts[i] = this.indexToWorld(from[i]);
 			ends[i] = this.indexToWorld(to[i]);
 		}
 		yield return StartCoroutine(this.coTranslate(tokens, starts, ends, MOVE_DURATION));
 		for (int i = 0; i < from.Length; i++)
-		{
 			this._tokens[to[i]] = tokens[i];
-			this._displayed[to[i]] = types[i];
-		}
 	}
 	
 	private IEnumerator coResult(PlayResult result)
@@ -567,7 +546,7 @@ public class GridVisual : MonoBehaviour
 		for (int i = 0; i < wipes.Count; i++)
 		{
 			tokens[i] = this._tokens[wipes[i]];
-			ship |= this._displayed[wipes[i]] == TokenType.Bateau;
+			ship |= this.displayed(wipes[i]) == TokenType.Bateau;
 			this._tokens[wipes[i]] = null;
 		}
 		if (this._assetHolder != null)
@@ -610,7 +589,6 @@ public class GridVisual : MonoBehaviour
 						starts.Add(this.indexToWorld(index));
 						ends.Add(this.indexToWorld(targetIndex));
 					}
-					this._displayed[targetIndex] = this._displayed[index];
 					target++;
 				}
 			}
@@ -620,7 +598,6 @@ public class GridVisual : MonoBehaviour
 				int targetIndex = y * width + x;
 				Vector3 start = this.indexToWorld((y - target + height) * width + x);
 				fallen[targetIndex] = this.createToken(tokens[targetIndex], start);
-				this._displayed[targetIndex] = tokens[targetIndex];
 				moving.Add(fallen[targetIndex]);
 				starts.Add(start);
 				ends.Add(this.indexToWorld(targetIndex));

@@ -16,15 +16,13 @@ public class SearchInteractionManager : PuzzleInteractionManager
 	private const float SEARCH_DURATION = 90f;
 	
 	private SearchRuleManager _ruleManager;
-	private PuzzleGameManager _puzzleGameManager;
-	private AssetHolder _assetHolder;
 	
 	private float _countdownValue = SEARCH_DURATION;
 	private bool _countdownStarted;
 	
 	private void Start()
 	{
-		_assetHolder = FindObjectOfType(typeof(AssetHolder)) as AssetHolder;
+		AssetHolder assetHolder = FindObjectOfType(typeof(AssetHolder)) as AssetHolder;
 		_ruleManager = GameSingleton.Instance.PuzzleRuleManager as SearchRuleManager;
 		_ruleManager.PuzzleFinished += onPuzzleFinished;
 		_ruleManager.MoveDone += _gridVisual.DisplayMove;
@@ -35,10 +33,10 @@ public class SearchInteractionManager : PuzzleInteractionManager
 		_gridVisual.MoveRequested += _ruleManager.DoMove;
 		_gridVisual.InteractionEnabled = true;
 		
-		_puzzleGameManager = GetComponent<PuzzleGameManager>();
-		if (_puzzleGameManager.GUIBackground != null && BackgroundTexture != null)
+		PuzzleGameManager puzzleGameManager = GetComponent<PuzzleGameManager>();
+		if (puzzleGameManager.GUIBackground != null && BackgroundTexture != null)
 		{
-			GUITexture guiTexture = _puzzleGameManager.GUIBackground.AddComponent<GUITexture>();
+			GUITexture guiTexture = puzzleGameManager.GUIBackground.AddComponent<GUITexture>();
 			guiTexture.texture = BackgroundTexture;
 			// Fitted to the height from a 1280x720 design and centred, as the event's background.
 			float ratio = Screen.height / 720f;
@@ -49,7 +47,7 @@ public class SearchInteractionManager : PuzzleInteractionManager
 		CivilizationType civilization = _ruleManager.SearchingUnit.Civilization;
 		bool oriental = civilization == CivilizationType.Egypte || civilization == CivilizationType.Perse;
 		(FindObjectOfType(typeof(PuzzleAudioPlayer)) as PuzzleAudioPlayer).StartPlaying(
-			oriental ? _assetHolder.OrientalSearchPlaylist : _assetHolder.OccidentalSearchPlaylist, -1);
+			oriental ? assetHolder.OrientalSearchPlaylist : assetHolder.OccidentalSearchPlaylist, -1);
 		
 		_gridVisual.DoNextTurn();
 	}
