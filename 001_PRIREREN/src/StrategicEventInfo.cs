@@ -88,7 +88,7 @@ namespace PRIREREN
 
         /// <summary>
         /// Each line is tab-separated: ID, type name, weight, a token-required flag, then one count
-        /// per token type from Yellow to LightBlue. Anything after '#' is dropped, and lines left
+        /// per token type from Event0 to Event4. Anything after '#' is dropped, and lines left
         /// empty are skipped.
         /// </summary>
         public void LoadCSV(string text)
@@ -141,9 +141,9 @@ namespace PRIREREN
                         Dictionary<TokenType, int> neededTokenSets = new Dictionary<TokenType, int>();
                         if (hasTokenRequired)
                         {
-                            // The number of token columns is the span of the enum from Yellow to
-                            // LightBlue inclusive. That span relies on those members being
-                            // contiguous, with column 4 mapping to Yellow.
+                            // The number of token columns is the span of the enum from Event0 to
+                            // Event4 inclusive. That span relies on those members being
+                            // contiguous, with column 4 mapping to Event0.
                             for (int i = 0; i < (int)TokenType.Event4 - (int)TokenType.Event0 + 1; i++)
                             {
                                 // Zero or negative counts are left out, so the dictionary holds

@@ -135,7 +135,7 @@ public class BeforeFightingWindow : PRIRERENWindow
 
 			BoardRulesManager currentBRM = GameSingleton.Instance.BoardRulesManager;
 			// Barbarian defenders in southern regions use a separate portrait set, which is why
-			// the region lookup is done only for the NA civilization.
+			// the region lookup is done only for the Barbare civilization.
 			if ((displayUnit == _defender) &&
 			    (displayUnit.Civilization == CivilizationType.Barbare) &&
 			    (currentBRM != null) &&

@@ -275,7 +275,7 @@ public class BoardGameManager : GameManager {
 		
 		foreach(Unit unit in _boardState.Units)
 		{
-			// Monsters and UNKNOWN units never get visuals; the same filter is used in onUnitAdded
+			// Monsters and Monster units never get visuals; the same filter is used in onUnitAdded
 			// and refreshVisualForUnit.
 			if(!(unit is MonsterUnit) && unit.Civilization != CivilizationType.Monster)
 				createVisual(unit, _boardState.RegionForUnit(unit));
@@ -1761,7 +1761,7 @@ public class BoardGameManager : GameManager {
 	}
 
 	/// <summary>
-	/// Rebuilds a unit's visual from the board state. Monsters, UNKNOWN units and null are never
+	/// Rebuilds a unit's visual from the board state. Monsters, Monster units and null are never
 	/// given visuals and are skipped.
 	/// </summary>
 	private void refreshVisualForUnit(Unit unit)
@@ -2117,7 +2117,7 @@ public class BoardGameManager : GameManager {
 		Unit unit0 = unitVisual.Unit;
 		Unit unit1 = _ruleManager.GetUnitForRegion(destinationRegionID);
 		
-		// When the destination holds another civilization's unit (not UNKNOWN or ROGUE), the
+		// When the destination holds another civilization's unit (not Monster or Barbare), the
 		// visual stops 0.22 units short of it so the two banners do not overlap.
 		if(unit0 != null && unit1 != null 
 		   && unit0.Civilization != unit1.Civilization 

@@ -1499,7 +1499,7 @@ public class CityWindow : PRIRERENWindow
                 {
                     int arrowSize = Convert.ToInt32(_width * 2.0f / 16.0f);
 
-					// The index is safe here only because LUMINAIRE is absent, which keeps the
+					// The index is safe here only because Tir is absent, which keeps the
 					// list non-empty.
 					if (buildableBuildings[_carrouselPosition] == PRIREREN.Enums.BuildingType.Tir)
 					{

@@ -282,7 +282,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
 								Destroy(prirerenWindows[i]);
 						}
 						// When the time runs out, the rule manager picks the move with GetBestMove
-						// at D20 and plays it on the player's behalf.
+						// at Easy and plays it on the player's behalf.
 						this._ruleManager.DoMove(this._ruleManager.GetBestMove(Difficulty.Easy));
 					}
 				}

@@ -129,7 +129,7 @@ public class GameSingleton
 			ItemsInfo.Instance.LoadCSV((Resources.Load("items") as TextAsset).text);
 			MapInfo.Instance.LoadAllCSV((Resources.Load("regions") as TextAsset).text, (Resources.Load("anchors") as TextAsset).text, (Resources.Load("territoires") as TextAsset).text);
 			// There must be one SubUnits/Specs resource for every CivilizationType value,
-			// including Neutral. A missing one makes the .text access throw.
+			// including Monster and Barbare. A missing one makes the .text access throw.
 			foreach (CivilizationType civ in Enum.GetValues(typeof(CivilizationType)))
 				SubUnitInfo.Instance.LoadCSV(civ, (Resources.Load("SubUnits/Specs/" + civ) as TextAsset).text);
 			MonsterInfo.Instance.LoadCSV((Resources.Load("monsters") as TextAsset).text);
@@ -431,7 +431,7 @@ public class GameSingleton
 
 	/// <summary>
 	/// A fight between two CPU civilizations never opens the puzzle scene. It is always set up at
-	/// VETERAN, resolved at once, and reported through FightAutoSolved. The difficulty argument is
+	/// Hard, resolved at once, and reported through FightAutoSolved. The difficulty argument is
 	/// used only when a human takes part.
 	/// </summary>
 	public void StartFight(Difficulty difficulty, Unit attacker, Unit defender, int attackerRegion)
@@ -564,8 +564,8 @@ public class GameSingleton
     }
 
 	/// <summary>
-	/// Ids 0 to 19 map to four missions per campaign: Rome and Greece at ROOKIE, Persia and Egypt
-	/// at TRAINING, Carthage at VETERAN. Only id 0 starts with special locations disabled.
+	/// Ids 0 to 19 map to four missions per campaign: Rome and Greece at Easy, Persia and Egypt
+	/// at Medium, Carthage at Hard. Only id 0 starts with special locations disabled.
 	/// </summary>
 	public void StartScenarioFromID(int id)
 	{

@@ -129,7 +129,7 @@ public class LogoFader : MonoBehaviour
 				}
 				
 				PRIREREN.Logger.Log("No profile - setting resolution to default");
-				// If no save file exists, default to 1024x768, fullscreen, and the "Standard" graphics setting.
+				// If no save file exists, default to 1024x768, fullscreen, and the "Medium" graphics setting.
 				Resolution resolution = new Resolution();
 				resolution.width = 1024;
 				resolution.height = 768;

@@ -30,7 +30,7 @@ namespace PRIREREN.Scenarii
 		/// <param name="persistant">Should the trigger check more than one time the success of the player?</param>
 		/// <param name="dispensable">Is the trigger dispensable?</param>
 		/// <param name="texts">The texts to be displayed should the trigger be fired</param>
-		public ItemDisponibilityAtSpecialLocationTrigger(int regionID, bool persistant = false, bool dispensable = true, List<Scenario.DialogDefinition> texts = null ) : base(persistant, dispensable, texts)
+		public ItemDisponibilityAtSpecialLocationTrigger(int regionID, bool persistant, bool dispensable = true, List<Scenario.DialogDefinition> texts = null ) : base(persistant, dispensable, texts)
 		{
 			_regionID = regionID ;
 		}

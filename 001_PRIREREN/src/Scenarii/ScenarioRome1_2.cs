@@ -3,6 +3,7 @@ using PRIREREN.Enums;
 using PRIREREN.Scenarii;
 using PRIREREN.SubUnits;
 using UnityEngine;
+using Trigger = PRIREREN.Scenarii.ScenarioGoal;
 using System.Xml.Serialization;
 using System.Xml;
 
@@ -557,7 +558,7 @@ namespace PRIREREN.Scenarii
             seventhStep.AddSingleGoal(seventhStepSpecialLocationAction);
         // Fires when the item goal above is reached and plays the success dialog. ID 2 closes the
         // third optional goal.
-        ScenarioGoal seventhStepSceniSuccess = new ScenarioGoalAccomplishedTrigger(seventhStepSpecialLocationAction,
+        Trigger seventhStepSceniSuccess = new ScenarioGoalAccomplishedTrigger(seventhStepSpecialLocationAction,
                                                                                                     true,
                                                                                                     true,
                                                                                                     false,
@@ -569,7 +570,7 @@ namespace PRIREREN.Scenarii
 
             // Fires when the player returns from the puzzle and plays the failure dialog. ID 3
             // re-arms the search on 13 so it can be done again.
-            ScenarioGoal seventhStepSceniFailure = new ComeBackAfterPuzzleSwitchTrigger(false,
+            Trigger seventhStepSceniFailure = new ComeBackAfterPuzzleSwitchTrigger(false,
                                                                                    true,
                                                                                    seventhStepFailureDialogs);
             seventhStepSceniFailure.SetParticularID(3);
@@ -684,7 +685,7 @@ namespace PRIREREN.Scenarii
                                  "Dialog/Rome/Ploucus_standard",
                                  smallCityCenter.NamePath,
                                  true));
-        ScenarioGoal ScenarioRome1_2_Scenario_Step_9_end = new GameRunningTrigger(true,
+        Trigger ScenarioRome1_2_Scenario_Step_9_end = new GameRunningTrigger(true,
                                                                                                 true,
                                                                                                 ScenarioRome1_2_Step_9_end_dialogs);
             #endregion
@@ -943,7 +944,7 @@ namespace PRIREREN.Scenarii
                                  true));
 
             // First trigger: the monster on 23 is beaten. It plays the happy dialog and sets ID 1.
-            ScenarioGoal fourteenStepTriger1 = new MonsterDefeatedTrigger(true,
+            Trigger fourteenStepTriger1 = new MonsterDefeatedTrigger(true,
                                                                      23,
                                                                      false,
                                                                      false,
@@ -960,7 +961,7 @@ namespace PRIREREN.Scenarii
                                  true));
             // Second trigger, with the first flag reversed, plays the sad dialog. It has no
             // particular ID, so executeCallbacks adds no side effect for it.
-            ScenarioGoal fourteenStepTriger2 = new MonsterDefeatedTrigger(false,
+            Trigger fourteenStepTriger2 = new MonsterDefeatedTrigger(false,
                                                                     23,
                                                                     false,
                                                                     true,
