@@ -43,7 +43,7 @@ public class PuzzleSceneTests
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void QuickFightSceneStartsTheFightAndPlaysTheSwapClickedOnTheGrid(bool attackerIsCPU)
+	public void QuickFightSceneStartsTheFightAndPlaysThePlayersStrikeAndTheSwapClickedOnTheGrid(bool attackerIsCPU)
 	{
 		EngineHost.Reset();
 		GameSingleton.Instance.resetBoardRulesManager();
@@ -73,14 +73,24 @@ public class PuzzleSceneTests
 
 		// The first strikes (and the computer's turn when it attacks), then the grid opens to the
 		// player's side (and stays open).
-		int open = 0;
-		for (int frame = 0; frame < 3000 && open < 2; frame++)
+		Action waitForPlayer = () =>
 		{
-			EngineHost.Frame();
-			open = gridVisual.InteractionEnabled && gridVisual.PlayingAnimations == 0 && fight.PlayingUnit == player ? open + 1 : 0;
-		}
+			int open = 0;
+			for (int frame = 0; frame < 3000 && open < 2; frame++)
+			{
+				EngineHost.Frame();
+				open = gridVisual.InteractionEnabled && gridVisual.PlayingAnimations == 0 && fight.PlayingUnit == player ? open + 1 : 0;
+			}
+			Assert.True(open == 2, "the grid never opened for the player's turn");
+		};
+		waitForPlayer();
 		Assert.True(fight.FirstStrikeDone);
-		Assert.True(open == 2, "the grid never opened for the player's turn");
+
+		// The player strikes, as the strike button does: the computer plays and the grid opens again.
+		player.SubUnits[0].SetPowerPoints(player.SubUnits[0].MaxPowerPoints);
+		fight.DoMove(new PuzzleState.StrikeMove());
+		Assert.False(player.SubUnits[0].CanStrike);
+		waitForPlayer();
 
 		PuzzleState.SwapMove swap = fight.State.GetPossibleMoves()[0];
 		PuzzleState.Move played = null;

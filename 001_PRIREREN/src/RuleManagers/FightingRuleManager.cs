@@ -9,14 +9,14 @@ namespace PRIREREN.RuleManagers
 {
   /// <summary>
   /// Runs a fight between two units on the grid. The attacker plays first, each side plays its
-  /// AvailableMovesForPuzzle swaps (one, plus the replays its effects gave) and then hands over.
+  /// AvailableMovesForPuzzle moves (one, plus the replays its effects gave) and then hands over.
   /// Every token wiped by a side gives a power point to each of its sub-units that requires that
   /// token and to each fight item (first third of a personnage's inventory) that does; in a naval
   /// fight every ship token wiped holes the other ship. A side whose sub-units or items are
-  /// charged may strike at any time of its turn, as Unit.PerformStrike computes it; a strike does
-  /// not end the turn. The first turn starts with both sides' first strikes (begin-fight item
-  /// effects). Dead sub-units leave their unit at once and are the casualties; the fight ends when
-  /// a unit is dead or the attacker retreats.
+  /// charged may strike instead of a swap, as Unit.PerformStrike computes it. The first turn
+  /// starts with both sides' first strikes (begin-fight item effects). Dead sub-units leave their
+  /// unit at once and are the casualties; the fight ends when a unit is dead or the attacker
+  /// retreats.
   /// </summary>
   public class FightingRuleManager : PuzzleRuleManager
   {
@@ -180,7 +180,7 @@ namespace PRIREREN.RuleManagers
     }
 
     /// <summary>
-    /// The first call plays the first strikes; then a computer side plays its turn, and a human
+    /// The first call plays the first strikes; then a computer side plays its move, and a human
     /// side is shown the best swap as a hint.
     /// </summary>
     public override void NextTurn()
@@ -196,13 +196,7 @@ namespace PRIREREN.RuleManagers
       }
       else if (isCPU(_playingUnit))
       {
-        PuzzleState.Move move;
-        do
-        {
-          move = GetBestMove(Difficulty);
-          DoMove(move);
-        }
-        while (move is PuzzleState.StrikeMove && !IsFinished);
+        DoMove(GetBestMove(Difficulty));
       }
       else if (HintMoveComputed != null)
       {
@@ -241,10 +235,18 @@ namespace PRIREREN.RuleManagers
       {
         morphIntoBomb();
       }
-      if (checkEnd())
+      if (!checkEnd())
       {
-        return;
+        endMove();
       }
+    }
+
+    /// <summary>
+    /// A move ends the turn (the screen waits for TurnEnded), and hands it over unless effects
+    /// gave a replay.
+    /// </summary>
+    void endMove()
+    {
       _playingUnit.UseAvailableMoveForPuzzle();
       if (_playingUnit.AvailableMovesForPuzzle <= 0)
       {
@@ -368,7 +370,10 @@ namespace PRIREREN.RuleManagers
       }
       notifyMove(strikeMove);
       removeDeadSubUnits();
-      checkEnd();
+      if (!checkEnd())
+      {
+        endMove();
+      }
     }
 
     void removeDeadSubUnits()
