@@ -1,10 +1,13 @@
 // The host: plays the engine's part (see README). It loads the boot scene, runs frames, and takes
 // commands from standard input or from the file named as argument; it prints each scene change, the
-// GUI texts of a frame when they change, and (through the engine stand-in) the game's log.
+// GUI texts of a frame when they change, what stands in each region of the board and the puzzle grid's
+// tokens when they change, and (through the engine stand-in) the game's log.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using PRIREREN;
+using PRIREREN.RuleManagers;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -15,9 +18,13 @@ public static class Program
 	const int StableFrames = 10;
 	const int ClickFrames = 3;
 	const int MaxFrames = 300;
+	// A drag holds the mouse over this many frames after the press while it moves.
+	const int DragFrames = 5;
 
 	static string s_Level;
 	static string s_Shown = "texts: \n  buttons: ";
+	static Dictionary<int, string> s_Regions = new Dictionary<int, string>();
+	static string s_Grid;
 
 	public static int Main(string[] args)
 	{
@@ -71,6 +78,17 @@ public static class Program
 				Step();
 				Settle(ClickFrames);
 				return true;
+			case "drag":
+				Vector3 from, to;
+				if (xy.Length != 4 || !Point(xy[0], xy[1], out from) || !Point(xy[2], xy[3], out to))
+				{ Console.WriteLine("[host] usage: drag X1 Y1 X2 Y2"); return true; }
+				// Pressed at the first point, held while it moves to the second, released there (next frame).
+				for (int i = 0; i <= DragFrames && !EngineHost.QuitRequested; i++)
+				{
+					Input.SetMouse(Vector3.Lerp(from, to, i / (float)DragFrames), true);
+					Step();
+				}
+				break;
 			case "wait":
 				if (!int.TryParse(arg, out n)) { Console.WriteLine("[host] usage: wait N"); return true; }
 				for (int i = 0; i < n && !EngineHost.QuitRequested; i++) Step();
@@ -79,7 +97,7 @@ public static class Program
 				Application.LoadLevel(arg);
 				break;
 			default:
-				Console.WriteLine("[host] commands: click TEXT, click #N, key KEYCODE, type TEXT, mouse X Y, wait N, scene NAME, quit");
+				Console.WriteLine("[host] commands: click TEXT, click #N, key KEYCODE, type TEXT, mouse X Y, drag X1 Y1 X2 Y2, wait N, scene NAME, quit");
 				return true;
 		}
 		Settle(StableFrames);
@@ -117,7 +135,86 @@ public static class Program
 			Console.WriteLine("== scene " + s_Level);
 			changed = true;
 		}
+		if (ShowBoard()) changed = true;
+		if (ShowGrid()) changed = true;
 		return changed;
+	}
+
+	// On the board: what stands in each region (its army with sub-units and movement points, its city,
+	// its merchant), printed for the regions where that changed.
+	static bool ShowBoard()
+	{
+		BoardRulesManager rules = GameSingleton.Instance.BoardRulesManager;
+		if (s_Level != "BoardGame" || rules == null)
+		{
+			s_Regions.Clear();
+			return false;
+		}
+		Dictionary<int, string> regions = new Dictionary<int, string>();
+		for (int r = 1; r <= MapInfo.Instance.RegionCount; r++)
+		{
+			Unit unit = rules.BoardState.UnitForRegion(r);
+			if (unit == null) continue;
+			List<string> subUnits = new List<string>();
+			foreach (SubUnit subUnit in unit.SubUnits) subUnits.Add(subUnit.Name);
+			regions[r] = unit.Civilization + " " + (unit is Ship ? "ship" : "army") + " \"" + unit.Label + "\" (" + string.Join(", ", subUnits.ToArray()) + "), " + unit.MovementPoints + " mp";
+		}
+		foreach (CityVisual city in Object.FindObjectsOfType(typeof(CityVisual)))
+			Add(regions, rules.GetRegionForCity(city.City), "city level " + city.City.Level + ", defense " + city.City.DefenseLevel);
+		foreach (VDLMVisual merchant in Object.FindObjectsOfType(typeof(VDLMVisual)))
+			Add(regions, MapInfo.Instance.GetVDLMRegionForCivilization(merchant.VDLM.Civilization), merchant.VDLM.Civilization + " merchant");
+		bool changed = false;
+		for (int r = 1; r <= MapInfo.Instance.RegionCount; r++)
+		{
+			string now, before;
+			regions.TryGetValue(r, out now);
+			s_Regions.TryGetValue(r, out before);
+			if (now == before) continue;
+			Console.WriteLine("[board] region " + r + " (x " + BoardPieces.RegionX(r) + "): " + (now ?? "nothing"));
+			changed = true;
+		}
+		s_Regions = regions;
+		return changed;
+	}
+
+	static void Add(Dictionary<int, string> regions, int region, string piece)
+	{
+		string before;
+		regions[region] = regions.TryGetValue(region, out before) ? before + " | " + piece : piece;
+	}
+
+	// On a puzzle screen: the grid's tokens, one row a line (the top row first), when they changed.
+	static bool ShowGrid()
+	{
+		PuzzleRuleManager puzzle = GameSingleton.Instance.PuzzleRuleManager;
+		string grid = null;
+		if (s_Level == "PuzzleGame" && puzzle != null && puzzle.State != null)
+		{
+			PuzzleState state = puzzle.State;
+			float cellWidth = Scenes.GridArea.width / state.Width, cellHeight = Scenes.GridArea.height / state.Height;
+			grid = "[grid] cell (x, y) is under mouse (" + (Scenes.GridArea.x + cellWidth / 2) + " + " + cellWidth + " x, "
+				+ (Scenes.GridArea.y + cellHeight / 2) + " + " + cellHeight + " y)\n";
+			for (int y = state.Height - 1; y >= 0; y--)
+			{
+				grid += "[grid] y " + y + ":";
+				for (int x = 0; x < state.Width; x++) grid += " " + state[y * state.Width + x].ToString().PadRight(11);
+				grid = grid.TrimEnd() + "\n";
+			}
+		}
+		if (grid == s_Grid) return false;
+		s_Grid = grid;
+		Console.Write(grid);
+		return grid != null;
+	}
+
+	static bool Point(string x, string y, out Vector3 point)
+	{
+		float px, py;
+		point = Vector3.zero;
+		if (!float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out px)
+			|| !float.TryParse(y, NumberStyles.Float, CultureInfo.InvariantCulture, out py)) return false;
+		point = new Vector3(px, py, 0);
+		return true;
 	}
 
 	static string Join(IList<string> items, Func<string, string> format, bool numbered = false)

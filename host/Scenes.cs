@@ -29,8 +29,13 @@ public static class Scenes
 		Blanks.Sizes["AssetHolder.TokenTextures"] = Enum.GetValues(typeof(TokenType)).Length;
 		Blanks.Sizes["GridVisual.TokenPrefabs"] = Enum.GetValues(typeof(TokenType)).Length;
 		Blanks.Sizes["AssetHolder.CityDefenseCarrouselVisuals"] = 13;
-		Blanks.Shapes["BoardGameManager.BannerPrefab"] = p => { Child(p, "ROOT", typeof(MeshRenderer)); Child(p, "etoile", typeof(MeshRenderer)); };
-		Blanks.Shapes["BoardGameManager.ShipPrefab"] = p => { Child(p, "Root", typeof(MeshRenderer)); Child(p, "etoile", typeof(MeshRenderer)); };
+		// The board's pieces are pressed through their collider (BoardPieces puts it where they stand); an army sounds when selected.
+		Blanks.Shapes["BoardGameManager.BannerPrefab"] = p => { Child(p, "ROOT", typeof(MeshRenderer)); Child(p, "etoile", typeof(MeshRenderer)); Add(p, typeof(Collider), typeof(AudioSource)); };
+		Blanks.Shapes["BoardGameManager.ShipPrefab"] = p => { Child(p, "Root", typeof(MeshRenderer)); Child(p, "etoile", typeof(MeshRenderer)); Add(p, typeof(Collider), typeof(AudioSource)); };
+		Blanks.Shapes["BoardGameManager.HeroPrefab"] = p => Add(p, typeof(Collider), typeof(AudioSource));
+		// A wall stands on its city (as its child) and takes no press of its own.
+		Blanks.Shapes["BoardGameManager.CityPrefab"] = p => Add(p, typeof(Collider));
+		Blanks.Shapes["BoardGameManager.VDLMPrefab"] = p => Add(p, typeof(Collider));
 		Blanks.Shapes["BoardGameManager.SpacialSoundEmitterPrefab"] = p => Add(p, typeof(AudioSource), typeof(SpacialSoundEmitter));
 		Blanks.Shapes["BoardGameManager.MoneyPrefab"] = p => Add(p, typeof(MeshRenderer));
 	}
@@ -155,13 +160,15 @@ public static class Scenes
 		Texture2D selection = new Texture2D(regions, 1);
 		for (int r = 1; r <= regions; r++) selection.SetPixel(r - 1, 0, new Color(0, 0, 0, r / 255f));
 		board.GetComponent<BoardVisual>().SelectionTexture = selection;
-		Console.WriteLine("[host] board: region r (1.." + regions + ") is under mouse x = (r - 0.5) * " + Screen.width + " / " + regions);
+		Console.WriteLine("[host] board: region r (1.." + regions + ") is under mouse x = (r - 0.5) * " + Screen.width + " / " + regions
+			+ "; there its army stands at y " + BoardPieces.ArmyRow + ", its city at y " + BoardPieces.CityRow + ", its merchant at y " + BoardPieces.MerchantRow);
 
 		Root("CustomCursor", typeof(CustomCursor));
 		Root("FingerMouse", typeof(FingerMouse));
 		Root("BoardDualAudioPlayer", typeof(AudioSource), typeof(BoardDualAudioPlayer));
 		Root("HaxEntry", typeof(HaxEntry));
 		Root("BoardGameManager", typeof(BoardGameManager));
+		Root("BoardPieces", typeof(BoardPieces));
 		// Its Awake needs the BoardGameManager.
 		Camera(typeof(BoardCameraController)).GetComponent<BoardCameraController>().FrustumLimit = boardCollider;
 	}

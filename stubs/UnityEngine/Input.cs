@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's input (Input, KeyCode, Touch, TouchPhase, Event, EventType): keys,
-// typed text and the mouse as the host sets them for one frame (host API below); no touches.
+// typed text and the mouse as the host sets them for one frame (host API below); while the mouse is held,
+// one touch at the mouse.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,6 +15,13 @@ namespace UnityEngine
         public TouchPhase phase { get; }
         public Vector2 position { get; }
         public Vector2 deltaPosition { get; }
+
+        internal Touch(TouchPhase phase, Vector2 position, Vector2 deltaPosition) : this()
+        {
+            this.phase = phase;
+            this.position = position;
+            this.deltaPosition = deltaPosition;
+        }
     }
 
     public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint, Layout, keyDown = KeyDown }
@@ -47,6 +55,7 @@ namespace UnityEngine
         private static bool s_MouseHeld, s_MouseDown, s_MouseUp;
         private static Vector3 s_MousePosition;
         private static Touch[] s_Touches = new Touch[0];
+        private static Vector3 s_TouchPosition;
 
         // ---- host API (not in the engine's API) ----
 
@@ -80,6 +89,11 @@ namespace UnityEngine
             s_MouseHeld = s_SetMouseDown;
             s_MouseDown = s_MouseHeld && !wasHeld;
             s_MouseUp = !s_MouseHeld && wasHeld;
+            // The held mouse is a finger on the screen: it begins where it is pressed, then moves or stays.
+            Vector3 moved = s_MousePosition - s_TouchPosition;
+            s_Touches = !s_MouseHeld ? new Touch[0] : new[] { new Touch(s_MouseDown ? TouchPhase.Began
+                : moved == Vector3.zero ? TouchPhase.Stationary : TouchPhase.Moved, s_MousePosition, s_MouseDown ? Vector3.zero : moved) };
+            s_TouchPosition = s_MousePosition;
         }
 
         internal static void EndFrame()
@@ -96,6 +110,7 @@ namespace UnityEngine
             s_InputString = string.Empty;
             s_MouseHeld = s_MouseDown = s_MouseUp = false;
             s_MousePosition = Vector3.zero;
+            s_Touches = new Touch[0];
         }
 
         /// <summary>The GUI events of this frame: KeyDown for keys gone down and typed characters, KeyUp for keys released.</summary>
