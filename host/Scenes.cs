@@ -29,6 +29,11 @@ public static class Scenes
 		Blanks.Sizes["AssetHolder.TokenTextures"] = Enum.GetValues(typeof(TokenType)).Length;
 		Blanks.Sizes["GridVisual.TokenPrefabs"] = Enum.GetValues(typeof(TokenType)).Length;
 		Blanks.Sizes["AssetHolder.CityDefenseCarrouselVisuals"] = 13;
+		// Tracks 0..7: the scenarios' startup soundtracks go up to 7 (ScenarioGrece2_1, ScenarioEgypte4_3), and so
+		// does a monster fight's first track (FightingInteractionManager's msize0Ids).
+		Blanks.Sizes["AssetHolder.BoardOrientalMusics"] = 8;
+		Blanks.Sizes["AssetHolder.BoardOccidentalMusics"] = 8;
+		Blanks.Sizes["AssetHolder.MonsterFightPlaylist"] = 8;
 		Blanks.Shapes["BoardGameManager.BannerPrefab"] = p => { Child(p, "ROOT", typeof(MeshRenderer)); Child(p, "etoile", typeof(MeshRenderer)); };
 		Blanks.Shapes["BoardGameManager.ShipPrefab"] = p => { Child(p, "Root", typeof(MeshRenderer)); Child(p, "etoile", typeof(MeshRenderer)); };
 		Blanks.Shapes["BoardGameManager.SpacialSoundEmitterPrefab"] = p => Add(p, typeof(AudioSource), typeof(SpacialSoundEmitter));
