@@ -38,9 +38,9 @@ namespace UnityEngine
             set { _skin = value; }
         }
 
-        // Groups, areas, scroll views and windows move the origin of what is inside them.
-        internal static void PushClip(Rect r) { _clips.Push(_offset); _offset = new Vector2(_offset.x + r.x, _offset.y + r.y); }
-        internal static void PopClip() { if (_clips.Count > 0) _offset = _clips.Pop(); }
+        // Groups, areas, scroll views and windows move the origin of what is inside them, and the event's mouse position with it.
+        internal static void PushClip(Rect r) { _clips.Push(_offset); _offset = new Vector2(_offset.x + r.x, _offset.y + r.y); Event.current.mousePosition -= new Vector2(r.x, r.y); }
+        internal static void PopClip() { if (_clips.Count > 0) { Event.current.mousePosition += _offset - _clips.Peek(); _offset = _clips.Pop(); } }
         // Each frame's GUI starts from the default state.
         internal static void ResetState()
         {

@@ -1,4 +1,6 @@
 using PRIREREN;
+using PRIREREN.Items;
+using PRIREREN.SubUnits;
 using UnityEngine;
 using Xunit;
 
@@ -20,12 +22,31 @@ public class BoardSceneTests : System.IDisposable
 		for (int i = 0; i < count; i++) EngineHost.Frame();
 	}
 
+	// Presses at one screen point and releases at another in the next frame.
+	static void press(float x, float y, float releaseX, float releaseY)
+	{
+		Input.SetMouse(new Vector3(x, y, 0), true);
+		EngineHost.Frame();
+		Input.SetMouse(new Vector3(releaseX, releaseY, 0), false);
+		EngineHost.Frame();
+	}
+
 	static void startMission(int id)
 	{
 		EngineHost.Reset();
 		EngineHost.SceneBuilder = Scenes.Build;
 		GameSingleton.Instance.StartScenarioFromID(id);
 		frames(10);
+	}
+
+	// The mission window, then the opening dialogs.
+	static void closeMissionWindowAndDialogs()
+	{
+		for (int i = 0; i < 20 && GUIRecorder.Buttons.Count > 0; i++)
+		{
+			GUIRecorder.Click(0);
+			frames(30);
+		}
 	}
 
 	[Fact]
@@ -35,5 +56,27 @@ public class BoardSceneTests : System.IDisposable
 
 		Assert.Equal("BoardGame", Application.loadedLevelName);
 		Assert.Contains(LocalizationManager.Instance.GetString("Scenarios/Grece/1/Title"), GUIRecorder.Texts);
+	}
+
+	[Fact]
+	public void HeroWindowMovesAnItemDraggedFromOneSlotToAnother()
+	{
+		startMission(4);
+		closeMissionWindowAndDialogs();
+		BoardRulesManager board = GameSingleton.Instance.BoardRulesManager;
+		Hero hero = board.GetHeroForPlayer(board.GetCurrentPlayer());
+		Item item = ItemsInfo.Instance.GetItemFromID(49);
+		hero.InsertItemInInventory(item);
+		// A double click on the hero's portrait (screen rect 10,600,80,80) opens the hero window.
+		press(50, 640, 50, 640);
+		press(50, 640, 50, 640);
+		frames(40);
+		Assert.NotNull(Object.FindObjectOfType(typeof(HeroWindow)));
+
+		// At 1024x768 the window's first slots are 54 points wide, at x 707 and 768, y 439 to 493.
+		press(734, 466, 795, 466);
+
+		Assert.Null(hero.ItemInventory[0]);
+		Assert.Same(item, hero.ItemInventory[1]);
 	}
 }
