@@ -228,6 +228,9 @@ public static class Scenes
 	{
 		GameObject button = Child(parent, name, typeof(UIButton));
 		GameObject background = Child(button, "Background", typeof(UISlicedSprite), typeof(UITweener));
+		// The press tween ends as GUIUnitPortraitController's held-back click fires (0.2 s after the
+		// press), so that the two make one toggle of a unit portrait.
+		background.GetComponent<UITweener>().duration = 0.2f;
 		foreach (AnimationOrTween.Trigger trigger in triggers)
 		{
 			UIButtonTween tween = button.AddComponent<UIButtonTween>();

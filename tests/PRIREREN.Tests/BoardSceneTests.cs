@@ -79,4 +79,26 @@ public class BoardSceneTests : System.IDisposable
 		Assert.Null(hero.ItemInventory[0]);
 		Assert.Same(item, hero.ItemInventory[1]);
 	}
+
+	[Fact]
+	public void OnePressMarksAUnitPortraitAndTheSplitButtonSplitsItOff()
+	{
+		startMission(3);
+		closeMissionWindowAndDialogs();
+		// The army button (screen rect 10,60,80,80) selects the first army that can move: Rome's ship.
+		press(50, 100, 50, 100);
+		frames(20);
+
+		// The second portrait (rect 390,10,80,80), then after a while its split button (390,95,80,30).
+		press(430, 50, 430, 50);
+		frames(40);
+		press(430, 110, 430, 110);
+		frames(20);
+
+		UnitVisual.SplitDropData split = null;
+		foreach (UnitVisual visual in Object.FindObjectsOfType(typeof(UnitVisual)))
+			split = visual.CurrentDropData as UnitVisual.SplitDropData ?? split;
+		Assert.NotNull(split);
+		Assert.Same(split.ParentUnit.SubUnits[1], Assert.Single(split.SubUnitsToSplit));
+	}
 }
