@@ -1,8 +1,9 @@
 // Stand-in for the maker's native library (TalriNix.SDK.Natives, reached through P/Invoke by the
 // TalriNix.SDK wrappers): a managed static class with the callers' signatures. There is no maker's
-// server and no ads or articles: server calls answer through their callbacks that there is no
-// server, or do nothing. Profiles, scores and achievements are kept in memory. Analytics events go to
-// the log. Buffers handed back follow the wrappers' layouts (IntPtrExR / IntPtrExW).
+// server and no ads or articles: server calls answer through their callbacks, from the next
+// update() as a server's answer would come, that there is no server, or do nothing. Profiles, scores
+// and achievements are kept in memory. Analytics events go to the log. Buffers handed back follow
+// the wrappers' layouts (IntPtrExR / IntPtrExW).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -41,6 +42,8 @@ namespace TalriNix.SDK
         static Delegate load_cb_;
         static Delegate save_cb_;
         static Delegate server_save_exists_cb_;
+        // Answers through those callbacks, given by the next update().
+        static readonly Queue<Action> answers_ = new Queue<Action>();
 
         #region Core
 
@@ -65,8 +68,13 @@ namespace TalriNix.SDK
             return HC_RESULT_OK;
         }
 
+        /// <summary>
+        /// Gives the answers pending since the last update; those asked meanwhile wait for the next.
+        /// </summary>
         public static int update(int delta_ms)
         {
+            for (int pending = answers_.Count; pending > 0; --pending)
+                answers_.Dequeue()();
             return HC_RESULT_OK;
         }
 
@@ -267,18 +275,20 @@ namespace TalriNix.SDK
         }
 
         /// <summary>
-        /// Makes the profile active and hands its saved data to the load callback.
+        /// Makes the profile active and hands its saved data to the load callback (from the next update()).
         /// </summary>
         public static bool profileActivateProfile(int index)
         {
             if (index < 0 || index >= profiles_.Count) return false;
             active_profile_ = index;
+            byte[] data = profiles_[index].data;
             if (load_cb_ != null)
-            {
-                IntPtr ptr = writeBlob(profiles_[index].data);
-                try { call(load_cb_, ptr); }
-                finally { Marshal.FreeHGlobal(ptr); }
-            }
+                answers_.Enqueue(delegate
+                {
+                    IntPtr ptr = writeBlob(data);
+                    try { call(load_cb_, ptr); }
+                    finally { Marshal.FreeHGlobal(ptr); }
+                });
             return true;
         }
 
@@ -336,14 +346,14 @@ namespace TalriNix.SDK
         public static void profileSubmitServerScores(IntPtr table_id)
         {
             Debug.Log("[Natives] no server: scores of " + Marshal.PtrToStringAnsi(table_id) + " not submitted");
-            if (submit_scores_cb_ != null) call(submit_scores_cb_, ERROR_NO_SERVER, 0, 0, 0, 0);
+            answerLater(submit_scores_cb_, ERROR_NO_SERVER, 0, 0, 0, 0);
         }
 
         public static void profileGetServerScores(IntPtr table_id, int top_offset, int top_count,
             int above_count, int below_count)
         {
             Debug.Log("[Natives] no server: no scores for " + Marshal.PtrToStringAnsi(table_id));
-            if (get_scores_cb_ != null) call(get_scores_cb_, ERROR_NO_SERVER, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+            answerLater(get_scores_cb_, ERROR_NO_SERVER, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
         }
 
         /// <summary>
@@ -351,7 +361,7 @@ namespace TalriNix.SDK
         /// </summary>
         public static void profileIsServerSaveExists()
         {
-            if (server_save_exists_cb_ != null) call(server_save_exists_cb_, false);
+            answerLater(server_save_exists_cb_, false);
         }
 
         /// <summary>
@@ -421,6 +431,14 @@ namespace TalriNix.SDK
                 Marshal.WriteInt32(ptr, 4 + 4 * i, text[i]);
             strings_[key] = ptr;
             return ptr;
+        }
+
+        /// <summary>
+        /// A registered callback's answer, given by the next update().
+        /// </summary>
+        static void answerLater(Delegate cb, params object[] args)
+        {
+            if (cb != null) answers_.Enqueue(delegate { call(cb, args); });
         }
 
         /// <summary>

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using PRIREREN;
+using TalriNix.SDK;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The menus, the options, the trophies, the profiles and the board's cheat codes, played from the
+/// host's start through the host's scene table, with saves in a folder of their own.
+/// </summary>
+[Collection("Engine")]
+public class MenuSceneTests : IDisposable
+{
+	readonly string _folder = Path.Combine(Path.GetTempPath(), "PRIREREN_menus_" + Guid.NewGuid().ToString("N")) + "/";
+
+	// The host's start: the boot scene, then frames until the main menu is up.
+	public MenuSceneTests()
+	{
+		EngineHost.Reset();
+		GameSingleton game = GameSingleton.Instance;
+		SaveManager.Instance.Initialize(_folder);
+		EngineHost.SceneBuilder = Scenes.Build;
+		Application.LoadLevel(Scenes.Boot);
+		frames(10);
+		// The maker's library starts once a process: a later boot waits for its start for good.
+		if (Core.initialized() && Application.loadedLevelName == Scenes.Boot) Application.LoadLevel("Menu");
+		frames(3);
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		EngineHost.SceneBuilder = null;
+		GameSingleton.Instance.Reset();
+		SaveManager.Instance.Initialize(Application.persistentDataPath + "/PRIREREN_Savegames/");
+		if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+	}
+
+	static void frames(int count)
+	{
+		for (int i = 0; i < count; i++) EngineHost.Frame();
+	}
+
+	static void click(int button)
+	{
+		GUIRecorder.Click(button);
+		frames(3);
+	}
+
+	[Fact]
+	public void RecordsAnsweredThatThereIsNoServerLeaveTheMenuAnswering()
+	{
+		click(4);
+		click(10);
+		Assert.NotNull(Object.FindObjectOfType(typeof(ParametersWindow)));
+	}
+
+}
