@@ -60,6 +60,12 @@ public static class Program
 				catch (ArgumentException) { Console.WriteLine("[host] no key " + arg + " (keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode))) + ")"); return true; }
 				Input.SetKeyDown(key);
 				break;
+			case "slide":
+				if (xy.Length != 2 || !int.TryParse(xy[0], out n)
+					|| !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+				{ Console.WriteLine("[host] usage: slide N VALUE"); return true; }
+				GUIRecorder.Slide(n, x);
+				break;
 			case "type":
 				Input.TypeText(arg);
 				break;
@@ -105,6 +111,7 @@ public static class Program
 		foreach (UILabel label in Object.FindObjectsOfType(typeof(UILabel)))
 			if (!string.IsNullOrEmpty(label.text)) labels.Add(label.name + "=" + label.text);
 		if (labels.Count > 0) shown += "\n  labels: " + Join(labels, l => l);
+		if (GUIRecorder.Sliders.Count > 0) shown += "\n  sliders: " + Join(GUIRecorder.Sliders, v => v, true);
 		if (shown != s_Shown)
 		{
 			s_Shown = shown;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUILayoutUtility, GUIUtility,
-// GUIContent): draws nothing; texts and buttons go through GUIRecorder, groups keep their offsets.
+// GUIContent): draws nothing; texts, buttons and sliders go through GUIRecorder, groups keep their
+// offsets.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -73,8 +74,8 @@ namespace UnityEngine
         public static bool Toggle(Rect position, bool value, Texture image) { return DoToggle(value, string.Empty); }
         public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return DoToggle(value, text); }
 
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return value; }
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return GUIRecorder.Slider(value, leftValue, rightValue); }
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return GUIRecorder.Slider(value, leftValue, rightValue); }
 
         public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return GUIRecorder.TextField(text, maxLength, true); }
 
@@ -161,7 +162,7 @@ namespace UnityEngine
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
         {
             Place(new GUIContent(), null, options);
-            return value;
+            return GUIRecorder.Slider(value, leftValue, rightValue);
         }
 
         public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options)

@@ -58,4 +58,19 @@ public class MenuSceneTests : IDisposable
 		Assert.NotNull(Object.FindObjectOfType(typeof(ParametersWindow)));
 	}
 
+	[Fact]
+	public void VolumesSetInOptionsAreSavedOnCloseAndReadBack()
+	{
+		click(10);
+		GUIRecorder.Slide(0, 0.25f);
+		frames(2);
+		GUIRecorder.Slide(1, 0.75f);
+		frames(2);
+		click(15);
+
+		SaveManager.Instance.Initialize(_folder);
+		Assert.Equal(0.25f, SaveManager.Instance.MusicVolume);
+		Assert.Equal(0.75f, SaveManager.Instance.SoundVolume);
+	}
+
 }
