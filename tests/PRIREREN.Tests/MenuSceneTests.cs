@@ -73,4 +73,16 @@ public class MenuSceneTests : IDisposable
 		Assert.Equal(0.75f, SaveManager.Instance.SoundVolume);
 	}
 
+	[Fact]
+	public void TrophiesScreenShowsTheTrophiesNotEarnedDisabled()
+	{
+		// A city founded in play earns trophy 18; the Builder tab shows trophies 17 to 24.
+		SaveManager.Instance.Trophies.CityBuiltOrUpgraded(1);
+		Application.LoadLevel("MenuTrophies");
+		frames(3);
+		click(2);
+		Assert.Contains(LocalizationManager.Instance.GetString("Trophy/18/Name"), GUIRecorder.Texts);
+		Assert.Contains(GUIRecorder.Disabled + LocalizationManager.Instance.GetString("Trophy/17/Name"), GUIRecorder.Texts);
+	}
+
 }
