@@ -74,6 +74,26 @@ public class MenuSceneTests : IDisposable
 	}
 
 	[Fact]
+	public void CheatCodesTypedOnTheBoardGiveMoneyAndRegions()
+	{
+		// Rome's first mission.
+		click(0);
+		click(8);
+		frames(20);
+		BoardRulesManager board = GameSingleton.Instance.BoardRulesManager;
+		Player player = board.GetCurrentPlayer();
+		int money = player.CurrentMoney;
+		int regions = board.BoardState.RegionCountForCivilization(player.Civilization);
+
+		Input.TypeText("zeushelpme");
+		frames(2);
+		Input.TypeText("givemefive");
+		frames(2);
+		Assert.Equal(money + 5000, player.CurrentMoney);
+		Assert.Equal(regions + 5, board.BoardState.RegionCountForCivilization(player.Civilization));
+	}
+
+	[Fact]
 	public void TrophiesScreenShowsTheTrophiesNotEarnedDisabled()
 	{
 		// A city founded in play earns trophy 18; the Builder tab shows trophies 17 to 24.
