@@ -56,6 +56,12 @@ public static class Scenes
 				Menu();
 				Root("MoreGames", typeof(MeshRenderer), typeof(AButton)).AddComponent<Collider>().bounds = Area(new Rect(20, 668, 160, 80), 1);
 				Root("News", typeof(MeshRenderer), typeof(AButton)).AddComponent<Collider>().bounds = Area(new Rect(200, 668, 160, 80), 1);
+				// The maker's SDK components that the scene holds and no code adds.
+				Root("ServerAD", typeof(ServerADCmp));
+				Root("ServerArticles", typeof(ServerArticlesCmp));
+				GameObject social = Root("SocialNetBtn", typeof(MeshRenderer), typeof(SocialNetBtnCmp));
+				social.GetComponent<SocialNetBtnCmp>().networkId = TalriNix.SDK.ProfileManager.EXTERNAL_NETWORK_FACEBOOK;
+				social.AddComponent<Collider>().bounds = Area(new Rect(380, 668, 80, 80), 1);
 				Root("AMainMenuMng", typeof(AMainMenuMng));
 				break;
 			case "Menu_Campaign":

@@ -1,9 +1,10 @@
 // Stand-in for the maker's native library (TalriNix.SDK.Natives, reached through P/Invoke by the
 // TalriNix.SDK wrappers): a managed static class with the callers' signatures. There is no maker's
 // server and no ads or articles: server calls answer through their callbacks, from the next
-// update() as a server's answer would come, that there is no server, or do nothing. Profiles, scores
-// and achievements are kept in memory. Analytics events go to the log. Buffers handed back follow
-// the wrappers' layouts (IntPtrExR / IntPtrExW).
+// update() as a server's answer would come, that there is no server, or do nothing (the ad and
+// articles calls say so in the log). Profiles, scores and achievements are kept in memory.
+// Analytics events go to the log. Buffers handed back follow the wrappers' layouts (IntPtrExR /
+// IntPtrExW).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -147,26 +148,32 @@ namespace TalriNix.SDK
 
         public static void serverADInit(int move_type, int align, int x, int y)
         {
+            Debug.Log("[Natives] no server: no ad banner");
         }
 
         public static void serverADPlay()
         {
+            Debug.Log("[Natives] no ad to play");
         }
 
         public static void serverADStop()
         {
+            Debug.Log("[Natives] no ad to stop");
         }
 
         public static void serverArticlesInit(int box)
         {
+            Debug.Log("[Natives] no server: no articles box");
         }
 
         public static void serverArticlesShowButton(int box, int x, int y, int anchor)
         {
+            Debug.Log("[Natives] no article: articles button not shown");
         }
 
         public static void serverArticlesHideButton(int box)
         {
+            Debug.Log("[Natives] no articles button to hide");
         }
 
         public static int serverArticlesGetQuantity(int box, bool total)
@@ -389,6 +396,7 @@ namespace TalriNix.SDK
 
         public static bool isExternalNetworkURLAvailable(int ext_net)
         {
+            Debug.Log("[Natives] no external network page for network " + ext_net);
             return false;
         }
 

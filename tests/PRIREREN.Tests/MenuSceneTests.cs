@@ -105,4 +105,23 @@ public class MenuSceneTests : IDisposable
 		Assert.Contains(GUIRecorder.Disabled + LocalizationManager.Instance.GetString("Trophy/17/Name"), GUIRecorder.Texts);
 	}
 
+	[Fact]
+	public void MenuRunsTheAdAndArticlesComponentsAgainstTheNativeLibrary()
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Application.LoadLevel("Menu");
+			frames(3);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("[Natives] no ad to play", log.ToString());
+		Assert.Contains("[Natives] no article: articles button not shown", log.ToString());
+	}
+
 }
