@@ -37,7 +37,7 @@ public static class Scenes
 
 	/// <summary>The scene names of the table.</summary>
 	public static readonly string[] Names = { Boot, "HUB", "Menu", "Menu_Campaign", "Menu_Solo", "Menu_Training", "PuzzleGame", "BoardGame",
-		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro" };
+		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro", "Profiles" };
 
 	/// <summary>EngineHost.SceneBuilder: builds the named scene's root objects.</summary>
 	public static void Build(string name)
@@ -119,6 +119,10 @@ public static class Scenes
 			case "Outro":
 				Camera();
 				Root("Outro", typeof(Outro));
+				break;
+			case "Profiles":
+				Menu();
+				Root("ProfileWindow", typeof(ProfileWindow));
 				break;
 			default:
 				Console.WriteLine("[host] no scene named " + name + " (scenes: " + string.Join(", ", Names) + ")");

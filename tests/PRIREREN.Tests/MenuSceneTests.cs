@@ -124,4 +124,32 @@ public class MenuSceneTests : IDisposable
 		Assert.Contains("[Natives] no article: articles button not shown", log.ToString());
 	}
 
+	[Fact]
+	public void ProfilesAreMadeChosenAndDeletedInTheProfileWindow()
+	{
+		// The list shows one profile at a time (#0), with arrows #1 and #2.
+		Application.LoadLevel("Profiles");
+		frames(3);
+		click(3);
+		click(0);
+		Assert.NotNull(Object.FindObjectOfType(typeof(ProfileWindow)));
+		Input.TypeText("Alice");
+		frames(2);
+		click(0);
+		Assert.Equal("Alice", SaveManager.Instance.GetProfileName());
+
+		Application.LoadLevel("Profiles");
+		frames(3);
+		click(2);
+		click(0);
+		click(4);
+		Assert.Equal("STD", SaveManager.Instance.GetProfileName());
+
+		Application.LoadLevel("Profiles");
+		frames(3);
+		click(0);
+		click(5);
+		click(6);
+		Assert.Equal(new[] { "STD" }, SaveManager.Instance.GetAllProfileNames());
+	}
 }
