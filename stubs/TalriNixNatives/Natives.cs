@@ -352,15 +352,15 @@ namespace TalriNix.SDK
 
         public static void profileSubmitServerScores(IntPtr table_id)
         {
-            Debug.Log("[Natives] no server: scores of " + Marshal.PtrToStringAnsi(table_id) + " not submitted");
-            answerLater(submit_scores_cb_, ERROR_NO_SERVER, 0, 0, 0, 0);
+            answerLater("[Natives] no server: scores of " + Marshal.PtrToStringAnsi(table_id) + " not submitted",
+                submit_scores_cb_, ERROR_NO_SERVER, 0, 0, 0, 0);
         }
 
         public static void profileGetServerScores(IntPtr table_id, int top_offset, int top_count,
             int above_count, int below_count)
         {
-            Debug.Log("[Natives] no server: no scores for " + Marshal.PtrToStringAnsi(table_id));
-            answerLater(get_scores_cb_, ERROR_NO_SERVER, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+            answerLater("[Natives] no server: no scores for " + Marshal.PtrToStringAnsi(table_id),
+                get_scores_cb_, ERROR_NO_SERVER, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
         }
 
         /// <summary>
@@ -368,7 +368,7 @@ namespace TalriNix.SDK
         /// </summary>
         public static void profileIsServerSaveExists()
         {
-            answerLater(server_save_exists_cb_, false);
+            answerLater("[Natives] no server: no server save", server_save_exists_cb_, false);
         }
 
         /// <summary>
@@ -442,11 +442,15 @@ namespace TalriNix.SDK
         }
 
         /// <summary>
-        /// A registered callback's answer, given by the next update().
+        /// A registered callback's answer, given (and logged) by the next update().
         /// </summary>
-        static void answerLater(Delegate cb, params object[] args)
+        static void answerLater(string log, Delegate cb, params object[] args)
         {
-            if (cb != null) answers_.Enqueue(delegate { call(cb, args); });
+            answers_.Enqueue(delegate
+            {
+                Debug.Log(log);
+                if (cb != null) call(cb, args);
+            });
         }
 
         /// <summary>
