@@ -42,7 +42,7 @@ public static class Scenes
 
 	/// <summary>The scene names of the table.</summary>
 	public static readonly string[] Names = { Boot, "HUB", "Menu", "Menu_Campaign", "Menu_Solo", "Menu_Training", "PuzzleGame", "BoardGame",
-		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro" };
+		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro", "Profiles" };
 
 	/// <summary>EngineHost.SceneBuilder: builds the named scene's root objects.</summary>
 	public static void Build(string name)
@@ -61,6 +61,12 @@ public static class Scenes
 				Menu();
 				Root("MoreGames", typeof(MeshRenderer), typeof(AButton)).AddComponent<Collider>().bounds = Area(new Rect(20, 668, 160, 80), 1);
 				Root("News", typeof(MeshRenderer), typeof(AButton)).AddComponent<Collider>().bounds = Area(new Rect(200, 668, 160, 80), 1);
+				// The maker's SDK components that the scene holds and no code adds.
+				Root("ServerAD", typeof(ServerADCmp));
+				Root("ServerArticles", typeof(ServerArticlesCmp));
+				GameObject social = Root("SocialNetBtn", typeof(MeshRenderer), typeof(SocialNetBtnCmp));
+				social.GetComponent<SocialNetBtnCmp>().networkId = TalriNix.SDK.ProfileManager.EXTERNAL_NETWORK_FACEBOOK;
+				social.AddComponent<Collider>().bounds = Area(new Rect(380, 668, 80, 80), 1);
 				Root("AMainMenuMng", typeof(AMainMenuMng));
 				break;
 			case "Menu_Campaign":
@@ -118,6 +124,10 @@ public static class Scenes
 			case "Outro":
 				Camera();
 				Root("Outro", typeof(Outro));
+				break;
+			case "Profiles":
+				Menu();
+				Root("ProfileWindow", typeof(ProfileWindow));
 				break;
 			default:
 				Console.WriteLine("[host] no scene named " + name + " (scenes: " + string.Join(", ", Names) + ")");
