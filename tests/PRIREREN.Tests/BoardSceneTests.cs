@@ -15,6 +15,7 @@ public class BoardSceneTests : System.IDisposable
 	{
 		EngineHost.Reset();
 		EngineHost.SceneBuilder = null;
+		GameSingleton.Instance.Reset();
 	}
 
 	static void frames(int count)
