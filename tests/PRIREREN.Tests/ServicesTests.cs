@@ -24,8 +24,11 @@ public class ServicesTests
 		try
 		{
 			SaveManager.Instance.SetProfileName("Tester");
+			// War treasure as Persia, as the free-game menu sets it up: the human nation first.
 			BoardRulesManager brm = game.CreateBoardRulesManager(true, Difficulty.Easy);
-			ScenariiManager.Instance.SetScenario(new ScenarioGrece2_1(Difficulty.Easy, brm));
+			brm.BoardState.AddPlayer(new Player(0, false, CivilizationType.Perse, string.Empty));
+			brm.BoardState.AddPlayer(new Player(0, true, CivilizationType.Rome, string.Empty));
+			ScenariiManager.Instance.SetScenario(new ScenarioTresorDeGuerre(Difficulty.Easy, brm));
 			for (int i = 0; i < 4; i++)
 				brm.BoardState.NextTurn();
 
@@ -36,7 +39,9 @@ public class ServicesTests
 			Assert.Equal(brm.GetCurrentTurn(), listed.TurnNumber);
 			Assert.Equal(brm.GetCurrentPlayer().Civilization, listed.PlayingCiv);
 			Assert.Equal("Tester", listed.ProfileName);
-			BoardRulesManager loaded = SaveManager.Instance.LoadFromID(saved.ID).BRM;
+			RemovableGSDataContainer loadedGame = SaveManager.Instance.LoadFromID(saved.ID);
+			Assert.Equal(CivilizationType.Perse, loadedGame.Scenario.HumanCivilization);
+			BoardRulesManager loaded = loadedGame.BRM;
 			Assert.Equal(brm.GetCurrentTurn(), loaded.GetCurrentTurn());
 			Assert.Equal(brm.GetCurrentPlayer().Civilization, loaded.GetCurrentPlayer().Civilization);
 			Assert.Equal(brm.GetCurrentMoney(), loaded.GetCurrentMoney());

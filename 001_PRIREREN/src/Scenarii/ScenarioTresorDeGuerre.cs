@@ -72,6 +72,8 @@ namespace PRIREREN.Scenarii
 			// Players[0] is taken as the human; both meters and the wipe trigger track only this
 			// civilization.
 			CivilizationType humanCiv = boardRulesManager.BoardState.Players[0].Civilization;
+			// Saved through the base class so the wipe trigger watches it again after a load.
+			_humanCivilization = humanCiv;
 			ScenarioStep step = new ScenarioStep();
 
 			// Collects the item of every searchable region, scanning region ids from 1 to
