@@ -63,6 +63,15 @@ namespace PRIREREN
 			get { return _combatEntries.ToArray(); }
 		}
 
+		/// <summary>
+		/// Empties both tables, for saved ones to be read in.
+		/// </summary>
+		public void Clear()
+		{
+			_missionEntries.Clear();
+			_combatEntries.Clear();
+		}
+
 		/// <returns>if the entry was added</returns>
 		public bool AddEntry(string playerName, Enums.CivilizationType civilization,
 		                     Enums.Difficulty difficulty, string missionLocalizationID, int score)

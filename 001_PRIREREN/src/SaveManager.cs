@@ -387,16 +387,15 @@ namespace PRIREREN
 		}
 
 		/// <summary>
-		/// A fresh table starts with its built-in entries; the saved table holds those it kept, so
-		/// an entry already in the fresh table is not added twice.
+		/// The tables are read as they were saved, in place of the fresh ones. The entries are
+		/// added from the last, as an entry goes ahead of the equal scores already there.
 		/// </summary>
 		private void loadHighScores(XmlNode node)
 		{
-			List<HighScores.ScoreEntry> present = new List<HighScores.ScoreEntry>(_highScores.MissionEntries);
-			present.AddRange(_highScores.CombatEntries);
-			foreach (XmlNode entryNode in node.ChildNodes)
+			_highScores.Clear();
+			for (int i = node.ChildNodes.Count - 1; i >= 0; i--)
 			{
-				XmlElement elem = entryNode as XmlElement;
+				XmlElement elem = node.ChildNodes[i] as XmlElement;
 				if (elem == null)
 					continue;
 				HighScores.ScoreEntry entry;
@@ -405,8 +404,6 @@ namespace PRIREREN
 				entry.Difficulty = (Difficulty)readInt(elem, "difficulty");
 				entry.MissionLocalizationID = elem.HasAttribute("mission") ? elem.GetAttribute("mission") : null;
 				entry.Score = readInt(elem, "score");
-				if (present.Remove(entry))
-					continue;
 				if (elem.LocalName == "combat")
 					_highScores.AddEntry(entry.PlayerName, entry.Civilization, entry.Difficulty, entry.Score);
 				else

@@ -63,7 +63,7 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void ProfileSettingsAndTrophiesSurviveANewSaveManager()
+	public void ProfileSettingsScoresAndTrophiesSurviveANewSaveManager()
 	{
 		string folder = tempFolder();
 		SaveManager first = new SaveManager();
@@ -71,6 +71,8 @@ public class ServicesTests
 		first.SetProfileName("Ann");
 		first.MusicVolume = 0.25f;
 		first.LocaleID = LocaleID.French;
+		first.HighScores.AddEntry("Ann", CivilizationType.Perse, Difficulty.Easy, 100);
+		first.HighScores.AddEntry("Bob", CivilizationType.Grece, Difficulty.Hard, 100);
 		first.SaveGlobal();
 		int unlocks = 0;
 		first.Trophies.TrophyUnlocked += delegate(int id) { unlocks++; };
@@ -86,6 +88,9 @@ public class ServicesTests
 		Assert.Equal("Ann", second.GetProfileName());
 		Assert.Equal(0.25f, second.MusicVolume);
 		Assert.Equal(LocaleID.French, second.LocaleID);
+		// The score tables come back as they were saved, equal scores in their order.
+		Assert.Equal(first.HighScores.CombatEntries, second.HighScores.CombatEntries);
+		Assert.Equal(first.HighScores.MissionEntries, second.HighScores.MissionEntries);
 		Assert.True(second.Trophies.IsUnlocked(36));
 		Assert.Equal((int)MissionScoreType.Completed, second.MissionStats[0]);
 		// The kill count goes on from the saved one.
