@@ -24,8 +24,11 @@ public class ServicesTests
 		try
 		{
 			SaveManager.Instance.SetProfileName("Tester");
+			// War treasure as Persia, as the free-game menu sets it up: the human nation first.
 			BoardRulesManager brm = game.CreateBoardRulesManager(true, Difficulty.Easy);
-			ScenariiManager.Instance.SetScenario(new ScenarioGrece2_1(Difficulty.Easy, brm));
+			brm.BoardState.AddPlayer(new Player(0, false, CivilizationType.Perse, string.Empty));
+			brm.BoardState.AddPlayer(new Player(0, true, CivilizationType.Rome, string.Empty));
+			ScenariiManager.Instance.SetScenario(new ScenarioTresorDeGuerre(Difficulty.Easy, brm));
 			for (int i = 0; i < 4; i++)
 				brm.BoardState.NextTurn();
 
@@ -36,7 +39,9 @@ public class ServicesTests
 			Assert.Equal(brm.GetCurrentTurn(), listed.TurnNumber);
 			Assert.Equal(brm.GetCurrentPlayer().Civilization, listed.PlayingCiv);
 			Assert.Equal("Tester", listed.ProfileName);
-			BoardRulesManager loaded = SaveManager.Instance.LoadFromID(saved.ID).BRM;
+			RemovableGSDataContainer loadedGame = SaveManager.Instance.LoadFromID(saved.ID);
+			Assert.Equal(CivilizationType.Perse, loadedGame.Scenario.HumanCivilization);
+			BoardRulesManager loaded = loadedGame.BRM;
 			Assert.Equal(brm.GetCurrentTurn(), loaded.GetCurrentTurn());
 			Assert.Equal(brm.GetCurrentPlayer().Civilization, loaded.GetCurrentPlayer().Civilization);
 			Assert.Equal(brm.GetCurrentMoney(), loaded.GetCurrentMoney());
@@ -58,7 +63,7 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void ProfileSettingsAndTrophiesSurviveANewSaveManager()
+	public void ProfileSettingsScoresAndTrophiesSurviveANewSaveManager()
 	{
 		string folder = tempFolder();
 		SaveManager first = new SaveManager();
@@ -66,6 +71,8 @@ public class ServicesTests
 		first.SetProfileName("Ann");
 		first.MusicVolume = 0.25f;
 		first.LocaleID = LocaleID.French;
+		first.HighScores.AddEntry("Ann", CivilizationType.Perse, Difficulty.Easy, 100);
+		first.HighScores.AddEntry("Bob", CivilizationType.Grece, Difficulty.Hard, 100);
 		first.SaveGlobal();
 		int unlocks = 0;
 		first.Trophies.TrophyUnlocked += delegate(int id) { unlocks++; };
@@ -81,6 +88,9 @@ public class ServicesTests
 		Assert.Equal("Ann", second.GetProfileName());
 		Assert.Equal(0.25f, second.MusicVolume);
 		Assert.Equal(LocaleID.French, second.LocaleID);
+		// The score tables come back as they were saved, equal scores in their order.
+		Assert.Equal(first.HighScores.CombatEntries, second.HighScores.CombatEntries);
+		Assert.Equal(first.HighScores.MissionEntries, second.HighScores.MissionEntries);
 		Assert.True(second.Trophies.IsUnlocked(36));
 		Assert.Equal((int)MissionScoreType.Completed, second.MissionStats[0]);
 		// The kill count goes on from the saved one.
