@@ -29,6 +29,11 @@ public static class Scenes
 		Blanks.Sizes["AssetHolder.TokenTextures"] = Enum.GetValues(typeof(TokenType)).Length;
 		Blanks.Sizes["GridVisual.TokenPrefabs"] = Enum.GetValues(typeof(TokenType)).Length;
 		Blanks.Sizes["AssetHolder.CityDefenseCarrouselVisuals"] = 13;
+		// Tracks 0..7: the scenarios' startup soundtracks go up to 7 (ScenarioGrece2_1, ScenarioEgypte4_3), and so
+		// does a monster fight's first track (FightingInteractionManager's msize0Ids).
+		Blanks.Sizes["AssetHolder.BoardOrientalMusics"] = 8;
+		Blanks.Sizes["AssetHolder.BoardOccidentalMusics"] = 8;
+		Blanks.Sizes["AssetHolder.MonsterFightPlaylist"] = 8;
 		// The board's pieces are pressed through their collider (BoardPieces puts it where they stand); an army sounds when selected.
 		Blanks.Shapes["BoardGameManager.BannerPrefab"] = p => { Child(p, "ROOT", typeof(MeshRenderer)); Child(p, "etoile", typeof(MeshRenderer)); Add(p, typeof(Collider), typeof(AudioSource)); };
 		Blanks.Shapes["BoardGameManager.ShipPrefab"] = p => { Child(p, "Root", typeof(MeshRenderer)); Child(p, "etoile", typeof(MeshRenderer)); Add(p, typeof(Collider), typeof(AudioSource)); };
@@ -42,7 +47,7 @@ public static class Scenes
 
 	/// <summary>The scene names of the table.</summary>
 	public static readonly string[] Names = { Boot, "HUB", "Menu", "Menu_Campaign", "Menu_Solo", "Menu_Training", "PuzzleGame", "BoardGame",
-		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro" };
+		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro", "Profiles" };
 
 	/// <summary>EngineHost.SceneBuilder: builds the named scene's root objects.</summary>
 	public static void Build(string name)
@@ -61,6 +66,12 @@ public static class Scenes
 				Menu();
 				Root("MoreGames", typeof(MeshRenderer), typeof(AButton)).AddComponent<Collider>().bounds = Area(new Rect(20, 668, 160, 80), 1);
 				Root("News", typeof(MeshRenderer), typeof(AButton)).AddComponent<Collider>().bounds = Area(new Rect(200, 668, 160, 80), 1);
+				// The maker's SDK components that the scene holds and no code adds.
+				Root("ServerAD", typeof(ServerADCmp));
+				Root("ServerArticles", typeof(ServerArticlesCmp));
+				GameObject social = Root("SocialNetBtn", typeof(MeshRenderer), typeof(SocialNetBtnCmp));
+				social.GetComponent<SocialNetBtnCmp>().networkId = TalriNix.SDK.ProfileManager.EXTERNAL_NETWORK_FACEBOOK;
+				social.AddComponent<Collider>().bounds = Area(new Rect(380, 668, 80, 80), 1);
 				Root("AMainMenuMng", typeof(AMainMenuMng));
 				break;
 			case "Menu_Campaign":
@@ -118,6 +129,10 @@ public static class Scenes
 			case "Outro":
 				Camera();
 				Root("Outro", typeof(Outro));
+				break;
+			case "Profiles":
+				Menu();
+				Root("ProfileWindow", typeof(ProfileWindow));
 				break;
 			default:
 				Console.WriteLine("[host] no scene named " + name + " (scenes: " + string.Join(", ", Names) + ")");
@@ -230,6 +245,9 @@ public static class Scenes
 	{
 		GameObject button = Child(parent, name, typeof(UIButton));
 		GameObject background = Child(button, "Background", typeof(UISlicedSprite), typeof(UITweener));
+		// The press tween ends as GUIUnitPortraitController's held-back click fires (0.2 s after the
+		// press), so that the two make one toggle of a unit portrait.
+		background.GetComponent<UITweener>().duration = 0.2f;
 		foreach (AnimationOrTween.Trigger trigger in triggers)
 		{
 			UIButtonTween tween = button.AddComponent<UIButtonTween>();

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUILayoutUtility, GUIUtility,
-// GUIContent): draws nothing; texts and buttons go through GUIRecorder, groups keep their offsets.
+// GUIContent): draws nothing; texts, buttons and sliders go through GUIRecorder, groups keep their
+// offsets.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -38,9 +39,9 @@ namespace UnityEngine
             set { _skin = value; }
         }
 
-        // Groups, areas, scroll views and windows move the origin of what is inside them.
-        internal static void PushClip(Rect r) { _clips.Push(_offset); _offset = new Vector2(_offset.x + r.x, _offset.y + r.y); }
-        internal static void PopClip() { if (_clips.Count > 0) _offset = _clips.Pop(); }
+        // Groups, areas, scroll views and windows move the origin of what is inside them, and the event's mouse position with it.
+        internal static void PushClip(Rect r) { _clips.Push(_offset); _offset = new Vector2(_offset.x + r.x, _offset.y + r.y); Event.current.mousePosition -= new Vector2(r.x, r.y); }
+        internal static void PopClip() { if (_clips.Count > 0) { Event.current.mousePosition += _offset - _clips.Peek(); _offset = _clips.Pop(); } }
         // Each frame's GUI starts from the default state.
         internal static void ResetState()
         {
@@ -73,8 +74,8 @@ namespace UnityEngine
         public static bool Toggle(Rect position, bool value, Texture image) { return DoToggle(value, string.Empty); }
         public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return DoToggle(value, text); }
 
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return value; }
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return GUIRecorder.Slider(value, leftValue, rightValue); }
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return GUIRecorder.Slider(value, leftValue, rightValue); }
 
         public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return GUIRecorder.TextField(text, maxLength, true); }
 
@@ -161,7 +162,7 @@ namespace UnityEngine
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
         {
             Place(new GUIContent(), null, options);
-            return value;
+            return GUIRecorder.Slider(value, leftValue, rightValue);
         }
 
         public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options)
