@@ -197,7 +197,8 @@ public class MultiPlayer {
         try
         {
             Network.Disconnect();
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://www.masterconfig.example/PRIRERENMasterServer3.txt");
+            // The environment variable PRIREREN_MASTER_CONFIG, when set, names the config's URL instead.
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(Environment.GetEnvironmentVariable("PRIREREN_MASTER_CONFIG") ?? "http://www.masterconfig.example/PRIRERENMasterServer3.txt");
             httpWebRequest.Timeout = _timeoutForRequest;
             var response = (HttpWebResponse)httpWebRequest.GetResponse();
             var stream = response.GetResponseStream();
@@ -216,6 +217,8 @@ public class MultiPlayer {
             p = txt.Split(':');
             Network.natFacilitatorIP = p[0];
             Network.natFacilitatorPort = p.Length > 1 ? int.Parse(p[1]) : 50005;
+            // Closed, so that a later Init finds a free connection to the host.
+            response.Close();
 
             _bot.comment = "BOT_b0t0";
             _bot.connectedPlayers = 1;
