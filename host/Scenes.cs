@@ -37,7 +37,7 @@ public static class Scenes
 
 	/// <summary>The scene names of the table.</summary>
 	public static readonly string[] Names = { Boot, "HUB", "Menu", "Menu_Campaign", "Menu_Solo", "Menu_Training", "PuzzleGame", "BoardGame",
-		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro" };
+		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro", "Menu_Multi" };
 
 	/// <summary>EngineHost.SceneBuilder: builds the named scene's root objects.</summary>
 	public static void Build(string name)
@@ -113,6 +113,11 @@ public static class Scenes
 			case "Outro":
 				Camera();
 				Root("Outro", typeof(Outro));
+				break;
+			case "Menu_Multi":
+				Menu();
+				Root("GeneralSkin", typeof(GeneralSkin));
+				Root("MenuMultiManager", typeof(MenuMultiManager));
 				break;
 			default:
 				Console.WriteLine("[host] no scene named " + name + " (scenes: " + string.Join(", ", Names) + ")");

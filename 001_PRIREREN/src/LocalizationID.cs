@@ -1,5 +1,5 @@
 /// <summary>
-/// Every value is explicit and they run without gaps from 0 to 178. Add new keys at the end with
+/// Every value is explicit and they run without gaps from 0 to 180. Add new keys at the end with
 /// the next number and never renumber or reuse one, so text already tied to a number keeps its
 /// meaning.
 /// </summary>
@@ -200,5 +200,7 @@ public enum LocalizationID : int
 	ID_NETWORK_CREATE_TITLE = 175,
 	ID_GREETINGS = 176,
 	PRICE = 177,
-	ProfileDeleteAll = 178
+	ProfileDeleteAll = 178,
+	ID_NETWORK_REFRESH = 179,
+	ID_NETWORK_WAITING_FOR_PLAYER = 180
 };

@@ -116,7 +116,9 @@ public class GridVisual : MonoBehaviour
 		TokenVisual gridInput = gameObject.AddComponent<TokenVisual>();
 		gridInput.Clicked += this.onTokenVisualClicked;
 		gridInput.Dropped += this.onTokenVisualDropped;
-		this.ensureLayout();
+		// The level reloaded at the end of a network or bot fight has no puzzle: the grid stays empty.
+		if (this.ruleManager != null)
+			this.ensureLayout();
 	}
 	
 	private void Update()

@@ -23,6 +23,10 @@ public class PuzzleGameManager : GameManager
 	private void Start()
 	{
 		PuzzleRuleManager ruleManager = GameSingleton.Instance.PuzzleRuleManager;
+		// The end of a network or bot fight resets the puzzle and reloads this level, where the
+		// multiplayer lobby kept over the fight shows again: there is nothing to run.
+		if (ruleManager == null)
+			return;
 		PuzzleInteractionManager interactionManager;
 		if (ruleManager is FightingRuleManager)
 		{
