@@ -42,7 +42,7 @@ public static class Scenes
 
 	/// <summary>The scene names of the table.</summary>
 	public static readonly string[] Names = { Boot, "HUB", "Menu", "Menu_Campaign", "Menu_Solo", "Menu_Training", "PuzzleGame", "BoardGame",
-		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro", "Profiles" };
+		"MenuIntroGameManager", "MenuHighScores", "MenuTrophies", "CreditsManager", "Outro", "Profiles", "Menu_Multi" };
 
 	/// <summary>EngineHost.SceneBuilder: builds the named scene's root objects.</summary>
 	public static void Build(string name)
@@ -128,6 +128,11 @@ public static class Scenes
 			case "Profiles":
 				Menu();
 				Root("ProfileWindow", typeof(ProfileWindow));
+				break;
+			case "Menu_Multi":
+				Menu();
+				Root("GeneralSkin", typeof(GeneralSkin));
+				Root("MenuMultiManager", typeof(MenuMultiManager));
 				break;
 			default:
 				Console.WriteLine("[host] no scene named " + name + " (scenes: " + string.Join(", ", Names) + ")");
