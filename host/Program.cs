@@ -103,7 +103,7 @@ public static class Program
 				Application.LoadLevel(arg);
 				break;
 			default:
-				Console.WriteLine("[host] commands: click TEXT, click #N, key KEYCODE, type TEXT, mouse X Y, drag X1 Y1 X2 Y2, wait N, scene NAME, quit");
+				Console.WriteLine("[host] commands: click TEXT, click #N, slide N VALUE, key KEYCODE, type TEXT, mouse X Y, drag X1 Y1 X2 Y2, wait N, scene NAME, quit");
 				return true;
 		}
 		Settle(StableFrames);
