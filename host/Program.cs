@@ -52,7 +52,7 @@ public static class Program
 		string arg = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
 		int n;
 		string[] xy = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-		float x, y;
+		float x;
 		switch (verb)
 		{
 			case "quit":
@@ -77,10 +77,10 @@ public static class Program
 				Input.TypeText(arg);
 				break;
 			case "mouse":
-				if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-					|| !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+				Vector3 point;
+				if (xy.Length != 2 || !Point(xy[0], xy[1], out point))
 				{ Console.WriteLine("[host] usage: mouse X Y"); return true; }
-				Input.SetMouse(new Vector3(x, y, 0), true);
+				Input.SetMouse(point, true);
 				Step();
 				Settle(ClickFrames);
 				return true;
