@@ -54,6 +54,7 @@ public class MenuMultiManager : MonoBehaviour
 		if (_playingVSBot && !MultiPlayer.Instance.PlayVSBot)
 		{
 			_playingVSBot = false;
+			MultiPlayer.Instance.IsRunning = false;
 			startSession();
 		}
 		// The bot is ready at once: the fight stops waiting for the network and each turn of the
@@ -149,6 +150,7 @@ public class MenuMultiManager : MonoBehaviour
 				musicPlayer.StopPlaying();
 			DontDestroyOnLoad(gameObject);
 			_playingVSBot = true;
+			MultiPlayer.Instance.IsRunning = true;
 			HUBTransition.Instance.StartTransition("PuzzleGame");
 		}
 	}

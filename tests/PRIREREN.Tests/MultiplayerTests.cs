@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// The multiplayer lobby: it reads the master config from the URL of the setting, lists the bot game,
-/// and joining that game sets up a fight against the bot.
+/// and joining that game sets up a fight against the bot, marked running until its end.
 /// </summary>
 [Collection("Engine")]
 public class MultiplayerTests
@@ -57,6 +57,13 @@ public class MultiplayerTests
 			Assert.True(fight.DefenderIsCPU);
 			Assert.Equal("HUB", Application.loadedLevelName);
 			Assert.Equal("PuzzleGame", HUBTransition.Instance.Destination);
+			Assert.True(MultiPlayer.Instance.IsRunning);
+
+			// The fight's end shuts the session down (the config is no longer served): the game is over.
+			server.Close();
+			MultiPlayer.Instance.Disconnect();
+			EngineHost.Frame();
+			Assert.False(MultiPlayer.Instance.IsRunning);
 		}
 		finally
 		{
