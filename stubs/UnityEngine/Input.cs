@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Return, Escape, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0 }
+    public enum KeyCode { None, Backspace, Return, Escape, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0 }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -84,7 +84,8 @@ namespace UnityEngine
             s_Down.ExceptWith(before);
             s_Up = before;
             s_Up.ExceptWith(s_Held);
-            s_InputString = s_SetText;
+            // As in the engine, a backspace gone down is '\b' in inputString, a return or enter '\n'.
+            s_InputString = (s_Down.Contains(KeyCode.Backspace) ? "\b" : "") + (s_Down.Contains(KeyCode.Return) || s_Down.Contains(KeyCode.KeypadEnter) ? "\n" : "") + s_SetText;
             bool wasHeld = s_MouseHeld;
             s_MouseHeld = s_SetMouseDown;
             s_MouseDown = s_MouseHeld && !wasHeld;
