@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop (host API, not in the engine's API): the registry of live
 // objects, the messages sent by reflection (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable,
-// OnDestroy, the mouse messages, SendMessage), coroutines, end-of-frame destruction and level loading.
+// OnDestroy, the mouse messages, SendMessage), coroutines, destruction (after the updates and at the end of the
+// frame) and level loading.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,8 +28,8 @@ namespace UnityEngine
         private static GameObject s_MouseTarget;
         private static Dictionary<Type, Dictionary<string, MethodInfo[]>> s_Methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
 
-        /// <summary>Runs one frame: pending Start, mouse messages, Update, coroutines, LateUpdate, OnGUI (recorded),
-        /// end-of-frame coroutines, destruction, then a requested level load.</summary>
+        /// <summary>Runs one frame: pending Start, mouse messages, Update, coroutines, LateUpdate, destruction,
+        /// OnGUI (recorded), end-of-frame coroutines, destruction, then a requested level load.</summary>
         public static void Frame()
         {
             FrameCount++;
@@ -45,6 +46,7 @@ namespace UnityEngine
             CallAll("Update");
             RunCoroutines(false);
             CallAll("LateUpdate");
+            DestroyPending();
 
             Vector2 guiMouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
             Event.current = new Event { type = EventType.Repaint, mousePosition = guiMouse };

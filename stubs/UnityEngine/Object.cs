@@ -81,7 +81,7 @@ namespace UnityEngine
 
         // ---- life ----
 
-        /// <summary>Destroyed at the end of the frame.</summary>
+        /// <summary>Destroyed after the frame's updates, before OnGUI (at the end of the frame when destroyed later).</summary>
         public static void Destroy(Object obj)
         {
             if (obj != null) EngineHost.DestroyLater(obj);
