@@ -28,17 +28,17 @@ public class CpuTests
 		return text.ToString();
 	}
 
-	[Fact]
-	public void ComputerTurnChangesTheBoardAndHandsTheTurnBack()
+	// A board of the game's own data with a human Rome and these computer players, and the board
+	// scene's handlers, as BoardGameManager.Awake sets them up: turns go on, and a fight between two
+	// computer civilisations is solved at once and applied, as BoardGameManager does.
+	static BoardRulesManager startBoard(out GameSingleton.FightAutoSolvedHandler solved, params CivilizationType[] computers)
 	{
-		// As BoardGameManager.Awake sets up a board of its own.
 		BoardRulesManager board = GameSingleton.Instance.CreateBoardRulesManager(true, Difficulty.Easy);
 		board.BoardState.AddPlayer(new Player(10000, false, CivilizationType.Rome, "Human"));
-		board.BoardState.AddPlayer(new Player(10000, true, CivilizationType.Egypte, "CPU"));
+		foreach (CivilizationType civilization in computers)
+			board.BoardState.AddPlayer(new Player(10000, true, civilization, "CPU"));
 		GameSingleton.Instance.StartScenario(new ScenarioBigRip(Difficulty.Medium, board));
 
-		// The board scene's handlers: turns go on, and a fight between two computer civilisations
-		// is solved at once and applied, as BoardGameManager does.
 		board.TurnStarted += () => true;
 		board.TurnEnded += () => { };
 		board.MoneyAdded += (region, amount, multiplier) => { };
@@ -58,12 +58,20 @@ public class CpuTests
 			if (board.BoardState.IsCPUDrivenCivilization(defender.Civilization))
 				GameSingleton.Instance.StartFight(board.Difficulty, attacker, defender, attackerRegion);
 		};
-		GameSingleton.FightAutoSolvedHandler solved = () =>
+		solved = () =>
 		{
 			FightingRuleManager fight = (FightingRuleManager)GameSingleton.Instance.PuzzleRuleManager;
 			board.ApplyFightingResultFromFight(fight.Attacker, fight.Defender, fight.Result as FightingRuleManager.FightingPuzzleResult, fight.AttackerRegion);
 		};
 		GameSingleton.Instance.FightAutoSolved += solved;
+		return board;
+	}
+
+	[Fact]
+	public void ComputerTurnChangesTheBoardAndHandsTheTurnBack()
+	{
+		GameSingleton.FightAutoSolvedHandler solved;
+		BoardRulesManager board = startBoard(out solved, CivilizationType.Egypte);
 		try
 		{
 			board.DoTurn();
@@ -93,6 +101,30 @@ public class CpuTests
 		finally
 		{
 			TopCPUController.Instance.AIEnabled = true;
+			GameSingleton.Instance.FightAutoSolved -= solved;
+		}
+	}
+
+	[Fact]
+	public void ComputerPlayersMoveAnArmyOntoTheBarbarians()
+	{
+		GameSingleton.FightAutoSolvedHandler solved;
+		BoardRulesManager board = startBoard(out solved, CivilizationType.Grece, CivilizationType.Carthage);
+		// A move from a region onto barbarians (a recruit or a drop comes from region 0).
+		bool assault = false;
+		board.HostileUnitEncountered += (attacker, defender, defenderRegion, attackerRegion) =>
+			assault |= attackerRegion != 0 && defender.Civilization == CivilizationType.Barbare;
+		try
+		{
+			board.DoTurn();
+			board.NextTurn();
+			for (int moves = 0; board.GetCurrentPlayer().CPUDriven && moves < 1000; moves++)
+				TopCPUController.Instance.PlayNextMove(board);
+
+			Assert.True(assault, "no computer army moved onto the barbarians");
+		}
+		finally
+		{
 			GameSingleton.Instance.FightAutoSolved -= solved;
 		}
 	}
