@@ -33,8 +33,6 @@ public class MenuMultiManager : MonoBehaviour
 
 	public GUISkin _skin;
 
-	private bool _playingVSBot;
-
 	private void Start()
 	{
 		_skin = ((GeneralSkin) FindObjectOfType(typeof(GeneralSkin))).NormalizeSkin(_skin);
@@ -51,9 +49,8 @@ public class MenuMultiManager : MonoBehaviour
 	private void Update()
 	{
 		// Back from a bot game, whose end has shut the session down: a new one starts.
-		if (_playingVSBot && !MultiPlayer.Instance.PlayVSBot)
+		if (MultiPlayer.Instance.IsRunning && !MultiPlayer.Instance.PlayVSBot)
 		{
-			_playingVSBot = false;
 			MultiPlayer.Instance.IsRunning = false;
 			startSession();
 		}
@@ -149,7 +146,6 @@ public class MenuMultiManager : MonoBehaviour
 			if (musicPlayer != null)
 				musicPlayer.StopPlaying();
 			DontDestroyOnLoad(gameObject);
-			_playingVSBot = true;
 			MultiPlayer.Instance.IsRunning = true;
 			HUBTransition.Instance.StartTransition("PuzzleGame");
 		}
