@@ -211,10 +211,11 @@ public static class Scenes
 		gui.next_turn_button_ = Button(gui.anchor_bottom_right_, "next_turn_button", new Rect(904, 20, 100, 100), AnimationOrTween.Trigger.OnClick);
 		gui.hero_portrait_ = Button(gui.anchor_left_, "Hero_button", new Rect(10, 600, 80, 80), AnimationOrTween.Trigger.OnClick, AnimationOrTween.Trigger.OnDoubleClick);
 		gui.generals_portraits_ = new GameObject[5];
-		// Hidden until GUIManager.updateGeneralsLeft shows one for each general of the player.
+		// Hidden until GUIManager.updateGeneralsLeft shows one for each general of the player; in a row
+		// right of the hero's, above the board pieces' rows (BoardPieces), so that they cover none.
 		for (int i = 0; i < 5; i++)
 		{
-			gui.generals_portraits_[i] = Button(gui.anchor_left_, "General" + i + "_button", new Rect(10, 510 - 90 * i, 80, 80), AnimationOrTween.Trigger.OnClick, AnimationOrTween.Trigger.OnDoubleClick);
+			gui.generals_portraits_[i] = Button(gui.anchor_left_, "General" + i + "_button", new Rect(100 + 90 * i, 600, 80, 80), AnimationOrTween.Trigger.OnClick, AnimationOrTween.Trigger.OnDoubleClick);
 			gui.generals_portraits_[i].SetActive(false);
 		}
 		gui.army_portrait_ = Button(gui.anchor_left_, "Army_button", new Rect(10, 60, 80, 80), AnimationOrTween.Trigger.OnClick);
