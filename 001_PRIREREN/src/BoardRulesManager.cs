@@ -1449,15 +1449,14 @@ namespace PRIREREN
 			// highest desertion level present leaves.
 			while (_concernedUnits.Count > 0 && _totalUpkeep > _boardState.CurrentMoney)
 			{
-				int _maxDesertionLvl = 0;
+				int _maxDesertionLvl = int.MinValue;
 				foreach (int _currentDesertionLvl in _desertionLevelToSubunits.Keys)
 				{
 					_maxDesertionLvl = _currentDesertionLvl > _maxDesertionLvl ? _currentDesertionLvl : _maxDesertionLvl;
 				}
 				
-				// Levels below zero never desert. An empty list at the top level also ends the
-				// loop, because emptied lists are kept as keys, so the highest level can become
-				// one that has no subunits left.
+				// Levels below zero never desert. Emptied lists are removed from the table, so the
+				// highest level present always has subunits left; no level at all ends the loop.
 				if (_maxDesertionLvl < 0 || _desertionLevelToSubunits[_maxDesertionLvl].Count == 0)
 				{
 					//none possible subunit is to be deleted: we want to prevent endless loop and conserve money.
@@ -1469,6 +1468,10 @@ namespace PRIREREN
 				SubUnit _concernedsubUnit = _subUnitUnitToDelete.Key;
 				
 				_desertionLevelToSubunits[_maxDesertionLvl].Remove(_subUnitUnitToDelete);
+				if (_desertionLevelToSubunits[_maxDesertionLvl].Count == 0)
+				{
+					_desertionLevelToSubunits.Remove(_maxDesertionLvl);
+				}
 				_concernedUnit.RemoveSubUnit(_concernedsubUnit);
 				_totalUpkeep -= _subUnitUnitToDelete.Key.UpKeep;
 				
@@ -1705,7 +1708,7 @@ namespace PRIREREN
 				return false;
 			}
 			
-			if (BoardState.CurrentCivilization != this.BoardState.OwnerForRegion (GetRegionForCity (regionCity)).Civilization)
+			if (this.BoardState.OwnerForRegion (GetRegionForCity (regionCity)) == null || BoardState.CurrentCivilization != this.BoardState.OwnerForRegion (GetRegionForCity (regionCity)).Civilization)
 			{
 				return false;
 			}
