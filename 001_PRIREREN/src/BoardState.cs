@@ -127,6 +127,9 @@ namespace PRIREREN {
                     // update heroes ref array
                     filterUnitToHeroRegistration(currentUnit);
                     _regionForUnits[Convert.ToInt32(currentUnitLocationNode.Attributes.GetNamedItem("region").InnerText)] = currentUnit;
+
+                    // observe self deletion
+                    currentUnit.SubUnitRemoved += new Unit.SubUnitRemovedHandler(this.onSubUnitRemoved);
                 }
             } // end region unit loop
 
