@@ -30,10 +30,10 @@ namespace PRIREREN.Effects {
             SubUnit selectedSub = null;
             float HPMin = 0f;
             foreach (SubUnit sub in listToRefine) {
-                // The first sub-unit is always taken, even at full health; later ones replace it
-                // only when lower and wounded. If nothing is wounded, the first sub-unit is
-                // returned.
-                if (selectedSub == null || sub.HitPoints < HPMin && sub.HitPoints < sub.RealMaxHitPoints) {
+                // The first sub-unit is taken as a fallback, even at full health; a later wounded
+                // one replaces it when lower or when the current pick is unwounded. If nothing is
+                // wounded, the first sub-unit is returned.
+                if (selectedSub == null || sub.HitPoints < sub.RealMaxHitPoints && (sub.HitPoints < HPMin || selectedSub.HitPoints >= selectedSub.RealMaxHitPoints)) {
                     selectedSub = sub;
                     HPMin = sub.HitPoints;
                 }
