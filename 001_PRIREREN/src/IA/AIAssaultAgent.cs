@@ -94,9 +94,8 @@ namespace PRIREREN.IA
                     return this.launchAssault();
                 }
 
-                // Also taken when no neighbour holds a unit; launchAssault then finds no candidate
-                // and returns false.
-                if (minSubUnits == 5)
+                // Only taken when some neighbour holds a unit, so launchAssault has a candidate.
+                if (minSubUnits == 5 && this._boardRulesManager.BoardState.UnitForRegion(strongestRegion) != null)
                 {
                     Logger.Log("[AIAA] start assault at " + this._regionID + " with engorged periphery");
                     return this.launchAssault();
@@ -111,7 +110,7 @@ namespace PRIREREN.IA
                 // A pseudo-random cadence from region, turn and civilization, for example
                 // 4*3*2=24, gives 24%3==0. It also needs 3 or more subunits and, with integer
                 // division, an average of 2 subunits per owned region.
-                if (((this._regionID * this._boardRulesManager.BoardState.CurrentTurn * (int)this.AllegedPlayer.Civilization) % 3) == 0 && this._boardRulesManager.BoardState.UnitForRegion(strongestRegion).SubUnits.Count >= 3 && (this._boardRulesManager.GetOwnedSubUnitsNumber(this._allegedPlayer.Civilization) / this._boardRulesManager.GetOwnedRegionsNumberForPlayer(this._allegedPlayer)) >= 2)
+                if (((this._regionID * this._boardRulesManager.BoardState.CurrentTurn * (int)this.AllegedPlayer.Civilization) % 3) == 0 && this._boardRulesManager.BoardState.UnitForRegion(strongestRegion) != null && this._boardRulesManager.BoardState.UnitForRegion(strongestRegion).SubUnits.Count >= 3 && (this._boardRulesManager.GetOwnedSubUnitsNumber(this._allegedPlayer.Civilization) / this._boardRulesManager.GetOwnedRegionsNumberForPlayer(this._allegedPlayer)) >= 2)
                 {
                     Logger.Log("[AIAA] start assault at " + this._regionID + " because timeout");
                     return this.launchAssault();
