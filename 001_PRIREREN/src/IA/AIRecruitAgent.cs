@@ -57,8 +57,8 @@ namespace PRIREREN.IA
             {
                 Army recruit = new Army("AIRA", this.AllegedPlayer.Civilization);
                 // Each recruitable type needs a constructor taking a CivilizationType. It is built
-                // for the current player's civilization, while the army uses AllegedPlayer.
-                recruit.AddSubUnit((SubUnit)recruitableUnits[RandomGenerator.Instance.Next(recruitableUnits.Count)].GetConstructor(new Type[] { typeof(PRIREREN.Enums.CivilizationType) }).Invoke(new object[] { this._boardRulesManager.GetCurrentPlayer().Civilization }));
+                // for AllegedPlayer's civilization, the same one the army uses.
+                recruit.AddSubUnit((SubUnit)recruitableUnits[RandomGenerator.Instance.Next(recruitableUnits.Count)].GetConstructor(new Type[] { typeof(PRIREREN.Enums.CivilizationType) }).Invoke(new object[] { this.AllegedPlayer.Civilization }));
                 return this.findRegionToRecruit(recruit);
             }
             return false;
