@@ -599,8 +599,8 @@ namespace PRIREREN.IA
                 // Mean of the share of influenced plain regions and the share of influenced
                 // cities, e.g. 2 of 8 regions and 1 of 2 cities give (0.25 + 0.5) / 2 = 0.375. The
                 // region share divides by all owned regions, cities included.
-                boardRulesManager.GetCurrentPlayer().IA_Defense_Tendance = ((Convert.ToSingle(regionUnderInfluence) / Convert.ToSingle(currentOwnedRegions.Count)) 
-                + (Convert.ToSingle(citiesUnderInfluence) / Convert.ToSingle(totalOwnedCity)))/ 2f; //less calculation, better for optimization (even if negligible)
+                boardRulesManager.GetCurrentPlayer().IA_Defense_Tendance = ((Convert.ToSingle(regionUnderInfluence) / Convert.ToSingle(Math.Max(1, currentOwnedRegions.Count))) 
+                + (Convert.ToSingle(citiesUnderInfluence) / Convert.ToSingle(Math.Max(1, totalOwnedCity))))/ 2f; //less calculation, better for optimization (even if negligible)
             }
             else
             {
@@ -621,7 +621,7 @@ namespace PRIREREN.IA
             // sub-units per owned region, e.g. defense 0.375 with 20 sub-units on 8 regions gives
             // 0.625 * 0.5 = 0.3125.
             boardRulesManager.GetCurrentPlayer().IA_Expansion_Tendance = (1f - boardRulesManager.GetCurrentPlayer().IA_Defense_Tendance) * 
-                (Convert.ToSingle(regionsUnitsScore) / Convert.ToSingle(currentOwnedRegions.Count) / Convert.ToSingle(5)); //five is the maximum number of unit per region
+                (Convert.ToSingle(regionsUnitsScore) / Convert.ToSingle(Math.Max(1, currentOwnedRegions.Count)) / Convert.ToSingle(5)); //five is the maximum number of unit per region
             
         }
     }
