@@ -746,6 +746,9 @@ namespace PRIREREN
                         }
                     }
                 }
+                // Nothing new was reached, so the remaining regions stay at -1.
+                if (neighborList.Count == 0)
+                    break;
                 currentDistance++;
                 // Sets the new neighbours
                 foreach( int neighbour in neighborList)
