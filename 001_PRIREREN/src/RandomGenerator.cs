@@ -16,9 +16,9 @@ namespace PRIREREN
     IDictionary<RandomSeedType, MersenneTwister> _randomStreams = new Dictionary<RandomSeedType, MersenneTwister>();
     MersenneTwister _random = new MersenneTwister();
     /// <summary>
-    /// The seed is the upper 32 bits of the current tick count.
+    /// The seed is taken from a freshly generated GUID.
     /// </summary>
-    System.Random _idRnd = new System.Random((int) (DateTime.UtcNow.Ticks >> 32));
+    System.Random _idRnd = new System.Random(Guid.NewGuid().GetHashCode());
 
     public RandomGenerator()
     {
