@@ -821,13 +821,13 @@ namespace PRIREREN.Scenarii
             {
                 // Null slots are skipped, so the load constructor has to treat missing cavalry
                 // nodes as empty slots.
-                if (_carthagianCavalerie[i] != null)
+                if (_carthagianCavalerie == null ? _carthagianCavalerieNumbersForLoad[i] != 0 : _carthagianCavalerie[i] != null)
                 {
                     XmlElement cavalerie = baseDocument.CreateElement("cavalerie" + i.ToString());
                     // Only the unique number is stored, and callback 12 resolves it back to the
                     // board's sub-unit. Slot 4 is written here as a number and also in full under
                     // famfathalCavalerie.
-                    cavalerie.InnerText = _carthagianCavalerie[i].SubUnitCurrentUniqueNumber.ToString();
+                    cavalerie.InnerText = _carthagianCavalerie == null ? _carthagianCavalerieNumbersForLoad[i].ToString() : _carthagianCavalerie[i].SubUnitCurrentUniqueNumber.ToString();
                     cavaleries.AppendChild(cavalerie);
                 }
             }
@@ -921,8 +921,10 @@ namespace PRIREREN.Scenarii
                         famfathalArmy.AddSubUnit(_famfathal);
                         famfathalArmy.AddSubUnit(_famfathalCavalerie);
                         // This slot is set again, so slot 4 follows Famfathal's cavalry even after
-                        // a load, when the array was rebuilt from numbers.
-                        _carthagianCavalerie[4] = _famfathalCavalerie;
+                        // a load, when the array was rebuilt from numbers. Until callback 12 has
+                        // rebuilt it, the saved numbers stand for it.
+                        if (_carthagianCavalerie != null)
+                            _carthagianCavalerie[4] = _famfathalCavalerie;
 
                         // Throws when region 52 cannot take the army, for example if the trimmed
                         // Carthage unit above still blocks the drop.
