@@ -286,7 +286,7 @@ namespace PRIREREN.Scenarii
 			tree.AddSingleGoal( loseSecondTrigger );
 			// Combines owning the item with it later becoming unavailable at location 21, the
 			// first way the annex goal can fail.
-			CombinativeAccomplishedGoalsTrigger currentLostAllItemTrigger = new CombinativeAccomplishedGoalsTrigger( secondPossessionTrigger, false, loseSecondTrigger, false, false, true, true );
+			CombinativeAccomplishedGoalsTrigger currentLostAllItemTrigger = new CombinativeAccomplishedGoalsTrigger( secondPossessionTrigger, true, loseSecondTrigger, false, false, true, true );
 			tree.AddSingleGoal( currentLostAllItemTrigger );
 
 			// With 19 turns this is the latest threshold in the mission, one turn after the
@@ -410,9 +410,9 @@ namespace PRIREREN.Scenarii
 			tree.AddSingleGoal( thirdTerritoryOwnershipTrigger );
 			// Regions 27 and 29 are joined first, then region 26 is added by
 			// finalSpecialObjective, so that all three regions count.
-			PermutativeAccomplishedGoalsTrigger allThreeTrigger = new PermutativeAccomplishedGoalsTrigger( secondTerritoryOwnershipTrigger, thirdTerritoryOwnershipTrigger, true, false, true, true );
+			CombinativeAccomplishedGoalsTrigger allThreeTrigger = new CombinativeAccomplishedGoalsTrigger( secondTerritoryOwnershipTrigger, true, thirdTerritoryOwnershipTrigger, true, true, true, true );
 			tree.AddSingleGoal( allThreeTrigger );
-			PermutativeAccomplishedGoalsTrigger finalSpecialObjective = new PermutativeAccomplishedGoalsTrigger( firstTerritoryOwnershipTrigger, allThreeTrigger, true, false, true, true, condesXIIIErrorDialog );
+			CombinativeAccomplishedGoalsTrigger finalSpecialObjective = new CombinativeAccomplishedGoalsTrigger( firstTerritoryOwnershipTrigger, true, allThreeTrigger, true, true, true, true, condesXIIIErrorDialog );
 			tree.AddSingleGoal( finalSpecialObjective );
 
 			List<DialogDefinition> poquemonCanivalBurlesqueDialog = new List<DialogDefinition>();
