@@ -1297,7 +1297,7 @@ namespace PRIREREN.Scenarii
                     new CityDefenseConstructionEvent(66, CivilizationType.Perse, 6), 
                     true, 
                     perseScenario3Step1Goal30);
-            // Only the level 6 defence has an ID; ID 6 closes annex goal 1.
+            // Only the level 6 defence has an ID; ID 6 closes annex goal 0.
             perseScenario3Step1Goal30Real.SetParticularID(6);
             perseScenario3Step1.AddSingleGoal(perseScenario3Step1Goal30Real);
 
@@ -1432,7 +1432,7 @@ namespace PRIREREN.Scenarii
                     // region 66.
                     case 6:
 						markGoalAsTerminated(
-							_currentEnteringWindowDefinition.AnnexGoals[1],
+							_currentEnteringWindowDefinition.AnnexGoals[0],
 							true, 
 							boardRulesManager);
 							break;
