@@ -411,10 +411,9 @@ namespace PRIREREN.Scenarii
                 else
                     testAction &= ((playerAction as SpecialLocationItemRecuperationEvent).Recuperator == _recuperator) == _mustBeRecuperator;
 
-                // Assigned without OR, so a later non-matching recovery of any item clears an
-                // earlier success. The transition check below can then fire again on the next
-                // match.
-                _success = testAction;
+                // The OR keeps an earlier success, so a later non-matching recovery cannot undo
+                // it.
+                _success = _success || testAction;
                 if (!temp && _success)
                     return true;
             }
