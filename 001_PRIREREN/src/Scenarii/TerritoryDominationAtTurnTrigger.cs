@@ -91,9 +91,9 @@ namespace PRIREREN.Scenarii
  				
  			}
 	
-			// This ignores _persistant: _success is recomputed on every check and drops back to
-			// false whenever the condition fails. Before _turnNumber it is always false.
-			_success = ((boardRulesManager.BoardState.CurrentTurn >= _turnNumber) && ((_dominateForSuccess)?(bestChallenger==_owner):(bestChallenger!=_owner)));
+			// With _persistant set, a reached success is kept; otherwise _success is recomputed on every
+			// check and drops back to false whenever the condition fails. Before _turnNumber it is always false.
+			_success = (_persistant && oldSuccess) || ((boardRulesManager.BoardState.CurrentTurn >= _turnNumber) && ((_dominateForSuccess)?(bestChallenger==_owner):(bestChallenger!=_owner)));
 			
 			if ((!oldSuccess )&&(_success))
 				return true;
