@@ -220,13 +220,6 @@ namespace PRIREREN
                 return false;
             }
 
-            // Events flagged for a puzzle stop here with false, before the switch runs, so none of
-            // the cases below run for them in this method.
-            if (_puzzleGame)
-            {
-                return false;
-            }
-
             switch (_id)
             {
                 case (1):
@@ -1054,7 +1047,7 @@ namespace PRIREREN
             switch (_id)
             {
                 case (11): //Arson attack
-                    if (filledGauges < 3)
+                    if (filledGauges < 3 && _buildingsForEvent.Count > 0)
                     {
                         // On this branch _buildingsForEvent[0] must exist. That list is filled in
                         // ApplyIfPossible only when CanDestroyBuildingAtCity allowed it.

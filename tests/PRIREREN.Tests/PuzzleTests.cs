@@ -201,6 +201,20 @@ public class PuzzleTests
 	}
 
 	[Fact]
+	public void PuzzleEventDrawnOnTheBoardFindsItsRebelAndEmptyGaugesLeaveItAtOneHitPoint()
+	{
+		GameSingleton.Instance.StartScenarioFromID(0);
+		BoardRulesManager board = GameSingleton.Instance.BoardRulesManager;
+		StrategicEvent rebellion = StrategicEventInfo.Instance.GetEvent(28);
+
+		Assert.True(rebellion.HasPuzzleGame);
+		Assert.True(rebellion.ApplyIfPossible(board));
+		SubUnit rebel = rebellion.SubUnitAtRegion.Keys.Single();
+		rebellion.ApplyWithResults(board, 0);
+		Assert.Equal(1f, rebel.HitPoints);
+	}
+
+	[Fact]
 	public void EventPuzzleEndedByTheClockCountsOnlyTheFullGauges()
 	{
 		StrategicEvent strategicEvent = new StrategicEvent(99, 1, true,
