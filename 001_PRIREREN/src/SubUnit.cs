@@ -545,6 +545,7 @@ namespace PRIREREN
 
                 // Copied so that secondary effects can be appended without changing the effect
                 // list itself.
+                if (StrikeEffects != null)
                 foreach (Effect e in StrikeEffects)
                 {
                     effectExecutionList.Add(e);
