@@ -53,7 +53,7 @@ public class AAboutWnd : PRIRERENWindow {
 		touch_rect_.height = rect_.height;
 		// touch_rect_ is tested against Input.mousePosition, whose y grows upward, unlike the GUI
 		// rect_.
-		touch_rect_.y = Screen.height-rect_.height;
+		touch_rect_.y = Screen.height-rect_.y-rect_.height;
 
 		skin_ = Resources.Load("A2GUIResources/MenuIntroSkinTest") as GUISkin;
 
