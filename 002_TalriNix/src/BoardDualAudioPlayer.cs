@@ -89,6 +89,7 @@ public class BoardDualAudioPlayer : MonoBehaviour {
 		this.Ambiance.Stop();
 		
 		_on = false;
+		_freezed = false;
 	}
 
 	public void FreezePlaying()
