@@ -123,6 +123,10 @@ public class BoardVisual : VisualBase
     void createOverlayTexture() {
         PRIREREN.Logger.Log("createOverlayTexture");
         PRIREREN.Logger.Log("overlayTexture was " + _overlayTexture);
+        if (_overlayTexture != null) {
+            _overlayTexture.Release();
+            Destroy(_overlayTexture);
+        }
         if (QualitySettings.currentLevel == QualityLevel.Fantastic)
             _overlayTexture = new RenderTexture(1024, 1024, 0);
         else

@@ -57,6 +57,8 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 
         public bool Create() { return true; }
+
+        public void Release() { }
     }
 
     public class Shader : Object
