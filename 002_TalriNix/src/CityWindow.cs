@@ -918,6 +918,8 @@ public class CityWindow : PRIRERENWindow
         }
         else // Pas d'unité recrutable dans cette ville
         {
+            if (is_tutorial_ && buy_units_lock_)
+                GUI.enabled = true;
             GUI.Label(new Rect(panelWidth / 16, 0, panelWidth * 14 / 16, panelHeight * 4 / 5),
                        LocalizationManager.Instance.GetString(LocalizationID.ID_CITY_NO_RECRUITMENT_BUILDINGS),
                        AFontHelper.getStyle(AFontHelper.AFontFamily.Komica, 24, TextAnchor.MiddleCenter, Color.black, true, true));
