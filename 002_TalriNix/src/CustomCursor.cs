@@ -57,8 +57,8 @@ public class CustomCursor : MonoBehaviour
         // not hidden.
         Screen.showCursor = PRIREREN.SaveManager.Instance.HardwareCursor && !_hidden;
 
-        // The drawn cursor is used only in the editor with the hardware cursor off.
-        if (!_hidden && !PRIREREN.SaveManager.Instance.HardwareCursor && Application.isEditor)
+        // The drawn cursor is used whenever the hardware cursor is off.
+        if (!_hidden && !PRIREREN.SaveManager.Instance.HardwareCursor)
         {
             Screen.showCursor = false;
 
