@@ -66,9 +66,9 @@ public class FingerMouse : MonoBehaviour
                 {
                     // Getting farther
                     desiredDistanceRatio = camera_controller_.NormalizedDistance + (1.0f - fingerMagnitudeRatio);
-                    // Zooming out is amplified: from 0.5 with ratio 0.9 the target is 0.6 times
-                    // 1.4, 0.84, capped at 1.
-                    desiredDistanceRatio *= 1.4f;      
+                    // Zooming out is amplified: from 0.5 with ratio 0.9 the target is 0.5 plus 0.1
+                    // times 1.4, 0.64, capped at 1.
+                    desiredDistanceRatio = camera_controller_.NormalizedDistance + (desiredDistanceRatio - camera_controller_.NormalizedDistance) * 1.4f;      
 
                     if (desiredDistanceRatio > 1.0f) desiredDistanceRatio = 1.0f;
                 }
@@ -78,9 +78,9 @@ public class FingerMouse : MonoBehaviour
                     desiredDistanceRatio = camera_controller_.NormalizedDistance - (fingerMagnitudeRatio-1.0f);
                     if ( desiredDistanceRatio < 0 ) 
 						desiredDistanceRatio = 0;
-                    // Scaling after the clamp shrinks every zoom-in target: from 0.5 with ratio
-                    // 1.1 it becomes 0.4 times 0.6, 0.24.
-                    desiredDistanceRatio *= 0.6f;      
+                    // Zooming in is damped: from 0.5 with ratio 1.1 the target is 0.5 minus 0.1
+                    // times 0.6, 0.44.
+                    desiredDistanceRatio = Mathf.Max(0.0f, camera_controller_.NormalizedDistance - (fingerMagnitudeRatio - 1.0f) * 0.6f);      
                 }
 
                 camera_controller_.RequestDistancePercent(desiredDistanceRatio);
