@@ -336,8 +336,8 @@ public class GameSingleton
 
 					// This is counted as a fast battle win when whichever side the CPU drove ended
 					// with its unit dead.
-					if ((rm.AttackerIsCPU && rm.Attacker.IsDeadUnit) ||
-					    (rm.DefenderIsCPU && rm.Defender.IsDeadUnit))
+					if (rm != null && ((rm.AttackerIsCPU && rm.Attacker.IsDeadUnit) ||
+					    (rm.DefenderIsCPU && rm.Defender.IsDeadUnit)))
 						TalriNix.SDK.Utils.Analytics.track("FastBattleWin");
 
 					GameObject o = new GameObject();
