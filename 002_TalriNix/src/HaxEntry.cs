@@ -21,8 +21,8 @@ public class HaxEntry : MonoBehaviour
 
     void OnGUI()
     {
-        // Only key releases that carry a printable character extend the buffer.
-        if (Event.current.rawType == EventType.KeyUp && Event.current.character != '\0')
+        // Only key presses that carry a printable character extend the buffer.
+        if (Event.current.rawType == EventType.KeyDown && Event.current.character != '\0')
         {
             _cheatString += Event.current.character;
             // Keeps only the last 20 typed characters, so every sequence must be 20 characters or

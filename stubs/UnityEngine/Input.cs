@@ -62,7 +62,7 @@ namespace UnityEngine
         /// <summary>Host API: the key goes down in the next frame (and comes up in the one after).</summary>
         public static void SetKeyDown(KeyCode key) { s_SetKeys.Add(key); }
 
-        /// <summary>Host API: text typed in the next frame (inputString, and a KeyDown and a KeyUp GUI event a character).</summary>
+        /// <summary>Host API: text typed in the next frame (inputString, and a KeyDown GUI event with each character and a KeyUp without it).</summary>
         public static void TypeText(string text) { s_SetText += text; }
 
         /// <summary>Host API: the mouse (screen point, y up) for the next frame; down = left button held.
@@ -114,7 +114,7 @@ namespace UnityEngine
             s_Touches = new Touch[0];
         }
 
-        /// <summary>The GUI events of this frame: KeyDown for keys gone down, KeyDown then KeyUp for each typed character, KeyUp for keys released.</summary>
+        /// <summary>The GUI events of this frame: KeyDown for keys gone down, KeyDown with the character then a KeyUp without it for each typed character, as the engine gives them, KeyUp for keys released.</summary>
         internal static List<Event> KeyEvents()
         {
             List<Event> events = new List<Event>();
@@ -123,7 +123,7 @@ namespace UnityEngine
             foreach (char c in s_InputString)
             {
                 events.Add(new Event { type = EventType.KeyDown, character = c });
-                events.Add(new Event { type = EventType.KeyUp, character = c });
+                events.Add(new Event { type = EventType.KeyUp });
             }
             foreach (KeyCode k in s_Up)
                 if (k != KeyCode.Mouse0) events.Add(new Event { type = EventType.KeyUp });
