@@ -132,7 +132,7 @@ public class MissionClearedWindow : PRIRERENWindow
 				splashWidth = _height * _heightContent;
 				// The splash keeps a 500:254 aspect ratio, e.g. 392 wide gives about 199 high.
 				splashHeight = splashWidth * 254 / 500;
-				Rect splashRect = GUILayoutUtility.GetRect(splashHeight,splashWidth);
+				Rect splashRect = GUILayoutUtility.GetRect(splashWidth,splashHeight);
 				splashRect.x = _height * 0.09391434f;
 				GUI.DrawTexture(splashRect, splashImage);
 				
