@@ -22,8 +22,11 @@ public class StandardInfoPopUp : PRIRERENWindow
 	{
 		allowDisplay();
 		// Start runs after a SetTextToDisplay call made in the same frame as AddComponent,
-		// overwriting that text.
-		this._text = TalriNix.SDK.Strings.getProperty("YC-T-73");
+		// so the default only fills a text that has not been set.
+		if (this._text == null)
+		{
+			this._text = TalriNix.SDK.Strings.getProperty("YC-T-73");
+		}
 		this._skin = this._assetHolder.StandardPopupSkin;
 		// Five width bands pick the scale, e.g. 400x256 becomes 880x563 above 1900 pixels.
 		if (Screen.width > 1900)
