@@ -61,17 +61,23 @@ namespace TalriNix.SDK
 		
 		
 		/// <summary>
-		/// getQuantity and show skip the editor and initialization checks that the other methods
-		/// make.
+		/// getQuantity and show return without a native call in the editor or before
+		/// initialization.
 		/// </summary>
 		public static int getQuantity(bool total)
 		{
+			if(Application.isEditor) return 0;
+			if(!Core.initialized()) return 0;
+			if(!initialized_) return 0;
 			return Natives.serverArticlesGetQuantity(0, total);
 		}
 		
 		
 		public static void show()
 		{
+			if(Application.isEditor) return;
+			if(!Core.initialized()) return;
+			if(!initialized_) return;
 			Natives.serverArticleShow(0);
 		}
 	}
