@@ -34,13 +34,13 @@ namespace TalriNix.SDK
 			TextAsset file = Resources.Load("A2GUIResources/" + SDK_STRINGS_FILE_NAME) as TextAsset;
 			TextReader text_reader = new StreamReader(new MemoryStream(file.bytes));
 			try {
-				// The loop ends only through an exception: ReadLine returns null at end of file
-				// and line.Split then throws. A line without ":=", or a repeated key, ends reading
-				// early too, and every line after it is lost.
-				while(true) {
-					string line = text_reader.ReadLine();
+				// The loop ends when ReadLine returns null at end of file. A line without ":=",
+				// or with an empty value, is skipped, and a repeated key keeps its last value.
+				string line;
+				while((line = text_reader.ReadLine()) != null) {
 					string[] def = line.Split(new string[] { ":=" }, StringSplitOptions.RemoveEmptyEntries);
-					sdk_strings_.Add(def[0].Trim(), def[1].Trim());
+					if(def.Length < 2) continue;
+					sdk_strings_[def[0].Trim()] = def[1].Trim();
 				}
 			} catch(Exception) {
 			}
