@@ -49,6 +49,7 @@ public class TokenVisual : MonoBehaviour {
 		Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 		RaycastHit hit = new RaycastHit();
 		if (_dragConstraint.Raycast(ray, out hit, Mathf.Infinity)) {
+			_uv = hit.textureCoord;
 			if (Clicked != null) {
 				Clicked(hit.textureCoord);
 			}
