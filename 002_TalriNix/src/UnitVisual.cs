@@ -231,10 +231,11 @@ public class UnitVisual : VisualBase
     {
         if( timer_ > 0.0f )
         {
-            // Subtracts total elapsed time since the lock, not time since the last call, so a
-            // later release can clear the lock sooner than a second.
+            // Subtracts the real time elapsed since the previous check; a release is ignored only
+            // while time remains on the lock.
             timer_ -= Time.realtimeSinceStartup - timer_start_time_;
-            return;
+            timer_start_time_ = Time.realtimeSinceStartup;
+            if( timer_ > 0.0f ) return;
         }
 		
         if (gui_manager_.IsTouchLocked) return;
