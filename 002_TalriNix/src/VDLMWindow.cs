@@ -66,8 +66,7 @@ public class VDLMWindow : PRIRERENWindow
 			scale_ = 2.1f;
 			AFontHelper.scale_factor = 18;
 		}
-		
-		if (Screen.width > 1400)
+		else if (Screen.width > 1400)
 		{
 			scale_ = 1.6f;
 			AFontHelper.scale_factor = 10;
@@ -111,8 +110,7 @@ public class VDLMWindow : PRIRERENWindow
 		if (Screen.width > 1900) {
 			AFontHelper.scale_factor = 18;
 		}
-		
-		if (Screen.width > 1400)
+		else if (Screen.width > 1400)
 		{
 			AFontHelper.scale_factor = 10;
 		}
