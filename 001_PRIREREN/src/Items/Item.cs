@@ -417,11 +417,11 @@ namespace PRIREREN.Items
 				hve.AddSelector(new LineNumberSelector(2, true));
 				AddManualUseEffect(hve);
 				
-				PowerPointVariationEffect aaa = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), false, false, false);
-				PerSubUnitClassSelector bbb = new PerSubUnitClassSelector();
-				bbb.AddUnitClass(typeof(Infanterie));
-				aaa.AddSelector(bbb);
-				AddManualUseEffect(aaa);
+				PowerPointVariationEffect ppve = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), false, false, false);
+				PerSubUnitClassSelector psel3 = new PerSubUnitClassSelector();
+				psel3.AddUnitClass(typeof(Infanterie));
+				ppve.AddSelector(psel3);
+				AddManualUseEffect(ppve);
 				break;
 				
 			case 29:
@@ -445,11 +445,11 @@ namespace PRIREREN.Items
 				hve3.AddSelector(new RandomSubUnitSelector());
 				AddManualUseEffect(hve3);
 				
-				PowerPointVariationEffect aaa2 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[1]), false, false, false);
-				PerSubUnitClassSelector bbb2 = new PerSubUnitClassSelector();
-				bbb2.AddUnitClass(typeof(Hero));
-				aaa2.AddSelector(bbb2);
-				AddManualUseEffect(aaa2);
+				PowerPointVariationEffect ppve2 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[1]), false, false, false);
+				PerSubUnitClassSelector psel4 = new PerSubUnitClassSelector();
+				psel4.AddUnitClass(typeof(Hero));
+				ppve2.AddSelector(psel4);
+				AddManualUseEffect(ppve2);
 				break;
 				
 			case 34:
@@ -469,11 +469,11 @@ namespace PRIREREN.Items
 			case 37:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				PowerPointVariationEffect aaa3 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), false, false, false);
-				PerSubUnitClassSelector bbb3 = new PerSubUnitClassSelector();
-				bbb3.AddUnitClass(typeof(Mythique));
-				aaa3.AddSelector(bbb3);
-				AddManualUseEffect(aaa3);
+				PowerPointVariationEffect ppve3 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), false, false, false);
+				PerSubUnitClassSelector psel5 = new PerSubUnitClassSelector();
+				psel5.AddUnitClass(typeof(Mythique));
+				ppve3.AddSelector(psel5);
+				AddManualUseEffect(ppve3);
 				break;
 				
 			case 39:
@@ -491,19 +491,19 @@ namespace PRIREREN.Items
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
 				// The count check still requires one parameter, but the amount is fixed at 30 and
 				// the parameter's value is never read.
-				PowerPointVariationEffect aaa4 = new PowerPointVariationEffect(30, false, false, false);
+				PowerPointVariationEffect ppve4 = new PowerPointVariationEffect(30, false, false, false);
 				WoundedSubUnitsSelector wsel = new WoundedSubUnitsSelector();
 				
-				aaa4.AddSelector(wsel);
-				AddManualUseEffect(aaa4);
+				ppve4.AddSelector(wsel);
+				AddManualUseEffect(ppve4);
 				break;
 				
 			case 41:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				PowerPointVariationEffect aaa5 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), true, false, false);
+				PowerPointVariationEffect ppve5 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), true, false, false);
 				
-				AddManualUseEffect(aaa5);
+				AddManualUseEffect(ppve5);
 				break;
 				
 			case 42:
@@ -556,10 +556,10 @@ namespace PRIREREN.Items
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
 				HealthVariationEffect hve10 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
-				PerSubUnitClassSelector bbb4 = new PerSubUnitClassSelector();
-				bbb4.AddUnitClass(typeof(Infanterie));
-				bbb4.AddUnitClass(typeof(Assassin));
-				hve10.AddSelector(bbb4);
+				PerSubUnitClassSelector psel6 = new PerSubUnitClassSelector();
+				psel6.AddUnitClass(typeof(Infanterie));
+				psel6.AddUnitClass(typeof(Assassin));
+				hve10.AddSelector(psel6);
 				AddManualUseEffect(hve10);
 				break;
 				
