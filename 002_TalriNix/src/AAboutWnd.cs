@@ -57,7 +57,7 @@ public class AAboutWnd : PRIRERENWindow {
 
 		skin_ = Resources.Load("A2GUIResources/MenuIntroSkinTest") as GUISkin;
 
-		if((int)SaveManager.Instance.LocaleID == 1038)//russian
+		if(SaveManager.Instance.LocaleID == PRIREREN.Enums.LocaleID.Russian)
 		{
 			TextAsset ta = Resources.Load("A2GUIResources/About_ru") as TextAsset;
 			text_ = ta.text;
