@@ -53,11 +53,10 @@ public class FingerMouse : MonoBehaviour
             if (Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved)
             {
                 go_ = null;
-                Vector2 prev_dist = Input.GetTouch(0).position - Input.GetTouch(1).position;
-                // Despite the names, this is the earlier gap and prev_dist the current one, so the
-                // ratio is below 1 when fingers spread.
-                Vector2 dist = (Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition) - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
-				float fingerMagnitudeRatio = prev_dist.magnitude / dist.magnitude;
+                Vector2 cur_dist = Input.GetTouch(0).position - Input.GetTouch(1).position;
+                // The gap of the frame before, so the ratio is below 1 when the fingers close.
+                Vector2 prev_dist = (Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition) - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
+				float fingerMagnitudeRatio = cur_dist.magnitude / prev_dist.magnitude;
 
                 float desiredDistanceRatio = 0;
 
