@@ -155,10 +155,10 @@ public class EventInteractionManager : PuzzleInteractionManager
         GUI.BeginGroup(new Rect((Screen.width - width) / 2, (Screen.height - height) / 2, width, height));
         float eventElementWidth = width * 11 / 64f;
         float eventElementHeight = height * 10 / 256f;
-        // Whole seconds remaining, despite the name. With 75.4 left this gives 75, shown as
-        // "01:15"; a negative value shows with minus signs until the loss is processed.
-        int minute = (int)_countdownValue;
-        string timeString = string.Format("{0:00}:{1:00}", minute / 60, minute % 60);
+        // Whole seconds remaining. With 75.4 left this gives 75, shown as "01:15"; a negative
+        // value shows with minus signs until the loss is processed.
+        int seconds = (int)_countdownValue;
+        string timeString = string.Format("{0:00}:{1:00}", seconds / 60, seconds % 60);
         GUI.Label(new Rect(width * 0.044f, height * 0.588f, eventElementWidth, eventElementHeight),
             timeString, _assetHolder.EventInterfaceSkin.GetStyle("EventTimeLeft"));
         string eventName = LocalizationManager.Instance.GetString("Events/" + this._event.ID + "/Name", MapInfo.Instance.GetRegionName(24));
