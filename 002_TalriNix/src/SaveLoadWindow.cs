@@ -112,16 +112,15 @@ public class SaveLoadWindow : PRIRERENWindow {
             // height.
             int _div_width = divUnitSaveContainer_height * _skin.GetStyle("SaveClickableZone").normal.background.width / _skin.GetStyle("SaveClickableZone").normal.background.height;
 
-            bool nothingDisplayed = false;
+            bool lineDisplayed = false;
 
             // Draws six lines, or fewer when fewer headers remain past the list position.
             for (int i = 0; i < (nbClickableLines + _savesListPosition < _currentIndexList.Count ? nbClickableLines : _currentIndexList.Count - _savesListPosition); i++) {
                 // Autosaves are hidden in save mode, so their slots stay empty and cannot be
                 // overwritten from this list.
                 if (!_saveMode || !_currentIndexList[i + _savesListPosition].AutoSave) {
-                    // Despite its name, true means at least one line was drawn; false shows the
-                    // empty-list message.
-                    nothingDisplayed = true;
+                    // False after the loop shows the empty-list message.
+                    lineDisplayed = true;
                     GUI.BeginGroup(new Rect(0, divUnitSaveContainer_height * i, _div_width, divUnitSaveContainer_height));
                     // Headers are compared by reference, so the selection must be an object taken
                     // from this list.
@@ -166,7 +165,7 @@ public class SaveLoadWindow : PRIRERENWindow {
                     GUI.EndGroup();
                 }
             }
-            if (!nothingDisplayed) {
+            if (!lineDisplayed) {
                 GUI.Label(new Rect(0, 0, savesList_width, savesList_height), LocalizationManager.Instance.GetString(LocalizationID.ID_SAVELOAD_WINDOW_NO_SAVES), AFontHelper.getStyle(AFontHelper.AFontFamily.Dalek, 20, TextAnchor.MiddleCenter, Color.black, true, true));
             }
         }
