@@ -57,7 +57,7 @@ namespace PRIREREN.Scenarii
 			}
 
 			//We add a CPU army in the capital of each Civilization that has no player
-			PRIREREN.Enums.CivilizationType[] civCPU = (CivilizationType[])new CivilizationType[5] { CivilizationType.Rome, CivilizationType.Egypte, CivilizationType.Carthage, CivilizationType.Grece, CivilizationType.Perse };
+			PRIREREN.Enums.CivilizationType[] civCPU = new CivilizationType[5] { CivilizationType.Rome, CivilizationType.Egypte, CivilizationType.Carthage, CivilizationType.Grece, CivilizationType.Perse };
 			// Only civilizations with no player get an enemy army in their capital, so claimed
 			// capitals stay free.
 			foreach (CivilizationType civ in civCPU)
@@ -101,7 +101,7 @@ namespace PRIREREN.Scenarii
 
             // The restrictor is added to both the new and the loaded step with the same argument
             // 2.
-            step.AddRestrictor(new ScenarioRestrictor((ScenarioEvent)new StrategicEventPullingEvent(2)));
+            step.AddRestrictor(new ScenarioRestrictor(new StrategicEventPullingEvent(2)));
 			AddScenarioStep(step);
 		}
 		public ScenarioTresorDeGuerre(XmlNode currentNode)
@@ -130,7 +130,7 @@ namespace PRIREREN.Scenarii
             victConditions.Add(new CivilizationWipedTrigger(humanCiv, false, false));
     	    step.AddDefeatConditionORList(victConditions);
 
-            step.AddRestrictor(new ScenarioRestrictor((ScenarioEvent)new StrategicEventPullingEvent(2)));
+            step.AddRestrictor(new ScenarioRestrictor(new StrategicEventPullingEvent(2)));
 		    AddScenarioStep(step);
 		}
 		/// <summary>
