@@ -413,11 +413,11 @@ namespace PRIREREN.Items
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
 				// For this ID, parameter 0 holds the power-point amount and parameter 1 holds the
 				// health amount. Both must fit in Int16, from -32768 to 32767, or parsing throws.
-				HealthVariationEffect hve = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[1]), true, false);
+				HealthVariationEffect hve = new HealthVariationEffect(Int16.Parse(additionnalParameters[1]), true, false);
 				hve.AddSelector(new LineNumberSelector(2, true));
 				AddManualUseEffect(hve);
 				
-				PowerPointVariationEffect ppve = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), false, false, false);
+				PowerPointVariationEffect ppve = new PowerPointVariationEffect(Int16.Parse(additionnalParameters[0]), false, false, false);
 				PerSubUnitClassSelector psel3 = new PerSubUnitClassSelector();
 				psel3.AddUnitClass(typeof(Infanterie));
 				ppve.AddSelector(psel3);
@@ -427,7 +427,7 @@ namespace PRIREREN.Items
 			case 29:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				HealthVariationEffect hve2 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
+				HealthVariationEffect hve2 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), true, false);
 				hve2.AddSelector(new LineNumberSelector(-1, true));
 				AddManualUseEffect(hve2);
 				break;
@@ -441,11 +441,11 @@ namespace PRIREREN.Items
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
 				// The parameter order differs from case 26: here parameter 0 is health and
 				// parameter 1 is power points.
-				HealthVariationEffect hve3 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
+				HealthVariationEffect hve3 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), true, false);
 				hve3.AddSelector(new RandomSubUnitSelector());
 				AddManualUseEffect(hve3);
 				
-				PowerPointVariationEffect ppve2 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[1]), false, false, false);
+				PowerPointVariationEffect ppve2 = new PowerPointVariationEffect(Int16.Parse(additionnalParameters[1]), false, false, false);
 				PerSubUnitClassSelector psel4 = new PerSubUnitClassSelector();
 				psel4.AddUnitClass(typeof(Hero));
 				ppve2.AddSelector(psel4);
@@ -469,7 +469,7 @@ namespace PRIREREN.Items
 			case 37:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				PowerPointVariationEffect ppve3 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), false, false, false);
+				PowerPointVariationEffect ppve3 = new PowerPointVariationEffect(Int16.Parse(additionnalParameters[0]), false, false, false);
 				PerSubUnitClassSelector psel5 = new PerSubUnitClassSelector();
 				psel5.AddUnitClass(typeof(Mythique));
 				ppve3.AddSelector(psel5);
@@ -479,7 +479,7 @@ namespace PRIREREN.Items
 			case 39:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				HealthVariationEffect hve4 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
+				HealthVariationEffect hve4 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), true, false);
 				PerSubUnitClassSelector psel2 = new PerSubUnitClassSelector();
 				psel2.AddUnitClass(typeof(Pretre));
 				hve4.AddSelector(psel2);
@@ -501,7 +501,7 @@ namespace PRIREREN.Items
 			case 41:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				PowerPointVariationEffect ppve5 = new PowerPointVariationEffect((int)Int16.Parse(additionnalParameters[0]), true, false, false);
+				PowerPointVariationEffect ppve5 = new PowerPointVariationEffect(Int16.Parse(additionnalParameters[0]), true, false, false);
 				
 				AddManualUseEffect(ppve5);
 				break;
@@ -509,7 +509,7 @@ namespace PRIREREN.Items
 			case 42:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				HealthVariationEffect hve5 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
+				HealthVariationEffect hve5 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), true, false);
 				hve5.AddSelector(new LineNumberSelector(1, true));
 				AddManualUseEffect(hve5);
 				break;
@@ -517,7 +517,7 @@ namespace PRIREREN.Items
 			case 43:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				HealthVariationEffect hve6 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
+				HealthVariationEffect hve6 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), true, false);
 				hve6.AddSelector(new WeakestSubUnitSelector());
 				AddManualUseEffect(hve6);
 				break;
@@ -527,9 +527,9 @@ namespace PRIREREN.Items
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
 				// The same amount is applied to both lines through two separate effects, so each
 				// line receives it once.
-				HealthVariationEffect hve701 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), false, false);
+				HealthVariationEffect hve701 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), false, false);
 				hve701.AddSelector(new LineNumberSelector(0, true));
-				HealthVariationEffect hve702 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), false, false);
+				HealthVariationEffect hve702 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), false, false);
 				hve702.AddSelector(new LineNumberSelector(1, true));
 				
 				AddManualUseEffect(hve701);
@@ -539,7 +539,7 @@ namespace PRIREREN.Items
 			case 45:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				HealthVariationEffect hve8 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
+				HealthVariationEffect hve8 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), true, false);
 				hve8.AddSelector(new LineNumberSelector(-1, true));
 				AddManualUseEffect(hve8);
 				break;
@@ -547,7 +547,7 @@ namespace PRIREREN.Items
 			case 46:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				HealthVariationEffect hve9 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
+				HealthVariationEffect hve9 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), true, false);
 				hve9.AddSelector(new HightestPowerValueUnitSelector(true));
 				AddManualUseEffect(hve9);
 				break;
@@ -555,7 +555,7 @@ namespace PRIREREN.Items
 			case 47:
 				if(additionnalParameters.Count != 1)
 					throw new Exception("[Item] corrupted additionnal parameters list for parametric creation of item " + _itemID);
-				HealthVariationEffect hve10 = new HealthVariationEffect((float)Int16.Parse(additionnalParameters[0]), true, false);
+				HealthVariationEffect hve10 = new HealthVariationEffect(Int16.Parse(additionnalParameters[0]), true, false);
 				PerSubUnitClassSelector psel6 = new PerSubUnitClassSelector();
 				psel6.AddUnitClass(typeof(Infanterie));
 				psel6.AddUnitClass(typeof(Assassin));
