@@ -75,11 +75,11 @@ public class FingerMouse : MonoBehaviour
                 {
                     // Getting nearer
                     desiredDistanceRatio = camera_controller_.NormalizedDistance - (fingerMagnitudeRatio-1.0f);
-                    if ( desiredDistanceRatio < 0 ) 
-						desiredDistanceRatio = 0;
                     // Zooming in is damped: from 0.5 with ratio 1.1 the target is 0.5 minus 0.1
                     // times 0.6, 0.44.
-                    desiredDistanceRatio = Mathf.Max(0.0f, camera_controller_.NormalizedDistance - (fingerMagnitudeRatio - 1.0f) * 0.6f);      
+                    desiredDistanceRatio = camera_controller_.NormalizedDistance + (desiredDistanceRatio - camera_controller_.NormalizedDistance) * 0.6f;      
+                    if ( desiredDistanceRatio < 0 ) 
+						desiredDistanceRatio = 0;
                 }
 
                 camera_controller_.RequestDistancePercent(desiredDistanceRatio);
