@@ -1456,8 +1456,9 @@ namespace PRIREREN
 				}
 				
 				// Levels below zero never desert. Emptied lists are removed from the table, so the
-				// highest level present always has subunits left; no level at all ends the loop.
-				if (_maxDesertionLvl < 0 || _desertionLevelToSubunits[_maxDesertionLvl].Count == 0)
+				// highest level present always has subunits left; with no level left the maximum
+				// stays int.MinValue, which ends the loop.
+				if (_maxDesertionLvl < 0)
 				{
 					//none possible subunit is to be deleted: we want to prevent endless loop and conserve money.
 					break;
