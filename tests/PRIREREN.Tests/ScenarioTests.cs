@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.Xml;
 using PRIREREN;
 using PRIREREN.Enums;
 using PRIREREN.Scenarii;
@@ -69,5 +71,23 @@ public class ScenarioTests
 		Assert.True(step.Success);
 		Assert.Equal(1, doneChecks);
 		Assert.False(step.Failure);
+	}
+
+	[Fact]
+	public void SavedStepReadsBackItsMissionsStepDoneButNoDelegateFromOutsideTheGame()
+	{
+		GameSingleton.Instance.StartScenarioFromID(0);
+		XmlDocument save = new XmlDocument();
+		save.AppendChild(save.CreateElement("save"));
+		ScenariiManager.Instance.Scenario.StaticXMLConvert(save, save.DocumentElement);
+		XmlNode missionStep = save.SelectSingleNode("//step[step_done]");
+		Assert.NotNull(new ScenarioStep(missionStep).step_done);
+
+		// A step_done written from this assembly's own lambda is no method of the game's.
+		ScenarioStep step = new ScenarioStep();
+		step.step_done = () => true;
+		save.DocumentElement.RemoveAll();
+		step.StaticXMLConvert(save, save.DocumentElement);
+		Assert.Throws<SerializationException>(() => new ScenarioStep(save.DocumentElement.FirstChild));
 	}
 }

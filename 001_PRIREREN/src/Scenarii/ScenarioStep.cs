@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Xml;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using static PRIREREN.Scenarii.Scenario;
 
@@ -266,6 +268,7 @@ namespace PRIREREN.Scenarii
                 byte[] step_done_bytes = Convert.FromBase64String(step_done_node.InnerText);
                 MemoryStream mem = new MemoryStream(step_done_bytes);
                 BinaryFormatter bin = new BinaryFormatter();
+                bin.Binder = new StepDoneBinder();
                 step_done_ = (Func<bool>)bin.Deserialize(mem);
                 mem.Close();
                 mem.Dispose();
@@ -748,6 +751,27 @@ namespace PRIREREN.Scenarii
                 throw new Exception("[ScenarioStep] " + goal_type_name + " is not a recognized goal type");
             }
             return goal_object;
+        }
+
+        /// <summary>
+        /// A saved step_done holds a delegate to one of the game's own methods: the binder lets the
+        /// formatter build the delegate's holders and the game's own classes, and refuses the rest.
+        /// </summary>
+        class StepDoneBinder : SerializationBinder
+        {
+            static readonly string[] _delegateHolders = { "System.DelegateSerializationHolder",
+                "System.DelegateSerializationHolder+DelegateEntry", "System.Reflection.MemberInfoSerializationHolder" };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                string assembly = new AssemblyName(assemblyName).Name;
+                if (!(assembly == "mscorlib" && Array.IndexOf(_delegateHolders, typeName) >= 0)
+                    && assembly != typeof(ScenarioStep).Assembly.GetName().Name)
+                {
+                    throw new SerializationException("[ScenarioStep] step_done may not hold a " + typeName);
+                }
+                return Type.GetType(typeName + ", " + assemblyName, true);
+            }
         }
 	}
 }
