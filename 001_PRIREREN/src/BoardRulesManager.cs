@@ -381,16 +381,6 @@ namespace PRIREREN
 			bool _answer = CanDropUnitToRegion(unit, destinationRegion) && ScenariiManager.Instance.Scenario.CheckRestrictorsForAuthorization(
 				new UnitDisplacementEvent (sourceRegion, destinationRegion, unit.Civilization, unit.SubUnits), !GetCurrentPlayer().CPUDriven);
 
-			// A granted move into region 30 hands region 37 to the current player: the owner is
-			// cleared first, then set again, so the owner update runs even when the player already
-			// held region 37. This happens inside a check, so asking whether a move into 30 is
-			// possible already changes ownership.
-			if (_answer && destinationRegion == 30) 
-			{
-				BoardState.RemoveOwner(37);
-				BoardState.UpdateOwner(37, BoardState.CurrentPlayer.Civilization);
-			}
-
 			return _answer;
 		}
 
@@ -487,6 +477,14 @@ namespace PRIREREN
 			
 			if (CanMoveUnitToRegion(unitToMove, _unitSource, regionID))
 			{	
+				// A granted move into region 30 hands region 37 to the current player: the owner is
+				// cleared first, then set again, so the owner update runs even when the player already
+				// held region 37.
+				if (regionID == 30) 
+				{
+					BoardState.RemoveOwner(37);
+					BoardState.UpdateOwner(37, BoardState.CurrentPlayer.Civilization);
+				}
 				// Movement points are spent only when the unit really changes region.
 				if (regionID != _unitSource)
 				{

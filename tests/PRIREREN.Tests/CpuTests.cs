@@ -4,6 +4,7 @@ using PRIREREN.Enums;
 using PRIREREN.IA;
 using PRIREREN.RuleManagers;
 using PRIREREN.Scenarii;
+using PRIREREN.SubUnits;
 using Xunit;
 
 /// <summary>
@@ -101,6 +102,34 @@ public class CpuTests
 		finally
 		{
 			TopCPUController.Instance.AIEnabled = true;
+			GameSingleton.Instance.FightAutoSolved -= solved;
+		}
+	}
+
+	[Fact]
+	public void ComputerAskingWhereAnArmyMayGoChangesNoOwnerAndOnlyAMoveIntoRegion30TakesRegion37()
+	{
+		GameSingleton.FightAutoSolvedHandler solved;
+		BoardRulesManager board = startBoard(out solved, CivilizationType.Egypte);
+		try
+		{
+			Army army = new Army("test", CivilizationType.Rome);
+			army.AddSubUnit(new Infanterie(CivilizationType.Rome));
+			foreach (int region in new[] { 24, 30 })
+				if (board.GetUnitForRegion(region) != null)
+					board.BoardState.RemoveUnit(board.GetUnitForRegion(region));
+			board.BoardState.AddUnit(army, 24);
+			Player before = board.BoardState.OwnerForRegion(37);
+
+			// The computer's influence map asks this of every army, its own or another's.
+			Assert.True(board.CanMoveUnitToRegion(army, 24, 30));
+			Assert.Same(before, board.BoardState.OwnerForRegion(37));
+
+			Assert.True(board.MoveUnit(army, 30));
+			Assert.Equal(CivilizationType.Rome, board.BoardState.OwnerForRegion(37).Civilization);
+		}
+		finally
+		{
 			GameSingleton.Instance.FightAutoSolved -= solved;
 		}
 	}
