@@ -1196,10 +1196,10 @@ public class FightingInteractionManager : PuzzleInteractionManager
 	
 	private void turnEnded()
 	{
-		// PlayingUnit is still the side that has just played: when that is a CPU or the remote
-		// player, the local player plays next. It is passed to DoNextTurn and used as InteractionEnabled.
-		bool playerTurn = (this._ruleManager.PlayingUnit == this._ruleManager.Attacker && (this._ruleManager.AttackerIsCPU || MultiPlayer.Instance.WasClient)) ||
-						  (this._ruleManager.PlayingUnit == this._ruleManager.Defender && ((this._ruleManager.DefenderIsCPU || MultiPlayer.Instance.WasServer || MultiPlayer.Instance.PlayVSBot)));
+		// The local player plays next unless the side to play next (the same side again after a
+		// replay) is a CPU or the remote player. It is passed to DoNextTurn and used as InteractionEnabled.
+		bool playerTurn = !((this._ruleManager.NextPlayingUnit == this._ruleManager.Attacker && (this._ruleManager.AttackerIsCPU || MultiPlayer.Instance.WasClient)) ||
+						  (this._ruleManager.NextPlayingUnit == this._ruleManager.Defender && ((this._ruleManager.DefenderIsCPU || MultiPlayer.Instance.WasServer || MultiPlayer.Instance.PlayVSBot))));
 		
 		if (this._ruleManager.FirstStrikeDone)
 		{

@@ -92,6 +92,12 @@ public class PuzzleSceneTests
 		Assert.False(player.SubUnits[0].CanStrike);
 		waitForPlayer();
 
+		// A strike with a replay that an effect gave: the grid opens again for the player's next move.
+		player.AddReplayForPuzzle();
+		player.SubUnits[0].SetPowerPoints(player.SubUnits[0].MaxPowerPoints);
+		fight.DoMove(new PuzzleState.StrikeMove());
+		waitForPlayer();
+
 		PuzzleState.SwapMove swap = fight.State.GetPossibleMoves()[0];
 		PuzzleState.Move played = null;
 		fight.MoveDone += move => played = move;

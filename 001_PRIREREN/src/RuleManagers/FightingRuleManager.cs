@@ -164,6 +164,15 @@ namespace PRIREREN.RuleManagers
       get { return _firstStrikeDone; }
     }
 
+    /// <summary>
+    /// The side that plays the next turn: the waiting one once the turn is handed over, else the
+    /// playing one again (a replay).
+    /// </summary>
+    public Unit NextPlayingUnit
+    {
+      get { return _handOver ? waitingUnit : _playingUnit; }
+    }
+
     Unit waitingUnit
     {
       get { return _playingUnit == _attacker ? _defender : _attacker; }
