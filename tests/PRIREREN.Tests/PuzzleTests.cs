@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PRIREREN;
+using PRIREREN.Effects;
 using PRIREREN.Enums;
 using PRIREREN.RuleManagers;
 using PRIREREN.Scenarii;
@@ -99,6 +100,21 @@ public class PuzzleTests
 		Assert.Equal(expectedStrike.Strikes.SelectMany(kv => kv.Value.Select(hit => kv.Key.Name + ">" + expectedDefender.SubUnits.IndexOf(hit.Key) + ":" + hit.Value)), hits);
 		Assert.Equal(expectedDefender.SubUnits.Where(su => !su.IsDead).Select(su => su.HitPoints), defender.SubUnits.Select(su => su.HitPoints));
 		Assert.False(infantry.CanStrike);
+	}
+
+	[Fact]
+	public void PowerPointsVariedInPercentsAreAddedOrSetAsAShareOfTheCurrentOnes()
+	{
+		GameSingleton.Instance.Reset(); // the sub-units' tables are loaded
+		Infanterie added = new Infanterie(CivilizationType.Rome), set = new Infanterie(CivilizationType.Rome);
+		added.SetPowerPoints(4);
+		set.SetPowerPoints(4);
+
+		new PowerPointVariationEffect(50, false, true, false).Commit(army(CivilizationType.Rome, added), null, null);
+		new PowerPointVariationEffect(50, false, true, true).Commit(army(CivilizationType.Rome, set), null, null);
+
+		Assert.Equal(6f, added.CurrentPowerPoints);
+		Assert.Equal(2f, set.CurrentPowerPoints);
 	}
 
 	[Fact]

@@ -72,17 +72,18 @@ namespace PRIREREN.Effects {
                 //add/set power points
                 foreach (SubUnit sub in targetList) {
                     if (_setInsteadOfAdd == false) {
-                        // In add mode with percents, the current points are scaled, not
-                        // incremented: 40 PP at value 50 gives 20, and at 150 gives 60.
+                        // In add mode with percents, that share of the current points is added:
+                        // 40 PP at value 50 gives 60, and at -50 gives 20.
                         if (_usePercents) {
-                            sub.SetPowerPoints((sub.CurrentPowerPoints * _powerPointVariationValue) / 100f);
+                            sub.SetPowerPoints((sub.CurrentPowerPoints * (100 + _powerPointVariationValue)) / 100f);
                         }//percents
                         else {
                             sub.AddPowerPoints(_powerPointVariationValue);
                         }//without using percents
                     }
                     else {
-                        // Percent mode gives the same result whether set or add is chosen.
+                        // In set mode with percents, the points become that share of the current
+                        // ones: 40 PP at value 50 gives 20.
                         if (_usePercents) {
                             sub.SetPowerPoints((sub.CurrentPowerPoints * _powerPointVariationValue) / 100f);
                         }//percents
