@@ -148,13 +148,12 @@ public class MenuHighScores : MonoBehaviour
 			
 			GUILayout.FlexibleSpace();
 			
-			// Rows fill from column size 0, while the header's first title is the civilization;
-			// the name and banner columns sit in the opposite order.
-			displayColumn(delegate(HighScores.ScoreEntry x){ return x.PlayerName; },
-		        	_columnSize[type][0]);
+			// The columns follow the header: the civilization's banner, then the name.
 			displayColumnTexture(delegate(HighScores.ScoreEntry x) { 
 			                     	return _assetHolder.CivBannerTex[(int)x.Civilization]; }, 
-			                     _columnSize[type][1]);
+			                     _columnSize[type][0]);
+			displayColumn(delegate(HighScores.ScoreEntry x){ return x.PlayerName; },
+		        	_columnSize[type][1]);
 			if(type == 0) 
 			{
 				displayColumnTexture(delegate(HighScores.ScoreEntry x) 
