@@ -10,6 +10,11 @@ public class ResolutionChangedPopup : PRIRERENWindow {
     /// </summary>
     private float _t0 = -1;
 
+    /// <summary>
+    /// Set by the first answer: the draws left before the deferred Destroy raise no event again.
+    /// </summary>
+    private bool _answered;
+
     public delegate void ClosedHandler();
     public event ClosedHandler Confirmed;
     public event ClosedHandler Canceled;
@@ -63,10 +68,11 @@ public class ResolutionChangedPopup : PRIRERENWindow {
         float buttonConfirmWidth = 0.6F * styleConfirm.normal.background.width;
         float buttonConfirmHeight = 0.6F * styleConfirm.normal.background.height;
 
-        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_OK), styleConfirm, GUILayout.Width(buttonConfirmWidth), GUILayout.Height(buttonConfirmHeight))) {
+        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_OK), styleConfirm, GUILayout.Width(buttonConfirmWidth), GUILayout.Height(buttonConfirmHeight)) && !_answered) {
             // Both events are optional; listeners are told before the component removes itself.
             if (Confirmed != null)
                 Confirmed();
+            _answered = true;
             Destroy(this);
         }
         GUILayout.FlexibleSpace();
@@ -79,9 +85,10 @@ public class ResolutionChangedPopup : PRIRERENWindow {
 
         // Escape and a countdown reaching zero both count as cancel, so no choice still falls back
         // to cancel.
-        if (GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_CANCEL) + " (" + timeLeft + ")", styleCancel, GUILayout.Width(buttonCancelWidth), GUILayout.Height(buttonCancelHeight)) || Input.GetKeyDown(KeyCode.Escape) || timeLeft == 0) {
+        if ((GUILayout.Button(LocalizationManager.Instance.GetString(LocalizationID.ID_CANCEL) + " (" + timeLeft + ")", styleCancel, GUILayout.Width(buttonCancelWidth), GUILayout.Height(buttonCancelHeight)) || Input.GetKeyDown(KeyCode.Escape) || timeLeft == 0) && !_answered) {
             if (Canceled != null)
                 Canceled();
+            _answered = true;
             Destroy(this);
         }
         GUILayout.FlexibleSpace();

@@ -74,6 +74,19 @@ public class MenuSceneTests : IDisposable
 	}
 
 	[Fact]
+	public void ResolutionPopupLeftWithEscapeIsCanceledOnce()
+	{
+		// The engine draws the popup for each GUI event of the frame in which Escape goes down.
+		ResolutionChangedPopup popup = new GameObject("ResolutionChangedPopup").AddComponent<ResolutionChangedPopup>();
+		int canceled = 0;
+		popup.Canceled += () => canceled++;
+		frames(2);
+		Input.SetKeyDown(KeyCode.Escape);
+		frames(2);
+		Assert.Equal(1, canceled);
+	}
+
+	[Fact]
 	public void CheatCodesTypedOnTheBoardGiveMoneyAndRegions()
 	{
 		// Rome's first mission.
